@@ -1,0 +1,32 @@
+/*
+ * Makes its object a level exit. Awake spawns the exit line effect and hands a new portal effect
+ * to the child GoToNodeCollider, and a collider tagged Player entering the trigger posts message
+ * 1501.
+ */
+using Prime31.MessageKit;
+using Jalvifen.FX;
+using UnityEngine;
+using Jalvifen.Framework;
+using Jalvifen.Framework.Engine.Settings;
+
+public class ExitLevel : WELVEREX_Behaviour
+{
+    void Awake()
+    {
+        Instantiate(DynamicCubeSettings.exitLineFx, transform);
+        GetComponentInChildren<GoToNodeCollider>().SetPortalFx( PortalFx.Instantiate(transform));
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            MessageKit.post(1501);
+        }
+    }
+
+    public Vector3 GetExitPoint()
+    {
+        return (this.transform.position + (this.transform.right) * 0.5f);
+    }
+}

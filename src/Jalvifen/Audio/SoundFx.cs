@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Jalvifen.Audio
+{
+    public class SoundFx : ScriptableObject
+    {
+        
+    }
+}

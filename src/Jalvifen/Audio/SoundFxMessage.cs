@@ -1,0 +1,9 @@
+namespace Jalvifen.Audio
+{
+    [System.Serializable]
+    public class SoundFxMessage
+    {
+        public SoundFxEvent soundFxEvent;
+        public SoundFx soundFx;
+    }
+}

@@ -1,0 +1,16 @@
+using Jalvifen.Framework;
+using UnityEngine;
+
+namespace Jalvifen.UI
+{
+  public class CreditsExitOnEsc : MonoBehaviour
+  {
+    void Update()
+    {
+      if (Input.GetKeyDown(KeyCode.Escape))
+      {
+        this.GoToMainMenu(checkpointlod: false);
+      }
+    }
+  }
+}

@@ -1,0 +1,48 @@
+using Jalvifen.Framework;
+using Jalvifen.Framework.Engine;
+using Prime31.MessageKit;
+using UnityEngine;
+
+namespace Jalvifen.UI
+{
+	public class ExitInfoItem : MonoBehaviour
+	{
+		private ExitLevel m_exitLevel;
+
+		public ExitInfoItem Init (ExitLevel exitLevel)
+		{
+			m_exitLevel = exitLevel;
+			gameObject.SetActive (true);
+
+			MessageKit<float>.addObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+
+			return this;
+		}
+
+		private void OnDestroy ()
+		{
+			MessageKit<float>.removeObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+		}
+		
+		private void OnCameraZoomValueChanged (float orthographicSize)
+		{
+			transform.localScale = Vector3.one * Settings.UI.AttributeInfoUIZoomCurve.Evaluate(orthographicSize);
+		}
+
+		private void Update ()
+		{
+			UpdateUI ();
+		}
+
+		private void UpdateUI ()
+		{
+			if (m_exitLevel == null)
+			{
+				return;
+			}
+			
+			transform.position = m_exitLevel.GetExitPoint().ToScreenPosition();
+			transform.Rotate (transform.forward, Settings.UI.ExitInfoItemRotationSpeed * Time.deltaTime);
+		}
+	}
+}

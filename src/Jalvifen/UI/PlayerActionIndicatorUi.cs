@@ -1,0 +1,147 @@
+using Prime31.MessageKit;
+using Jalvifen.Events;
+using Jalvifen.HintSystem;
+using Jalvifen.HintSystem.ActionList;
+using UnityEngine;
+
+namespace Jalvifen.UI
+{
+  public class PlayerActionIndicatorUi : MonoBehaviour
+  {
+    [SerializeField] Canvas m_GoCanvas;
+    [SerializeField] Canvas m_GetSetCanvas;
+    [SerializeField] GameObject m_MoveGameObject;
+    [SerializeField] Canvas m_MoveInactiveCanvas;
+    
+    static PlayerActionIndicatorUi s_Instance;
+
+    void Awake()
+    {
+      s_Instance = this;
+      HideAll();
+      
+      MessageKit<Action>.addObserver(MessageId.ShowPlayerIndicator, ProcessShowIndicator);
+      MessageKit.addObserver(MessageId.PlayerFinishedActionOnNode, HideAll);
+      MessageKit.addObserver(MessageId.HideNextActionIndicator, HideAll);
+    }
+
+    void OnDestroy()
+    {
+      MessageKit<Action>.removeObserver(MessageId.ShowPlayerIndicator, ProcessShowIndicator);
+      MessageKit.removeObserver(MessageId.PlayerFinishedActionOnNode, HideAll);
+      MessageKit.removeObserver(MessageId.HideNextActionIndicator, HideAll);
+    }
+
+    void ProcessShowIndicator(Action action)
+    {
+      var nodeObject = WELVEREX_NodeObject.GetNodeWithId(action.NodeId);
+      
+      if (nodeObject == null)
+      {
+        HideAll();
+        return;
+      }
+      
+      switch (action.Type)
+      {
+        case ActionType.GoToNode:
+          ShowGoIndicatoInternal(nodeObject);
+          break;
+        case ActionType.ApplyAttributeToNode:
+        case ActionType.GetAttributeFromNode:
+          ShowGetSetIndicatorInternal(nodeObject);
+          break;
+        case ActionType.TriggerNodeWithAttribute:
+          ShowMoveIndicatorInternal(nodeObject);
+          break;
+      }
+    }
+    
+    public static void ShowGoIndicato(WELVEREX_NodeObject node)
+    {
+      if (s_Instance == null)
+      {
+        return;
+      }
+      
+      s_Instance.ShowGoIndicatoInternal(node);
+    }
+
+    public static void ShowGetSetIndicator(WELVEREX_NodeObject node)
+    {
+      if (s_Instance == null)
+      {
+        return;
+      }
+
+      s_Instance.ShowGetSetIndicatorInternal(node);
+    }
+
+    public static void ShowMoveIndicator(WELVEREX_NodeObject node)
+    {
+      if (s_Instance == null)
+      {
+        return;
+      }
+
+      s_Instance.ShowMoveIndicatorInternal(node);
+    }
+
+    public static void HideIndicator()
+    {
+      if (s_Instance == null)
+      {
+        return;
+      }
+
+      s_Instance.HideAll();
+    }
+
+    void HideAll()
+    {
+      m_GoCanvas.enabled = false;
+      m_GetSetCanvas.enabled = false;
+      m_MoveGameObject.SetActive(false);
+    }
+
+    void ShowGoIndicatoInternal(WELVEREX_NodeObject node)
+    {
+      HideAll();
+
+      if (node == null)
+      {
+        return;
+      }
+      
+      transform.position = node.IndicatorPosition();
+      m_GoCanvas.enabled = true;
+    }
+
+    void ShowGetSetIndicatorInternal(WELVEREX_NodeObject node)
+    {
+      HideAll();
+      
+      if (node == null)
+      {
+        return;
+      }
+      
+      transform.position = node.IndicatorPosition();
+      m_GetSetCanvas.enabled = true;
+    }
+
+    void ShowMoveIndicatorInternal(WELVEREX_NodeObject node)
+    {
+      HideAll();
+      
+      if (node == null)
+      {
+        return;
+      }
+      
+      transform.position = node.IndicatorPosition();
+
+      m_MoveGameObject.SetActive(true);
+    }
+  }
+}

@@ -1,0 +1,16 @@
+using Prime31.MessageKit;
+using Jalvifen.Framework;
+using Jalvifen.Audio;
+using Jalvifen.Events;
+
+namespace Jalvifen.UI
+{
+  public class ResetProgressButton : ButtonManager
+  {
+    protected override void OnClick()
+    {
+      this.PlaySoundFx(SoundFxEvent.ButtonUi);
+      MessageKit.post(MessageId.ResetProgressPanelIsOpen);
+    }
+  }
+}
