@@ -8,7 +8,7 @@
 using UnityEngine;
 using Prime31.MessageKit;
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine.Settings;
+using static Jalvifen.Framework.Engine;
 
 public class DynamicCubeStateAnimation : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class DynamicCubeStateAnimation : MonoBehaviour
     public DynamicCubeStateAnimation Init(WELVEREX_NodeObject nodeObject, NodeMechanismTrigger nodeMechanismTrigger)
     {
         animator = gameObject.AddComponent<Animator>();
-        animator.runtimeAnimatorController = DynamicCubeSettings.AnimatorController;
+        animator.runtimeAnimatorController = Settings.DynamicCubeSettings.AnimatorController;
 
         this.nodeObject = nodeObject;
         this.nodeMechanismTrigger = nodeMechanismTrigger;

@@ -7,13 +7,13 @@ using Prime31.MessageKit;
 using Jalvifen.FX;
 using UnityEngine;
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine.Settings;
+using static Jalvifen.Framework.Engine;
 
 public class ExitLevel : WELVEREX_Behaviour
 {
     void Awake()
     {
-        Instantiate(DynamicCubeSettings.exitLineFx, transform);
+        Instantiate(Settings.DynamicCubeSettings.exitLineFx, transform);
         GetComponentInChildren<GoToNodeCollider>().SetPortalFx( PortalFx.Instantiate(transform));
     }
 

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Prime31.MessageKit;
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine.Settings;
+using static Jalvifen.Framework.Engine;
 using Jalvifen.HintSystem;
 
 public class InteractWithWorldInterface : MonoBehaviour
@@ -181,7 +181,7 @@ public class InteractWithWorldInterface : MonoBehaviour
                 //X or Z side hit
                 case HIT_SIDE.SIDE_X:
                 case HIT_SIDE.SIDE_Z:
-                    if (hitPosition.y < DynamicCubeSettings.SideMovementThreshold)
+                    if (hitPosition.y < Settings.DynamicCubeSettings.SideMovementThreshold)
                     {
                         return TypeOfRaycastedObject.DefaultCollider;
                     }
@@ -206,7 +206,7 @@ public class InteractWithWorldInterface : MonoBehaviour
                         return TypeOfRaycastedObject.SideDynamicCubeWithoutAttributeWithPlayer;
                     }
 
-                    if (hitPosition.y < DynamicCubeSettings.SideMovementThreshold)
+                    if (hitPosition.y < Settings.DynamicCubeSettings.SideMovementThreshold)
                     {
                         return TypeOfRaycastedObject.DefaultCollider;
                     }
@@ -233,7 +233,7 @@ public class InteractWithWorldInterface : MonoBehaviour
     /// </summary>
     void ProcessGoToNodeCollider(WELVEREX_NodeObject nodeObject)
     {
-        if (m_CurrentGoToNodeCollider.portalType == GoToNodeCollider.PortalType.GoToPosition)
+        if (m_CurrentGoToNodeCollider.portalType == GoToNodeCollider.PortalType.Exit)
         {
             tryToFollowPath(nodeObject);
 
@@ -338,7 +338,7 @@ public class InteractWithWorldInterface : MonoBehaviour
 
             // The indicator duration is path length times Player.InitMoveDuration, so a length of
             // 4 at 0.25 s gives 1 s. Nodes with a portal collider get -1 instead.
-            var duration = node.HasGoToNodeCollider() ? -1 : WELVEREX_Pathfinding.GetPathLength() * Player.InitMoveDuration;
+            var duration = node.HasGoToNodeCollider() ? -1 : WELVEREX_Pathfinding.GetPathLength() * Settings.Player.InitMoveDuration;
             MessageKit<Vector3, float>.post(4001, node.IndicatorPosition(), duration);
 
             return;

@@ -1,12 +1,13 @@
 using UnityEngine;
 using System;
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.FX;
 using Jalvifen.Audio;
 using Jalvifen.UI;
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine;
-using Jalvifen.Framework.SolutionRecorder;
+using static Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.SolutionRecorder;
 using Jalvifen.HintSystem;
 using Jalvifen.Mechanics;
 using Jalvifen.Settings;
@@ -57,12 +58,12 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         dynamicCubeStateAnimation = gameObject.AddComponent<DynamicCubeStateAnimation>().Init(thisNodeObject, this);
         cubeTrailFx = Instantiate(Jalvifen.Framework.Engine.Settings.DynamicCubeSettings.CubeTrailFX, thisNodeObject.transform);
 
-        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver((int)MessageType.UNDO_SOLUTION_EVENT, OnUndoEvent);
+        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver(MessageType.UndoEvent, OnUndoEvent);
     }
 
     void OnDestroy()
     {
-        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver((int)MessageType.UNDO_SOLUTION_EVENT, OnUndoEvent);
+        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver(MessageType.UndoEvent, OnUndoEvent);
     }
 
     void validateTrigger(int nodeId, Action<bool> callback)
@@ -197,8 +198,8 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         nodeMechanism = PlayerInventory.CurrentMechanism;
         ((TransportationMechanism)nodeMechanism).Init(thisNodeObject, this, isOriginalLocation);
 
-        MessageKit.post((int)MessageType.INVENTORY_SWAP);
-        MessageKit.post((int)MessageType.INVENTORY_PICK);
+        MessageKit.post(MessageType.ApplyMechanismFromInventory);
+        MessageKit.post(MessageType.ClearInventroy);
 
         this.PlaySoundFx(SoundFxEvent.GetSetColorSplash);
         this.PlaySoundFx(SoundFxEvent.SetColorInstrument);
@@ -222,10 +223,10 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
 
         if (!isUndo)
         {
-            MessageKit<int>.post((int)MessageType.EVT_SET_COLOR, thisNodeObject.Id);
+            MessageKit<int>.post(MessageType.RecordUndoSetColorEvent, thisNodeObject.Id);
         }
 
-        MessageKit<WELVEREX_NodeObject>.post((int)MessageType.TRIGGER_WITH_ATTRIBUTE, thisNodeObject);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.ApplyAttributeToNode, thisNodeObject);
     }
 
     void AddMechanismToInventory(bool isUndo)
@@ -236,7 +237,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         }
         cubeTrailFx.UnsetTrail();
 
-        MessageKit<NodeMechanismBehaviour>.post((int)MessageType.SET_ATTRIBUTE, nodeMechanism);
+        MessageKit<NodeMechanismBehaviour>.post(MessageType.AddMechanismToInventory, nodeMechanism);
 
         this.PlaySoundFx(SoundFxEvent.GetSetColorSplash);
         this.PlaySoundFx(SoundFxEvent.GetColorInstrument);
@@ -245,7 +246,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         undoStateLerp = ((TransportationMechanism)nodeMechanism).StateLerpValue;
         undoIsOriginalLocation = ((TransportationMechanism)nodeMechanism).IsOriginalLocation;
 
-        MessageKit<IReversible>.post((int)MessageType.UNDO_NEW_EVENT, this);
+        MessageKit<IReversible>.post(MessageType.RecordReversibleAction, this);
 
         SetMaterialValues(Color.white, ((TransportationMechanism)nodeMechanism).color, 0f);
 
@@ -257,13 +258,13 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
 
         if (!isUndo)
         {
-            MessageKit<int, TransportationMechanismData>.post((int)MessageType.EVT_GET_COLOR, thisNodeObject.Id, new TransportationMechanismData() { isOriginLocation = ((TransportationMechanism)nodeMechanism).IsOriginalLocation });
+            MessageKit<int, TransportationMechanismData>.post(MessageType.RecordUndoGetColorEvent, thisNodeObject.Id, new TransportationMechanismData() { isOriginLocation = ((TransportationMechanism)nodeMechanism).IsOriginalLocation });
         }
 
         nodeMechanism.Reset();
         nodeMechanism = null;
 
-        MessageKit<WELVEREX_NodeObject>.post((int)MessageType.TRIGGER_REMOVED_ATTRIBUTE, thisNodeObject);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.GetAttributeFromNode, thisNodeObject);
     }
 
     public void OnUndo()
@@ -277,7 +278,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
             dynamicCubeStateAnimation.HasAttribute(true);
         }
 
-        MessageKit.post((int)MessageType.VIBRATION_HEAVY);
+        MessageKit.post(MessageType.VibrationHeavy);
     }
 
     public void BehaveInventoryMechanism(HintSystemManager hintSystemManager)
@@ -341,12 +342,12 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
 
     void HintActionCompleted()
     {
-        MessageKit.post((int)MessageType.HINT_ACTION_COMPLETED);
+        MessageKit.post(MessageType.HintActionCompleted);
     }
 
     void TryToUseAnInactiveNode()
     {
-        MessageKit<WELVEREX_NodeObject>.post((int)MessageType.TRY_USE_INACTIVE_CUBE, thisNodeObject);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.TryToUseAnInactiveNode, thisNodeObject);
     }
 
     public void BehaveTriggerMechanism(HintSystemManager hintSystemManager)

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Prime31.MessageKit;
+using Jalvifen;
 
 public class OverlayFadeUI : MonoBehaviour 
 {
@@ -20,12 +21,12 @@ public class OverlayFadeUI : MonoBehaviour
         //Reference to hash
         fadeInBool = Animator.StringToHash("fadeIn");
 
-        MessageKit<float>.addObserver(MessageID.LevelRestartState, Flash);
+        MessageKit<float>.addObserver(MessageType.FlashUi, Flash);
     }
 
     private void OnDestroy()
     {
-        MessageKit<float>.removeObserver(MessageID.LevelRestartState, Flash);
+        MessageKit<float>.removeObserver(MessageType.FlashUi, Flash);
     }
 
     public float FadeIn()

@@ -1,10 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.Audio;
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine;
-using Jalvifen.Framework.SolutionRecorder;
+using static Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.SolutionRecorder;
 using UnityEngine;
 using beyond.MathTools;
 using Event = Jalvifen.Framework.SolutionRecorder.Event;
@@ -49,7 +50,7 @@ public class PlayerAgent : MonoBehaviour
         set
         {
             _isMoving = value;
-            MessageKit<bool>.post(MessageID.PlayerMovementStateChanged, _isMoving || teleportationInProgress);
+            MessageKit<bool>.post(MessageType.PlayerIsMoving, _isMoving || teleportationInProgress);
         }
     }
 
@@ -137,12 +138,12 @@ public class PlayerAgent : MonoBehaviour
         }
         instance = this;
 
-        MessageKit.addObserver(MessageID.BreakSolution, setPlayerAgentInactive);
-        MessageKit.addObserver(MessageID.StopFollowingPath, StopFollowPath);
-        MessageKit<List<WELVEREX_NodeObject>>.addObserver(MessageID.StartFollowingPath, FollowPath);
-        MessageKit<Transform>.addObserver(MessageID.Locate, Locate);
-        MessageKit<Transform, float>.addObserver(MessageID.Teleport, Teleport);
-        MessageKit<Event>.addObserver(MessageID.OnUndoEvent, OnUndoEvent);
+        MessageKit.addObserver(MessageType.CompleteLevel, setPlayerAgentInactive);
+        MessageKit.addObserver(MessageType.StopFollowPath, StopFollowPath);
+        MessageKit<List<WELVEREX_NodeObject>>.addObserver(MessageType.FollowPath, FollowPath);
+        MessageKit<Transform>.addObserver(MessageType.LocatePlayer, Locate);
+        MessageKit<Transform, float>.addObserver(MessageType.Teleport, Teleport);
+        MessageKit<Event>.addObserver(MessageType.UndoEvent, OnUndoEvent);
 
         lerpTransform = GetComponent<TransformLerpAnimation>();
 
@@ -158,17 +159,17 @@ public class PlayerAgent : MonoBehaviour
     IEnumerator Start()
     {
         yield return null;
-        MessageKit<WELVEREX_NodeObject>.post(MessageID.NodeEntered, getCurrentNode());
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, getCurrentNode());
     }
 
     void OnDestroy()
     {
-        MessageKit.removeObserver(MessageID.BreakSolution, setPlayerAgentInactive);
-        MessageKit.removeObserver(MessageID.StopFollowingPath, StopFollowPath);
-        MessageKit<List<WELVEREX_NodeObject>>.removeObserver(MessageID.StartFollowingPath, FollowPath);
-        MessageKit<Transform>.removeObserver(MessageID.Locate, Locate);
-        MessageKit<Transform, float>.removeObserver(MessageID.Teleport, Teleport);
-        MessageKit<Event>.removeObserver(MessageID.OnUndoEvent, OnUndoEvent);
+        MessageKit.removeObserver(MessageType.CompleteLevel, setPlayerAgentInactive);
+        MessageKit.removeObserver(MessageType.StopFollowPath, StopFollowPath);
+        MessageKit<List<WELVEREX_NodeObject>>.removeObserver(MessageType.FollowPath, FollowPath);
+        MessageKit<Transform>.removeObserver(MessageType.LocatePlayer, Locate);
+        MessageKit<Transform, float>.removeObserver(MessageType.Teleport, Teleport);
+        MessageKit<Event>.removeObserver(MessageType.UndoEvent, OnUndoEvent);
     }
 
     /// <summary>
@@ -193,7 +194,7 @@ public class PlayerAgent : MonoBehaviour
     {
         isMoving = true;
         lerpTransform.Locate(node.PlayerPosition);
-        MessageKit<WELVEREX_NodeObject>.post(MessageID.NodeEntered, node);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, node);
         getCurrentNode();
         isMoving = false;
     }
@@ -239,7 +240,7 @@ public class PlayerAgent : MonoBehaviour
     void OnUndoEvent(Event _event)
     {
 
-        if(_event.type==EventType.starEvent)
+        if(_event.type==EventType.Jump)
         {
             PlaySoundFx(true);
             if (_event.isTeleport)
@@ -268,7 +269,7 @@ public class PlayerAgent : MonoBehaviour
     IEnumerator OnUndoEventCoroutine(WELVEREX_NodeObject targetNode, float duration)
     {
         yield return StartCoroutine(JumpToPositionIEnumerator(targetNode.PlayerPosition, duration));
-        MessageKit<WELVEREX_NodeObject>.post(MessageID.NodeEntered, targetNode);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, targetNode);
         isMoving = false;
     }
 
@@ -278,16 +279,16 @@ public class PlayerAgent : MonoBehaviour
         if (isUndo)
         {
             SoundFxEvent soundFx = PlayerInventory.HasAttribute
-                ? SoundFxEvent.Player_Undo_FasterTrack
-                : SoundFxEvent.Player_Undo;
+                ? SoundFxEvent.UndoJumpWithColor
+                : SoundFxEvent.UndoJump;
 
             this.PlaySoundFx(soundFx);            
         }
         else
         {
             SoundFxEvent soundFx = PlayerInventory.HasAttribute
-                ? SoundFxEvent.Player_FasterTrack
-                : SoundFxEvent.Player_Move;
+                ? SoundFxEvent.JumpWithColor
+                : SoundFxEvent.Jump;
 
             this.PlaySoundFx(soundFx); 
         }
@@ -347,7 +348,7 @@ public class PlayerAgent : MonoBehaviour
             isMoving = true;
 
             //log target node id to autogenerate solution in WELVEREX_LiveSolution.cs
-            MessageKit<WELVEREX_NodeObject>.post(MessageID.LogTargetNodeId, path[path.Count - 1]);
+            MessageKit<WELVEREX_NodeObject>.post(MessageType.OnStartFollowingPath, path[path.Count - 1]);
             StartCoroutine(FollowPathIEnumerator());
         }
     }
@@ -390,12 +391,12 @@ public class PlayerAgent : MonoBehaviour
             yield return StartCoroutine(JumpToPositionIEnumerator(nextNode.PlayerPosition, time));
                 
             // Log event
-            MessageKit<int, bool>.post(MessageID.EventEntered, prevNode.Id, IsTeleporting);
+            MessageKit<int, bool>.post(MessageType.RecordUndoPathEvent, prevNode.Id, IsTeleporting);
 
             // post current node to update neighbours visibility (prev node can be delocated now)
             prevNode = nextNode;
-            MessageKit<WELVEREX_NodeObject>.post(MessageID.NodeEntered, nextNode);
-            MessageKit.post(MessageID.CheckShowTaskState);
+            MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, nextNode);
+            MessageKit.post(MessageType.PlayerCountJump);
             ++currentPathTargetNode;
         }
 
@@ -418,10 +419,10 @@ public class PlayerAgent : MonoBehaviour
         }
 
         // Notify we after moving
-        MessageKit<WELVEREX_NodeObject>.post(MessageID.NextNodeEntered, nextNode);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.OnCompleteFollowingPath, nextNode);
         
         // Log
-        MessageKit.post(MessageID.EndFollowedPath);
+        MessageKit.post(MessageType.HintActionCompleted);
     }
 
     #endregion
@@ -451,7 +452,7 @@ public class PlayerAgent : MonoBehaviour
 
             if ( node != null )
             {
-                MessageKit<WELVEREX_NodeObject>.post(MessageID.NodeEntered, node);
+                MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, node);
             }
         }
         transform.position = nextPosition;
@@ -465,13 +466,13 @@ public class PlayerAgent : MonoBehaviour
         // If the player fell through the floor, restart the level.
         if (transform.position.y < Settings.Player.DeathZoneY)
         {
-            MessageKit<float>.post(MessageID.LevelRestartState, 0.5f);
+            MessageKit<float>.post(MessageType.FlashUi, 0.5f);
             
             isMoving = false;
             teleportationInProgress = false;
             gravityEnabled = false;
-            MessageKit.post(MessageID.OnUndoEvent);
-            MessageKit.post(MessageID.RestartState);
+            MessageKit.post(MessageType.UndoEvent);
+            MessageKit.post(MessageType.OnDeathZone);
         }
     }
 

@@ -5,11 +5,12 @@ using Prime31.MessageKit;
 using Jalvifen;
 using Jalvifen.UI;
 using Jalvifen.Audio;
-using Jalvifen.Framework.SolutionRecorder;
+using static Jalvifen.Framework.SolutionRecorder;
 using Jalvifen.Mechanics;
 using Jalvifen.Settings;
 using System.Collections.Generic;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
+using Jalvifen.Framework;
 
 public struct TransportationMechanismData
 {
@@ -110,12 +111,12 @@ public class TransportationMechanism : NodeMechanismBehaviour
 
         nodeTrigger.Init(this);
 
-        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver((int)MessageType.UNDO_SOLUTION_EVENT, OnUndoEvent);
+        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver(MessageType.UndoEvent, OnUndoEvent);
     }
 
     void OnDestroy()
     {
-        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver((int)MessageType.UNDO_SOLUTION_EVENT, OnUndoEvent);
+        MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver(MessageType.UndoEvent, OnUndoEvent);
     }
 
     void OnUndoEvent(Jalvifen.Framework.SolutionRecorder.Event _event)
@@ -364,7 +365,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
                     hitPosition = new Vector3(origin.x, origin.y, hit.point.z);
                     break;
             }
-            MessageKit<Vector3, TRANSPOSE_DIRECTION>.post((int)MessageType.CUBE_MOVEMENT_BLOCKED, hitPosition, direction);
+            MessageKit<Vector3, TRANSPOSE_DIRECTION>.post(MessageType.TranspotationMechanismCollision, hitPosition, direction);
 
             this.PlaySoundFx(SoundFxEvent.CubeMovementBlock);
             StartCoroutine(BlockedAnimation());
@@ -376,7 +377,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
         }
         else
         {
-            MessageKit<int, TransportationMechanismData>.post((int)MessageType.EVT_MOVE_CUBE, node.Id, new TransportationMechanismData { initPosition = node.transform.position, isOriginLocation = m_IsOriginLocation });
+            MessageKit<int, TransportationMechanismData>.post(MessageType.RecordUndoCubeMovementEvent, node.Id, new TransportationMechanismData { initPosition = node.transform.position, isOriginLocation = m_IsOriginLocation });
 
             duration = Jalvifen.Framework.Engine.Settings.DynamicCubeSettings.TranspositionDurationInitShift + Mathf.Abs(transposition) * Jalvifen.Framework.Engine.Settings.DynamicCubeSettings.TranspositionDurationPerDistance;
 
@@ -415,7 +416,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
     {
         float materialLerpTargetValue = 1f - materialLerpBeginValue;
 
-        MessageKit<WELVEREX_NodeObject>.post((int)MessageType.CUBE_MOVEMENT_BEGIN, node);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.TriggerNodeWithAttribute, node);
 
         if (m_IsOriginLocation)
         {
@@ -455,7 +456,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
         s_InUndoProgress = false;
         inProgress = false;
 
-        MessageKit.post((int)MessageType.HINT_ACTION_COMPLETED);
+        MessageKit.post(MessageType.HintActionCompleted);
 
         if (callback != null)
         {

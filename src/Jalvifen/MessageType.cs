@@ -107,6 +107,9 @@ namespace Jalvifen
         public const int MuteMusic = 5001;
         public const int MuteSoundFX = 5002;
 
+        //Haptics
+        public const int VibrationHeavy = 5100;
+
         //Achievements
         public const int HighScoreAchievement = 6000;
         public const int ClimbAchievement = 6001;

@@ -160,7 +160,7 @@ namespace SelveLor
 
             node.gameObject.AddComponent<NodeMechanismTrigger>();
 
-            if( nodeObject.mechanismType != MECHANISM_TYPE.NONE )
+            if( nodeObject.mechanismType != MECHANISM_TYPE.NULL )
             {
                 var mechanismObject = new GameObject( string.Format( "{0} - {1}", nodeObject.mechanismType.ToString(), nodeObject.mechanismTransposition.ToString() ) );
                 var mechanism = mechanismObject.AddComponent<TransportationMechanism>();

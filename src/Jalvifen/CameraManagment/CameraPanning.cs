@@ -1,6 +1,6 @@
 using beyond.Inputs;
 using Prime31.MessageKit;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
 using UnityEngine;
 
 namespace Jalvifen.CameraManagment {
@@ -115,7 +115,7 @@ namespace Jalvifen.CameraManagment {
         private void moveCameraToCenter(Vector3 center) {
             isAutoMoving = true;
             transform.position = Vector3.Lerp(transform.position, center,
-                Time.deltaTime * Settings.Camera.MoveToCenterSmoothSpeedFactor);
+                Time.deltaTime * Jalvifen.Framework.Engine.Settings.Camera.MoveToCenterSmoothSpeedFactor);
         }
 
         private void diactivatePanning() {

@@ -1,6 +1,6 @@
 using System.Collections;
 using Prime31.MessageKit;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
 using UnityEngine;
 
 namespace Jalvifen.CameraManagment {

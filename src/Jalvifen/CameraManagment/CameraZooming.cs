@@ -151,7 +151,7 @@ namespace Jalvifen.CameraManagment
             this.zoomCenterPosition = null;
 
             // Settings decide whether ending a pinch pulls the target back into the default range.
-            if (Engine.Settings.Camera.ZoomType != CameraSettings.CameraZoomType.RestoreOnPinchEnd)
+            if (Engine.Settings.Camera.ZoomType != Settings.CameraSettings.CameraZoomType.RestoreOnPinchEnd)
                 return;
 
             this.normalizedZoomValue = getNearestDefaultNormalizedZoomPerDeviceSize(this.normalizedZoomValue);
@@ -162,7 +162,7 @@ namespace Jalvifen.CameraManagment
             if (isUI)
                 return;
 
-            if (Engine.Settings.Camera.ZoomType != CameraSettings.CameraZoomType.RestoreOnTap)
+            if (Engine.Settings.Camera.ZoomType != Settings.CameraSettings.CameraZoomType.RestoreOnTap)
                 return;
 
             this.normalizedZoomValue = getNearestDefaultNormalizedZoomPerDeviceSize(this.normalizedZoomValue);
@@ -245,7 +245,7 @@ namespace Jalvifen.CameraManagment
             // multiplier.
             m_LandscapeOrientationFactor = (float)Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(Screen.width, Screen.height);
 
-            OnScreenOrientationChanged(Screen.width > Screen.height ? DeviceOrientationManager.DeviceScreenOrientation.Landscape : DeviceOrientationManager.DeviceScreenOrientation.Portrait);
+            OnScreenOrientationChanged(Screen.width > Screen.height ? DeviceOrientationManager.DeviceScreenOrientation.Landscape : DeviceOrientationManager.DeviceScreenOrientation.Portait);
         }
 
         void OnScreenOrientationChanged(DeviceOrientationManager.DeviceScreenOrientation orientation)
@@ -253,7 +253,7 @@ namespace Jalvifen.CameraManagment
             // Any other orientation value leaves the current factor unchanged.
             switch (orientation)
             {
-                case DeviceOrientationManager.DeviceScreenOrientation.Portrait:
+                case DeviceOrientationManager.DeviceScreenOrientation.Portait:
                     m_CurrentOrientationFactor = 1;
                     break;
 

@@ -124,6 +124,8 @@ namespace Jalvifen.Framework
             Explore
         }
 
+        public enum LevelStatus { Golden = LevelProgress.Completed }
+
         List<string> GetAchLevelsList(AchLevelType type)
         {
             switch (type)
@@ -318,7 +320,7 @@ namespace Jalvifen.Framework
 
             if (jumps <= level.MinimumJumps)
             {
-                MessageKit.post(GameEvents.Level.PerfectLevel);
+                MessageKit.post(MessageType.HighScoreAchievement);
             }
 
             UnlockLevel(LevelManager.CurrentLevel.NextAvailableLevel());
@@ -401,7 +403,7 @@ namespace Jalvifen.Framework
                 {
                     m_groupStats.Add(id);
                     UnlockLevel(Engine.Settings.Level.LevelGroupSettings[i].FirstLevel);
-                    MessageKit<LevelGroupSettings>.post(GameEvents.Level.GroupUnlocked, Engine.Settings.Level.LevelGroupSettings[i]);
+                    MessageKit<LevelGroupSettings>.post(MessageType.LevelGoupUnlocked, Engine.Settings.Level.LevelGroupSettings[i]);
                 }
             }
         }

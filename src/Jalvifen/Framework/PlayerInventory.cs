@@ -48,16 +48,16 @@ namespace Jalvifen.Framework
             {
                 instance = this;
             }
-            MessageKit<NodeMechanismBehaviour>.addObserver(GameEvents.NodeMechanism.AddMechanism, AddMechanism);
-            MessageKit.addObserver(GameEvents.Player.Reset, Reset);
-            MessageKit.addObserver(GameEvents.Player.Death, Reset);
+            MessageKit<NodeMechanismBehaviour>.addObserver(MessageType.AddMechanismToInventory, AddMechanism);
+            MessageKit.addObserver(MessageType.ClearInventroy, Reset);
+            MessageKit.addObserver(MessageType.OnDeathZone, Reset);
         }
 
         void OnDestroy()
         {
-            MessageKit<NodeMechanismBehaviour>.removeObserver(GameEvents.NodeMechanism.AddMechanism, AddMechanism);
-            MessageKit.removeObserver(GameEvents.Player.Reset, Reset);
-            MessageKit.removeObserver(GameEvents.Player.Death, Reset);
+            MessageKit<NodeMechanismBehaviour>.removeObserver(MessageType.AddMechanismToInventory, AddMechanism);
+            MessageKit.removeObserver(MessageType.ClearInventroy, Reset);
+            MessageKit.removeObserver(MessageType.OnDeathZone, Reset);
         }
 
         void AddMechanism(NodeMechanismBehaviour mechanism)
@@ -69,7 +69,7 @@ namespace Jalvifen.Framework
 
 
             float hue, sat, val;
-            WELVEREX_ColorConverter.ColorToHSV(mechanism.color, out hue, out sat, out val);
+            WELVEREX_ColorConverter.ColorToHSV(((TransportationMechanism)mechanism).color, out hue, out sat, out val);
 
             Color col = WELVEREX_ColorConverter.ColorFromHSVFloat(hue, Engine.Settings.Inventory.Saturation, Engine.Settings.Inventory.ValueColor, 1);
             animator.SetBool(ENLARGE_BOOL_PARAMETER, true);

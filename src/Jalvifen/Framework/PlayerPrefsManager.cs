@@ -21,14 +21,14 @@ namespace Jalvifen.Framework
                 return SetApplicationSystemLanguage();
             }
             var lang = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), language);
-            MessageKit<SystemLanguage>.post(GameEvents.Language.ReceivedLanguage, lang);
+            MessageKit<SystemLanguage>.post(MessageType.SetLanguage, lang);
             return lang;
         }
 
         static SystemLanguage SetApplicationSystemLanguage()
         {
             PlayerPrefs.SetString(LANGUAGE_PREF, Application.systemLanguage.ToString());
-            MessageKit<SystemLanguage>.post(GameEvents.Language.ReceivedLanguage, Application.systemLanguage);
+            MessageKit<SystemLanguage>.post(MessageType.SetLanguage, Application.systemLanguage);
             return Application.systemLanguage;
         }
 
@@ -47,7 +47,7 @@ namespace Jalvifen.Framework
             set
             {
                 PlayerPrefs.SetString(LANGUAGE_PREF, value.ToString());
-                MessageKit<SystemLanguage>.post(GameEvents.Language.ReceivedLanguage, value);
+                MessageKit<SystemLanguage>.post(MessageType.SetLanguage, value);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Jalvifen.Framework
             set
             {
                 PlayerPrefs.SetInt(MUTE_MUSIC_PREF, Convert.ToInt32(value));
-                MessageKit<bool>.post(GameEvents.Settings.ChangedMusicSetting, value);
+                MessageKit<bool>.post(MessageType.MuteMusic, value);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Jalvifen.Framework
             set
             {
                 PlayerPrefs.SetInt(MUTE_SOUNDFX_PREF, Convert.ToInt32(value));
-                MessageKit<bool>.post(GameEvents.Settings.ChangedSoundFXSetting, value);
+                MessageKit<bool>.post(MessageType.MuteSoundFX, value);
             }
         }
 

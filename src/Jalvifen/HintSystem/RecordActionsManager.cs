@@ -139,19 +139,19 @@ namespace Jalvifen.HintSystem
             switch(action.Type)
             {
                 case ActionType.GoToNode:
-                    MessageKit<int , Action<bool>>.post(MessageName.EventValidateGoToNode , action.NodeId , actionValidationResponse);
+                    MessageKit<int , Action<bool>>.post(MessageType.GoToNodeValidation , action.NodeId , actionValidationResponse);
                     break;
 
                 case ActionType.ApplyAttributeToNode:
-                    MessageKit<int , Action<bool>>.post(MessageName.EventValidateApplyAttributeToNode , action.NodeId , actionValidationResponse);
+                    MessageKit<int , Action<bool>>.post(MessageType.ApplyAttributeToNodeValidation , action.NodeId , actionValidationResponse);
                     break;
 
                 case ActionType.GetAttributeFromNode:
-                    MessageKit<int , Action<bool>>.post(MessageName.EventValidateGetAttributeFromNode , action.NodeId , actionValidationResponse);
+                    MessageKit<int , Action<bool>>.post(MessageType.GetAttributeFromNodeValidation , action.NodeId , actionValidationResponse);
                     break;
 
                 case ActionType.TriggerNodeWithAttribute:
-                    MessageKit<int , Action<bool>>.post(MessageName.EventValidateTriggerNodeWithAttribute , action.NodeId , actionValidationResponse);
+                    MessageKit<int , Action<bool>>.post(MessageType.TriggerNodeWithAttributeValidation , action.NodeId , actionValidationResponse);
                     break;
             }
         }

@@ -35,22 +35,22 @@ namespace Jalvifen.LevelManagment
         {
             m_WaitForEndOfFrame = new WaitForEndOfFrame();
 
-            MessageKit<bool>.addObserver(MessageName.LoadMainMenu , LoadMainMenu);
-            MessageKit<Level>.addObserver(MessageName.EventLoadLevel , LoadLevel);
-            MessageKit<string>.addObserver(MessageName.EventLoadLevel , LoadLevel);
-            MessageKit.addObserver(MessageName.EventLoadNextLevel , LoadNextLevel);
-            MessageKit.addObserver(MessageName.EventLoadFirstLevel , LoadFirstLevel);
-            MessageKit<Action,Action>.addObserver(MessageName.EventLoadSameLevel, LoadSameLevel);
+            MessageKit<bool>.addObserver(MessageType.GoToMainMenu , LoadMainMenu);
+            MessageKit<Level>.addObserver(MessageType.GoToLevel , LoadLevel);
+            MessageKit<string>.addObserver(MessageType.GoToLevel , LoadLevel);
+            MessageKit.addObserver(MessageType.GoToNextLevel , LoadNextLevel);
+            MessageKit.addObserver(MessageType.GoToFirstLevel , LoadFirstLevel);
+            MessageKit<Action,Action>.addObserver(MessageType.ReplayLevel, LoadSameLevel);
         }
 
         private void OnDestroy()
         {
-            MessageKit<bool>.removeObserver(MessageName.LoadMainMenu , LoadMainMenu);
-            MessageKit<Level>.removeObserver(MessageName.EventLoadLevel , LoadLevel);
-            MessageKit<string>.removeObserver(MessageName.EventLoadLevel , LoadLevel);
-            MessageKit.removeObserver(MessageName.EventLoadNextLevel , LoadNextLevel);
-            MessageKit.removeObserver(MessageName.EventLoadFirstLevel , LoadFirstLevel);
-            MessageKit<Action,Action>.removeObserver(MessageName.EventLoadSameLevel, LoadSameLevel);
+            MessageKit<bool>.removeObserver(MessageType.GoToMainMenu , LoadMainMenu);
+            MessageKit<Level>.removeObserver(MessageType.GoToLevel , LoadLevel);
+            MessageKit<string>.removeObserver(MessageType.GoToLevel , LoadLevel);
+            MessageKit.removeObserver(MessageType.GoToNextLevel , LoadNextLevel);
+            MessageKit.removeObserver(MessageType.GoToFirstLevel , LoadFirstLevel);
+            MessageKit<Action,Action>.removeObserver(MessageType.ReplayLevel, LoadSameLevel);
         }
 
         private static void InitLevel()
@@ -110,8 +110,8 @@ namespace Jalvifen.LevelManagment
 
             m_EventSystem.SetActive(false);
             InputManager.tapEnable = false;
-            MessageKit.post(MessageName.EventUnloadLevel);
-            MessageKit<Level>.post(MessageName.EventUnloadLevel, m_CurrentLevel);
+            MessageKit.post(MessageType.LevelLoadStarted);
+            MessageKit<Level>.post(MessageType.LevelLoadStarted, m_CurrentLevel);
 
             levelIsLoading = true;
             while (OverlayFadeUI.Instance == null) yield return null;
@@ -132,7 +132,7 @@ namespace Jalvifen.LevelManagment
             
             if (m_ShowGroupLevel)
             {
-                MessageKit<LevelGroupSettings>.post(MessageName.ShowGroupLevelAnimation, m_PreviousLevel.Group());
+                MessageKit<LevelGroupSettings>.post(MessageType.ShowGroupLevelPanelFirst, m_PreviousLevel.Group());
                 m_ShowGroupLevel = false;
             }
             
@@ -142,7 +142,7 @@ namespace Jalvifen.LevelManagment
             InputManager.tapEnable = true;
             m_EventSystem.SetActive(true);
             
-            MessageKit<Level>.post(MessageName.EventLevelStart, m_CurrentLevel);
+            MessageKit<Level>.post(MessageType.LevelLoadEnd, m_CurrentLevel);
         }
 
         //INTERNAL

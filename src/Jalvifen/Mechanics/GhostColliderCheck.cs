@@ -1,6 +1,6 @@
 using UnityEngine;
 using Prime31;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
 using Prime31.MessageKit;
 using System;
 

@@ -49,9 +49,9 @@ namespace Jalvifen.SocialTools
 
             m_Levels = levels;
             m_GameStats = gameStats;
-            MessageKit.addObserver(MessageTexts.ON_GAME_SUCCESSFUL, ProcessHighScore);
-            MessageKit<Level>.addObserver(MessageTexts.ON_GAME_SUCCESSFUL_CLIMB, ReportClimbAchievement);
-            MessageKit<Level>.addObserver(MessageTexts.ON_GAME_SUCCESSFUL_EXPLORE, ReportExploreAchievement);
+            MessageKit.addObserver(MessageType.HighScoreAchievement, ProcessHighScore);
+            MessageKit<Level>.addObserver(MessageType.ClimbAchievement, ReportClimbAchievement);
+            MessageKit<Level>.addObserver(MessageType.ExploreAchievement, ReportExploreAchievement);
         }
 
         private void ReportClimbAchievement(Level level)

@@ -1,5 +1,4 @@
 using Prime31.MessageKit;
-using Jalvifen.Helpers;
 using Jalvifen.UI;
 using UnityEngine;
 

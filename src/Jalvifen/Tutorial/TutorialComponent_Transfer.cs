@@ -1,6 +1,4 @@
 using Prime31.MessageKit;
-using Jalvifen.Helpers;
-using Jalvifen.StringTable;
 using Jalvifen.UI;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Jalvifen.Helpers;
 using Jalvifen.UI;
 using UnityEngine;
 

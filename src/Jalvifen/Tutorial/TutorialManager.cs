@@ -3,7 +3,6 @@ using WELVEREX.TextDB;
 using Prime31.MessageKit;
 using Jalvifen.Audio;
 using Jalvifen.Framework;
-using Jalvifen.Helpers;
 using Jalvifen.UI;
 using TMPro;
 using UnityEngine;
@@ -32,12 +31,12 @@ namespace Jalvifen.Tutorial
 
         private void Awake()
         {
-            MessageKit<WELVEREX_NodeObject>.addObserver(Message.Player_ARRIVED, OnPlayerArrived);
-            MessageKit<WELVEREX_NodeObject>.addObserver(Message.TRIGGER_NODE, OnTriggerNode);
-            MessageKit<WELVEREX_NodeObject>.addObserver(Message.APPLY_ATTRIBUTE, OnApplyAttribute);
-            MessageKit<WELVEREX_NodeObject>.addObserver(Message.GET_ATTRIBUTE, OnGetAttribute);
-            MessageKit<TutorialMessageAnimatorState>.addObserver(MessageTexts.TUTORIAL_MESSAGE_ANIM_CALLBACK, MessageAnimatorCallback);
-            MessageKit.post(MessageTexts.START_TUTORIAL);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.PlayerArrivedOnCube, OnPlayerArrived);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.TriggerNodeWithAttribute, OnTriggerNode);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.ApplyAttributeToNode, OnApplyAttribute);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.GetAttributeFromNode, OnGetAttribute);
+            MessageKit<TutorialMessageAnimatorState>.addObserver(MessageType.TutorialAnimatorState, MessageAnimatorCallback);
+            MessageKit.post(MessageType.TutorialBegin);
             m_ExitButton.onClick.AddListener(OnClickExitButton);
             m_ExitButton.gameObject.SetActive(!Engine.IsFirstTime);
             m_LanguageButton.onClick.AddListener(OnClickLanguageButton);
@@ -50,11 +49,11 @@ namespace Jalvifen.Tutorial
 
         private void OnDestroy()
         {
-            MessageKit<WELVEREX_NodeObject>.removeObserver(Message.Player_ARRIVED, OnPlayerArrived);
-            MessageKit<WELVEREX_NodeObject>.removeObserver(Message.TRIGGER_NODE, OnTriggerNode);
-            MessageKit<WELVEREX_NodeObject>.removeObserver(Message.APPLY_ATTRIBUTE, OnApplyAttribute);
-            MessageKit<WELVEREX_NodeObject>.removeObserver(Message.GET_ATTRIBUTE, OnGetAttribute);
-            MessageKit<TutorialMessageAnimatorState>.removeObserver(MessageTexts.TUTORIAL_MESSAGE_ANIM_CALLBACK, MessageAnimatorCallback);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.PlayerArrivedOnCube, OnPlayerArrived);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.TriggerNodeWithAttribute, OnTriggerNode);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.ApplyAttributeToNode, OnApplyAttribute);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.GetAttributeFromNode, OnGetAttribute);
+            MessageKit<TutorialMessageAnimatorState>.removeObserver(MessageType.TutorialAnimatorState, MessageAnimatorCallback);
             TextDatabaseManager.OnTextDatabaseInit -= TranslateText;
         }
 
@@ -74,7 +73,7 @@ namespace Jalvifen.Tutorial
         {
             this.PlaySoundFx(SoundFxEvent.ButtonClose);
             m_ExitButton.interactable = false;
-            MessageKit.post(MessageTexts.SKIP_TUTORIAL);
+            MessageKit.post(MessageType.TutorialEnd);
             this.GoToMainMenu(false);
         }
 
@@ -155,7 +154,7 @@ namespace Jalvifen.Tutorial
             if (m_ComponentIndex > -1 && m_ComponentIndex < m_TutorialComponents.Length)
             {
                 m_TutorialComponents[m_ComponentIndex].Close();
-                MessageKit<int>.post(MessageTexts.COMPLETE_TUTORIAL_PART, m_ComponentIndex);
+                MessageKit<int>.post(MessageType.ShowHelpPanel, m_ComponentIndex);
             }
 
             m_ComponentIndex++;

@@ -1,5 +1,5 @@
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
 using Prime31.MessageKit;
 using UnityEngine;
 
@@ -30,7 +30,7 @@ namespace Jalvifen.UI
 			this.panel = panel;
 			this.panel.onPanelShow += OnPanelShow;
 			
-			MessageKit<float>.addObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+			MessageKit<float>.addObserver (MessageType.OnCameraZoomValueChanged, OnCameraZoomValueChanged);
 
 			return this;
 		}
@@ -39,7 +39,7 @@ namespace Jalvifen.UI
 		{
 			panel.onPanelShow -= OnPanelShow;
 			
-			MessageKit<float>.removeObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+			MessageKit<float>.removeObserver (MessageType.OnCameraZoomValueChanged, OnCameraZoomValueChanged);
 		}
 
 		private void OnPanelShow (bool isVisible)
@@ -49,7 +49,7 @@ namespace Jalvifen.UI
 
 		private void OnCameraZoomValueChanged (float orthographicSize)
 		{
-			transform.localScale = Vector3.one * Settings.UI.AttributeInfoUIZoomCurve.Evaluate(orthographicSize);
+			transform.localScale = Vector3.one * Engine.Settings.UI.AttributeInfoUIZoomCurve.Evaluate(orthographicSize);
 		}
 
 		private void Update ()

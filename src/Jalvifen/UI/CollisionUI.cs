@@ -18,13 +18,13 @@ namespace Jalvifen.UI
 
 		private void Awake()
 		{
-			MessageKit<Vector3, TRANSPOSE_DIRECTION>.addObserver(MessageId.LEVEL_PIECES_COLLISION, onCollision);
+			MessageKit<Vector3, TRANSPOSE_DIRECTION>.addObserver(MessageType.TranspotationMechanismCollision, onCollision);
 			m_animatorTriggerParamHash = Animator.StringToHash(m_animatorTriggerParamName);
 		}
 
 		private void OnDestroy()
 		{
-			MessageKit<Vector3, TRANSPOSE_DIRECTION>.removeObserver(MessageId.LEVEL_PIECES_COLLISION, onCollision);
+			MessageKit<Vector3, TRANSPOSE_DIRECTION>.removeObserver(MessageType.TranspotationMechanismCollision, onCollision);
 		}
 
 		private void onCollision(Vector3 point, TRANSPOSE_DIRECTION direction)

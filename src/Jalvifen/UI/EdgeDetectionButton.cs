@@ -1,4 +1,4 @@
-using Jalvifen.Framework.Engine;
+using Jalvifen.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -14,13 +14,13 @@ namespace Jalvifen.UI
 
 		private void Awake()
 		{
-			tickGameObject.SetActive(Settings.Camera.EdgeDetectionEnabled);
+			tickGameObject.SetActive(Engine.Settings.Camera.EdgeDetectionEnabled);
 		}
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			Settings.Camera.EdgeDetectionEnabled = !Settings.Camera.EdgeDetectionEnabled;
-			tickGameObject.SetActive(Settings.Camera.EdgeDetectionEnabled);
+			Engine.Settings.Camera.EdgeDetectionEnabled = !Engine.Settings.Camera.EdgeDetectionEnabled;
+			tickGameObject.SetActive(Engine.Settings.Camera.EdgeDetectionEnabled);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 using Jalvifen.Framework;
-using Jalvifen.Framework.Engine;
+using static Jalvifen.Framework.Engine;
 using Prime31.MessageKit;
 using UnityEngine;
 
@@ -14,19 +14,19 @@ namespace Jalvifen.UI
 			m_exitLevel = exitLevel;
 			gameObject.SetActive (true);
 
-			MessageKit<float>.addObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+			MessageKit<float>.addObserver (MessageType.OnCameraZoomValueChanged, OnCameraZoomValueChanged);
 
 			return this;
 		}
 
 		private void OnDestroy ()
 		{
-			MessageKit<float>.removeObserver (MessageId.ZOOM_LEVEL_UPDATE, OnCameraZoomValueChanged);
+			MessageKit<float>.removeObserver (MessageType.OnCameraZoomValueChanged, OnCameraZoomValueChanged);
 		}
 		
 		private void OnCameraZoomValueChanged (float orthographicSize)
 		{
-			transform.localScale = Vector3.one * Settings.UI.AttributeInfoUIZoomCurve.Evaluate(orthographicSize);
+			transform.localScale = Vector3.one * Engine.Settings.UI.AttributeInfoUIZoomCurve.Evaluate(orthographicSize);
 		}
 
 		private void Update ()
@@ -42,7 +42,7 @@ namespace Jalvifen.UI
 			}
 			
 			transform.position = m_exitLevel.GetExitPoint().ToScreenPosition();
-			transform.Rotate (transform.forward, Settings.UI.ExitInfoItemRotationSpeed * Time.deltaTime);
+			transform.Rotate (transform.forward, Engine.Settings.UI.ExitInfoItemRotationSpeed * Time.deltaTime);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using Prime31.MessageKit;
 using Jalvifen.Framework;
 using Jalvifen.Audio;
-using Jalvifen.Events;
 using UnityEngine;
 
 namespace Jalvifen.UI
@@ -25,10 +24,10 @@ namespace Jalvifen.UI
       switch (m_WarningType)
       {
         case WarningType.TryToUseAnInactiveNode:
-          m_Message = MessageId.TryToUseAnInactiveNode;
+          m_Message = MessageType.TryToUseAnInactiveNode;
           break;
         case WarningType.ExitObstacle:
-          m_Message = MessageId.ExitObstacle;
+          m_Message = MessageType.TeleportationExitObstacle;
           break;
       }
 

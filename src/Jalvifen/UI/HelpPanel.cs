@@ -1,6 +1,5 @@
 using Prime31.MessageKit;
 using Jalvifen.Framework;
-using Jalvifen.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using beyond.Inputs;
@@ -32,22 +31,22 @@ namespace Jalvifen.UI
       m_CloseButton.onClick.AddListener(Close);
       m_NextButton.onClick.AddListener(Close);
       
-      MessageKit.addObserver(MessageId.HintTutorialShouldStart, PrepareForTutorial);
-      MessageKit.addObserver(MessageId.HintTutorialShouldExit, ExitTutorial);
+      MessageKit.addObserver(MessageType.TutorialBegin, PrepareForTutorial);
+      MessageKit.addObserver(MessageType.TutorialEnd, ExitTutorial);
       
-      MessageKit.addObserver(MessageId.HelpPanelShouldOpen, Open);
-      MessageKit<int>.addObserver(MessageId.HelpPanelShouldOpen, RevealItem);
+      MessageKit.addObserver(MessageType.ShowHelpPanel, Open);
+      MessageKit<int>.addObserver(MessageType.ShowHelpPanel, RevealItem);
       
       DeviceOrientationManager.onApplicationDeviceOrientationChanged += OnApplicationDeviceOrientationChanged;
     }
     
     void OnDestroy()
     {
-      MessageKit.removeObserver(MessageId.HintTutorialShouldStart, PrepareForTutorial);
-      MessageKit.removeObserver(MessageId.HintTutorialShouldExit, ExitTutorial);
+      MessageKit.removeObserver(MessageType.TutorialBegin, PrepareForTutorial);
+      MessageKit.removeObserver(MessageType.TutorialEnd, ExitTutorial);
 
-      MessageKit.removeObserver(MessageId.HelpPanelShouldOpen, Open);
-      MessageKit<int>.removeObserver(MessageId.HelpPanelShouldOpen, RevealItem);
+      MessageKit.removeObserver(MessageType.ShowHelpPanel, Open);
+      MessageKit<int>.removeObserver(MessageType.ShowHelpPanel, RevealItem);
       
       DeviceOrientationManager.onApplicationDeviceOrientationChanged -= OnApplicationDeviceOrientationChanged;
     }
@@ -143,7 +142,7 @@ namespace Jalvifen.UI
         {
           if (Engine.IsFirstTime)
           {
-            MessageKit.post(MessageId.HintTutorialShouldExit);
+            MessageKit.post(MessageType.TutorialEnd);
             this.GoToMainMenu(checkpointlod: false);
           }
           else

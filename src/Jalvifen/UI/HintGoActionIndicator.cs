@@ -1,5 +1,5 @@
 using Jalvifen.HintSystem;
-using Jalvifen.HintSystem.ActionList;
+using static Jalvifen.HintSystem.ActionList;
 using Prime31.MessageKit;
 using UnityEngine;
 
@@ -19,16 +19,16 @@ namespace Jalvifen.UI
 			goIndicator = gameObject;
 			hideIndicator();
 
-			MessageKit<Action>.addObserver(MessageId.HintActionBegin, showIndicator);
-			MessageKit.addObserver(MessageId.BeginHintSession, hideIndicator);
-			MessageKit.addObserver(MessageId.EndHintSession, hideIndicator);
+			MessageKit<Action>.addObserver(MessageType.Hint, showIndicator);
+			MessageKit.addObserver(MessageType.HintBegin, hideIndicator);
+			MessageKit.addObserver(MessageType.HintEnd, hideIndicator);
 		}
 
 		private void OnDestroy()
 		{
-			MessageKit<Action>.removeObserver(MessageId.HintActionBegin, showIndicator);
-			MessageKit.removeObserver(MessageId.BeginHintSession, hideIndicator);
-			MessageKit.removeObserver(MessageId.EndHintSession, hideIndicator);
+			MessageKit<Action>.removeObserver(MessageType.Hint, showIndicator);
+			MessageKit.removeObserver(MessageType.HintBegin, hideIndicator);
+			MessageKit.removeObserver(MessageType.HintEnd, hideIndicator);
 		}
 
 		private void showIndicator(Action action)

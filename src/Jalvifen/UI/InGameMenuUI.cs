@@ -48,7 +48,7 @@ namespace Jalvifen.UI
         void toggleBar()
         {
             barIsHidden = !barIsHidden;
-            this.PlaySoundFx(barIsHidden ? SoundFxEvent.UiInGameMenuHide : SoundFxEvent.UiInGameMenuShow);
+            this.PlaySoundFx(barIsHidden ? SoundFxEvent.MenuClose : SoundFxEvent.MenuOpen);
             barAnimator.SetBool(MENU_IS_HIDDEN_BOOL_ANIM_ID, barIsHidden);
         }
 

@@ -16,7 +16,7 @@ namespace Jalvifen.UI
 			if (eventData.button == PointerEventData.InputButton.Left)
 			{
 				this.PlaySoundFx(SoundFxEvent.ButtonUi);
-				MessageKit.post(MessageId.OpenInstructions);
+				MessageKit.post(MessageType.ShowInstructionsPanel);
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 using Prime31.MessageKit;
 using Jalvifen.Framework;
-using Jalvifen.Events;
 using UnityEngine;
 using WELVEREX.UI;
 
@@ -36,14 +35,14 @@ namespace Jalvifen.UI
       m_dragSnapper.onSnapToItemCompleted += m_selectedItemIndicatorWithToggles.SelectToggle;
 
       // SET UP POST AND SUBSCRIBE CALLBACKS
-      MessageKit<InstructionPanel>.addObserver(MessageId.InstructionPanelShouldOpen, showInstructionPanel);
+      MessageKit<InstructionPanel>.addObserver(MessageType.ShowInstructionsPanel, showInstructionPanel);
     }
 
     void OnDestroy()
     {
       m_dragSnapper.onSnapToItemCompleted -= m_selectedItemIndicatorWithToggles.SelectToggle;
       
-      MessageKit<InstructionPanel>.removeObserver(MessageId.InstructionPanelShouldOpen, showInstructionPanel);
+      MessageKit<InstructionPanel>.removeObserver(MessageType.ShowInstructionsPanel, showInstructionPanel);
     }
 
     // SHOWS AN INSTRUCTION PANEL.
@@ -56,7 +55,7 @@ namespace Jalvifen.UI
       m_dragSnapper.ShowItem((int)panel);
 
       // PUSH MESSAGE FOR OTHERS TO KNOW.
-      MessageKit<bool>.post(MessageId.ShouldPauseGame, true);
+      MessageKit<bool>.post(MessageType.ActivateCameraBlur, true);
     }
 
     // HIDE INSTRUCTION PANEL.
@@ -66,7 +65,7 @@ namespace Jalvifen.UI
       m_Animator.SetBool(OPEN_BOOL_ANIM_PARAM_ID, false);
 
       // PUSH MESSAGE FOR OTHERS TO KNOW.
-      MessageKit<bool>.post(MessageId.ShouldPauseGame, false);
+      MessageKit<bool>.post(MessageType.ActivateCameraBlur, false);
     }
   }
 }

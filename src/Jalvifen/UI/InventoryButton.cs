@@ -22,17 +22,17 @@ namespace Jalvifen.UI
 				return;
 			}
 
-			MessageKit<NodeMechanismBehaviour>.addObserver (MessageId.MECHANISM_PICKED_UP, FillAnimation);
-			MessageKit.addObserver (MessageId.MECHANISM_PLACED, EmptyAnimation);
-			MessageKit.addObserver (MessageId.PIECE_EXTRACTED_FROM_INVENTORY, EmptyAnimation);
+			MessageKit<NodeMechanismBehaviour>.addObserver (MessageType.AddMechanismToInventory, FillAnimation);
+			MessageKit.addObserver (MessageType.ApplyMechanismFromInventory, EmptyAnimation);
+			MessageKit.addObserver (MessageType.ClearInventroy, EmptyAnimation);
 			EmptyAnimation ();
 		}
 
 		void OnDestroy ()
 		{
-			MessageKit <NodeMechanismBehaviour>.removeObserver (MessageId.MECHANISM_PICKED_UP, FillAnimation);
-			MessageKit.removeObserver (MessageId.MECHANISM_PLACED, EmptyAnimation);
-			MessageKit.removeObserver (MessageId.PIECE_EXTRACTED_FROM_INVENTORY, EmptyAnimation);
+			MessageKit <NodeMechanismBehaviour>.removeObserver (MessageType.AddMechanismToInventory, FillAnimation);
+			MessageKit.removeObserver (MessageType.ApplyMechanismFromInventory, EmptyAnimation);
+			MessageKit.removeObserver (MessageType.ClearInventroy, EmptyAnimation);
 			
 		}
 

@@ -22,16 +22,16 @@ namespace Jalvifen.UI
 		// Use this for initialization
 		void Awake ()
 		{
-			MessageKit <NodeMechanismBehaviour>.addObserver (MessageId.MECHANISM_PICKED_UP, SetAttribute);
-			MessageKit.addObserver (MessageId.MECHANISM_PLACED, UnsetAttribute);
+			MessageKit <NodeMechanismBehaviour>.addObserver (MessageType.AddMechanismToInventory, SetAttribute);
+			MessageKit.addObserver (MessageType.ApplyMechanismFromInventory, UnsetAttribute);
 			UnsetAttribute ();
 			Hide ();
 		}
 
 		void OnDestroy ()
 		{
-			MessageKit <NodeMechanismBehaviour>.removeObserver (MessageId.MECHANISM_PICKED_UP, SetAttribute);
-			MessageKit.removeObserver (MessageId.MECHANISM_PLACED, UnsetAttribute);
+			MessageKit <NodeMechanismBehaviour>.removeObserver (MessageType.AddMechanismToInventory, SetAttribute);
+			MessageKit.removeObserver (MessageType.ApplyMechanismFromInventory, UnsetAttribute);
 		}
 
 		private void SetAttribute (NodeMechanismBehaviour nodeMechanismBehaviour)

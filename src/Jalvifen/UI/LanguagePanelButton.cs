@@ -1,5 +1,4 @@
 using Prime31.MessageKit;
-using Jalvifen.Events;
 
 namespace Jalvifen.UI
 {
@@ -7,7 +6,7 @@ namespace Jalvifen.UI
   {
     protected override void OnClick()
     {
-      MessageKit.post(MessageId.SelectLanguagePanelWasClicked);
+      MessageKit.post(MessageType.OpenLanguagePanel);
     }
   }
 }

@@ -1,7 +1,6 @@
 using Prime31.MessageKit;
-using Jalvifen.Events;
 using Jalvifen.HintSystem;
-using Jalvifen.HintSystem.ActionList;
+using static Jalvifen.HintSystem.ActionList;
 using UnityEngine;
 
 namespace Jalvifen.UI
@@ -20,16 +19,16 @@ namespace Jalvifen.UI
       s_Instance = this;
       HideAll();
       
-      MessageKit<Action>.addObserver(MessageId.ShowPlayerIndicator, ProcessShowIndicator);
-      MessageKit.addObserver(MessageId.PlayerFinishedActionOnNode, HideAll);
-      MessageKit.addObserver(MessageId.HideNextActionIndicator, HideAll);
+      MessageKit<Action>.addObserver(MessageType.Hint, ProcessShowIndicator);
+      MessageKit.addObserver(MessageType.HintActionCompleted, HideAll);
+      MessageKit.addObserver(MessageType.HintEnd, HideAll);
     }
 
     void OnDestroy()
     {
-      MessageKit<Action>.removeObserver(MessageId.ShowPlayerIndicator, ProcessShowIndicator);
-      MessageKit.removeObserver(MessageId.PlayerFinishedActionOnNode, HideAll);
-      MessageKit.removeObserver(MessageId.HideNextActionIndicator, HideAll);
+      MessageKit<Action>.removeObserver(MessageType.Hint, ProcessShowIndicator);
+      MessageKit.removeObserver(MessageType.HintActionCompleted, HideAll);
+      MessageKit.removeObserver(MessageType.HintEnd, HideAll);
     }
 
     void ProcessShowIndicator(Action action)

@@ -1,7 +1,6 @@
 using Prime31.MessageKit;
 using Jalvifen.Framework;
 using Jalvifen.Audio;
-using Jalvifen.Events;
 
 namespace Jalvifen.UI
 {
@@ -10,7 +9,7 @@ namespace Jalvifen.UI
     protected override void OnClick()
     {
       this.PlaySoundFx(SoundFxEvent.ButtonUi);
-      MessageKit.post(MessageId.ResetProgressPanelIsOpen);
+      MessageKit.post(MessageType.OpenResetProgressPanel);
     }
   }
 }

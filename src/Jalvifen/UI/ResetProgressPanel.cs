@@ -1,6 +1,5 @@
 using Prime31.MessageKit;
 using Jalvifen.Framework;
-using Jalvifen.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,7 +27,7 @@ namespace Jalvifen.UI
 
     void Awake()
     {
-      MessageKit.addObserver(MessageId.ResetProgressPanelIsOpen, Open);
+      MessageKit.addObserver(MessageType.OpenResetProgressPanel, Open);
       m_CloseButton.onClick.AddListener(OnCloseButton);
       
       m_State = State.Idle;
@@ -38,7 +37,7 @@ namespace Jalvifen.UI
     
     void OnDestroy()
     {
-      MessageKit.removeObserver(MessageId.ResetProgressPanelIsOpen, Open);
+      MessageKit.removeObserver(MessageType.OpenResetProgressPanel, Open);
       
       m_ResetHoldElement.onPointerDownBegin -= OnPointerDownBegin;
     }

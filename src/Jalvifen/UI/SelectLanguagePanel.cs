@@ -1,5 +1,4 @@
 using Prime31.MessageKit;
-using Jalvifen.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,7 +12,7 @@ namespace Jalvifen.UI
     
     void Awake()
     {
-      MessageKit.addObserver(MessageId.SelectLanguagePanelWasClicked, Open);
+      MessageKit.addObserver(MessageType.OpenLanguagePanel, Open);
       m_CloseButton.onClick.AddListener(OnCloseButton);
 
       var buttons = m_LanguageButtonsContainer.GetComponentsInChildren<SelectLanguageButton>();
@@ -26,7 +25,7 @@ namespace Jalvifen.UI
 
     void OnDestroy()
     {
-      MessageKit.removeObserver(MessageId.SelectLanguagePanelWasClicked, Open);
+      MessageKit.removeObserver(MessageType.OpenLanguagePanel, Open);
     }
     
     void Open()

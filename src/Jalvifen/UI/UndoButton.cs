@@ -58,7 +58,7 @@ namespace Jalvifen.UI
 				return;
 			}
 
-			MessageKit.post(MessageId.LEVEL_UNDO);
+			MessageKit.post(MessageType.UndoEvent);
 		}
 
 		protected override void OnClick()

@@ -1,0 +1,30 @@
+// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep their text and font (nothing is drawn),
+// TMP_FontAsset is a plain asset, TMP_InputValidator the base of the game's input validators.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        [SerializeField] protected TMP_FontAsset m_fontAsset;
+
+        public virtual string text { get { return m_text; } set { m_text = value; } }
+
+        public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; } }
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    public class TMP_FontAsset : ScriptableObject
+    {
+    }
+
+    public abstract class TMP_InputValidator : ScriptableObject
+    {
+        public abstract char Validate(ref string text, ref int pos, char ch);
+    }
+}

@@ -1,0 +1,155 @@
+// Stand-in for Unity's Application, Screen, SystemInfo and PlayerPrefs. The data folder is set by the host
+// (EngineLoop.DataFolder, default ./save); PlayerPrefs live in a file there so that they survive a restart.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public static class Application
+    {
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                Directory.CreateDirectory(EngineLoop.DataFolder);
+                return Path.GetFullPath(EngineLoop.DataFolder);
+            }
+        }
+
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        public static string version { get { return "1.0"; } }
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+
+        public static bool isPlaying { get { return true; } }
+
+        public static bool isEditor { get { return false; } }
+
+        public static bool isMobilePlatform { get { return false; } }
+
+        /// <summary>The URLs the game asked to open (nothing is opened here).</summary>
+        public static readonly List<string> OpenedUrls = new List<string>();
+
+        public static void OpenURL(string url)
+        {
+            OpenedUrls.Add(url);
+            Debug.Log("OpenURL " + url);
+        }
+
+        public static void Quit() { EngineLoop.QuitRequested = true; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class Screen
+    {
+        public static int width { get; internal set; } = 1080;
+
+        public static int height { get; internal set; } = 1920;
+
+        public static float dpi { get; internal set; } = 326f;
+
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+
+        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
+
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+    }
+
+    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
+
+        public static string deviceModel { get { return "stand-in"; } }
+
+        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+    }
+
+    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+
+    public static class PlayerPrefs
+    {
+        private static Dictionary<string, JsonElement> s_Values;
+        private static string s_File;
+
+        private static Dictionary<string, JsonElement> Values
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+                if (s_Values == null || s_File != file)
+                {
+                    s_File = file;
+                    s_Values = File.Exists(file)
+                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))
+                        : new Dictionary<string, JsonElement>();
+                }
+                return s_Values;
+            }
+        }
+
+        private static void Set(string key, object value)
+        {
+            Values[key] = JsonSerializer.SerializeToElement(value);
+            Save();
+        }
+
+        public static void Save() { File.WriteAllText(s_File ?? Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Values)); }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
+        }
+
+        public static void SetInt(string key, int value) { Set(key, value); }
+
+        public static void SetFloat(string key, float value) { Set(key, value); }
+
+        public static void SetString(string key, string value) { Set(key, value); }
+
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+
+        public static void DeleteAll() { Values.Clear(); Save(); }
+
+        internal static void Forget() { s_Values = null; }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for Unity's Vector4 (UnityEngine): the homogeneous 4-vector that Matrix4x4 columns and
+// projection (Matrix4x4 * Vector4) use.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+    }
+}
