@@ -33,7 +33,7 @@ namespace Host
         }
     }
 
-    /// <summary>One command a line: wait, tap, swipe, drag, pinch, wheel, key, click, hold, show, quit.</summary>
+    /// <summary>One command a line: wait, tap, swipe, drag, pinch, wheel, key, click, hold, level, show, quit.</summary>
     public sealed class Commands
     {
         private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -47,6 +47,7 @@ namespace Host
                 case "wait": EngineLoop.Run(F(p[1])); break;
                 case "show": Show.Print(Console.Out); break;
                 case "quit": EngineLoop.QuitRequested = true; break;
+                case "level": LevelScene.GoTo(p[1]); EngineLoop.Step(); break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true));
                     EngineLoop.Step();

@@ -25,7 +25,7 @@ public class WELVEREX_NodeObject : MonoBehaviour
     [SerializeField]
     private int id;
 
-    public int Id => id;
+    public int Id { get => id; set => id = value; }
 
 
     public int gCost { get; set; }

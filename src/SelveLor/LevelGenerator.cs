@@ -143,11 +143,14 @@ namespace SelveLor
                         rotation = nodeObject.transform.rotation
                     }
             };
+            obj.SetActive( false );
 
             obj.AddComponent<MeshFilter>().mesh = nodeMesh;
             obj.AddComponent<MeshRenderer>().material = material;
+            obj.AddComponent<BoxCollider>();
 
             var node = obj.AddComponent<WELVEREX_NodeObject>();
+            node.Id = nodeObject.id;
 
             nodeList.Add( node );
 
@@ -159,6 +162,7 @@ namespace SelveLor
             var node = CreateNode( nodeObject, moveableMat );
 
             node.gameObject.AddComponent<NodeMechanismTrigger>();
+            node.gameObject.SetActive( true );
 
             if( nodeObject.mechanismType != MECHANISM_TYPE.NULL )
             {
@@ -188,6 +192,7 @@ namespace SelveLor
         private void CreateStaticNode( NodeObject nodeObject )
         {
             var node = CreateNode( nodeObject, staticMat );
+            node.gameObject.SetActive( true );
 
             if( nodeObject.hasButton )
             {

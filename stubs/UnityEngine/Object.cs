@@ -113,7 +113,10 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<GameObject> created)
         {
+            bool ui = EngineLoop.BuildingUI;
+            EngineLoop.BuildingUI = source.transform is RectTransform;
             var go = new GameObject(source.name, source.activeSelf);
+            EngineLoop.BuildingUI = ui;
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;

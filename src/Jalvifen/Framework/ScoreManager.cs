@@ -86,7 +86,7 @@ namespace Jalvifen.Framework
             managerState = ManagerState.Recording;
             m_currentLevel = level;
             m_CurrentSolution.Length = 0;
-            m_CurrentLevelMinJumps = level.MinimumJumps;
+            m_CurrentLevelMinJumps = level != null ? level.MinimumJumps : 0;
         }
 
         public void StopRecording()

@@ -1,5 +1,5 @@
 /*
- * Scene component whose Start method has an empty body.
+ * Scene component whose Start hands the Social-based service to GameCenterManager and initialises it.
  */
 using UnityEngine;
 
@@ -9,6 +9,8 @@ namespace Jalvifen.SocialTools
 	{
 		private void Start()
 		{
+			GameCenterManager.manager = new SocialGameCenterManager();
+			GameCenterManager.Init();
 		}
 	}
 }

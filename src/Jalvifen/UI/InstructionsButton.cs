@@ -16,7 +16,7 @@ namespace Jalvifen.UI
 			if (eventData.button == PointerEventData.InputButton.Left)
 			{
 				this.PlaySoundFx(SoundFxEvent.ButtonUi);
-				MessageKit.post(MessageType.ShowInstructionsPanel);
+				MessageKit<InstructionsUI.InstructionPanel>.post(MessageType.ShowInstructionsPanel, InstructionsUI.InstructionPanel.TapInstructions);
 			}
 		}
 	}

@@ -20,7 +20,7 @@ namespace Jalvifen.UI
         }
 
 
-        private static Queue<ExitAction> s_CurrentAction = new Queue<ExitAction>();
+        private static Stack<ExitAction> s_CurrentAction = new Stack<ExitAction>();
 
 
         public static void Clear()
@@ -30,14 +30,14 @@ namespace Jalvifen.UI
 
         public static void AddExitAction(Action action, string id)
         {
-            s_CurrentAction.Enqueue(new ExitAction(id, action));
+            s_CurrentAction.Push(new ExitAction(id, action));
         }
 
         public static void RemoveLastAction(string id)
         {
             if (s_CurrentAction.Count == 0) return;
             if (s_CurrentAction.Peek().id == id)
-                s_CurrentAction.Dequeue();
+                s_CurrentAction.Pop();
         }
 
         public static bool hasExitActionInQueue
@@ -51,7 +51,7 @@ namespace Jalvifen.UI
             if(Input.GetKeyDown(KeyCode.Escape))
             {
                 if (s_CurrentAction.Count == 0) return;
-                ExitAction exitAction = s_CurrentAction.Dequeue();
+                ExitAction exitAction = s_CurrentAction.Pop();
                 if(exitAction.action != null)
                     exitAction.action.Invoke();
 

@@ -127,7 +127,8 @@ namespace UnityEngine.EventSystems
         /// with a Button, Toggle or pointer handler; objects that a disabled Canvas or a non-blocking CanvasGroup
         /// hides are skipped). Sends pointer enter, down, up and click; Button and Toggle act in their own
         /// OnPointerClick. Prints "click: no active object NAME" and does nothing when there is no such object or
-        /// while EventSystem.current is null (the event system is off while a level loads).
+        /// while EventSystem.current is null (the event system is off while a level loads). "NAME#N" is the Nth such
+        /// object (the copies that the game makes from a template all carry the template's name plus "(Clone)").
         /// </summary>
         public static void Click(string objectName)
         {
@@ -158,11 +159,14 @@ namespace UnityEngine.EventSystems
         private static GameObject FindTarget(string objectName)
         {
             GameObject target = null;
+            int hash = objectName.LastIndexOf('#'), skip = 0;
+            string name = hash > 0 && int.TryParse(objectName.Substring(hash + 1), out skip) && skip > 0 ? objectName.Substring(0, hash) : objectName;
+            skip = name == objectName ? 0 : skip - 1;
             if (current != null)
             {
-                List<GameObject> found = EngineLoop.LiveObjects().Where(g => g.name == objectName && g.activeInHierarchy && Reachable(g)).ToList();
-                target = found.FirstOrDefault(g => g.GetComponents<IEventSystemHandler>().Any(Enabled))
-                    ?? found.FirstOrDefault();
+                List<GameObject> found = EngineLoop.LiveObjects().Where(g => g.name == name && g.activeInHierarchy && Reachable(g)).ToList();
+                target = found.Where(g => g.GetComponents<IEventSystemHandler>().Any(Enabled)).Skip(skip).FirstOrDefault()
+                    ?? found.Skip(skip).FirstOrDefault();
             }
             if (target == null) Console.WriteLine("click: no active object " + objectName);
             return target;

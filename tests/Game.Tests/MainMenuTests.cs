@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Jalvifen.Framework;
+using Jalvifen.Settings;
+using LitJson;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MainMenuTests
+    {
+        [Fact]
+        public void AReturningPlayerOpensAGroupAndLoadsALevelOrContinues()
+        {
+            string data = Session.NewDataFolder();
+            Session.RunHost(data, "wait 15\n");
+            JsonData saved = JsonMapper.ToObject(Session.SaveFile(data));
+            saved["m_IsFirstTime"] = false;
+            saved["m_CurrentLevel"] = "L_1_2";
+            saved["m_levelStatsDictionary"]["L_1_1"]["Status"] = 3;
+            saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 80;
+            saved["m_levelStatsDictionary"]["L_1_2"] = JsonMapper.ToObject("{\"LevelId\":\"L_1_2\",\"Status\":1}");
+            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
+
+            string[] shows = Session.RunHost(data, "wait 15\nshow\nclick Group2\nwait 1\nshow\nclick Group1\nwait 1\nshow\n"
+                + "click LevelButton(Clone)#3\nwait 1\nclick LevelButton(Clone)#2\nwait 3\nshow\n").Split("scene: ");
+            string continued = Session.RunHost(data, "wait 15\nclick ContinueButton\nwait 3\nshow\n");
+
+            Assert.Contains("menu: group Group1 Steps: open [x--]", shows[1]);
+            Assert.Contains("menu: group Group2 Cubes: locked [--]", shows[1]);
+            Assert.Contains("menu: bars Group2Connector: 2", shows[1]);
+            Assert.Contains("text ContinueTitle: 1-2", shows[1]);
+            Assert.Contains("menu: locked (4008)", shows[1]);
+            Assert.DoesNotContain("menu: list", shows[2]);
+            Assert.Contains("menu: list Steps", shows[3]);
+            Assert.Contains("#1 Level_1_1: open, stars 2/3, best 80", shows[3]);
+            Assert.Contains("#2 Level_1_2: open", shows[3]);
+            Assert.Contains("#3 Level_1_3: locked\nmenu: locked (4008)", shows[3].Replace("\r", ""));
+            Assert.StartsWith("Level_1_2", shows[4]);
+            Assert.Contains("scene: Level_1_2", continued);
+            Assert.DoesNotContain("Exception", string.Concat(shows) + continued);
+        }
+
+        [Fact]
+        public void GroupsOpenStarsAndTheNextLevelFollowTheSavedProgress()
+        {
+            Session.StartInProcess();
+            LevelGroupsSettings levels = Engine.Settings.Level;
+            LevelGroupSettings steps = levels.GetGroup(1), cubes = levels.GetGroup(2);
+            FieldInfo field = typeof(Engine).GetField("m_gameStats", BindingFlags.Instance | BindingFlags.NonPublic);
+            object played = field.GetValue(Engine.Instance);
+            try
+            {
+                field.SetValue(Engine.Instance, JsonMapper.ToObject<GameStats>("{\"m_levelStatsDictionary\":{"
+                    + "\"L_1_1\":{\"Status\":3},\"L_1_2\":{\"Status\":1},\"L_1_3\":{\"Status\":3}},\"m_groupStats\":[1]}"));
+
+                Assert.Equal(1, steps.CompletedAndSkippedLevelsCount);
+                Assert.False(cubes.IsUnlocked);
+                Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { 40, 50, 80, 100 }.Select(s => Engine.GetLevelStars(steps.FirstLevel, s)));
+
+                Engine.GetLevelStats(steps.GetLevel(2)).Status = 2;
+
+                Assert.Equal(3, steps.CompletedAndSkippedLevelsCount);
+                Assert.True(cubes.IsUnlocked);
+                Assert.Same(steps.GetLevel(2), steps.FirstLevel.NextAvailableLevel());
+                Assert.Same(levels.DefaultLoadLevel, steps.GetLevel(3).NextAvailableLevel());
+            }
+            finally
+            {
+                field.SetValue(Engine.Instance, played);
+            }
+        }
+    }
+}
