@@ -45,6 +45,7 @@ namespace Host
             var portal = new GameObject("PortalFx");
             portal.AddComponent<Animator>();
             EngineLoop.RegisterAsset("Prefabs/PortalFx", portal.AddComponent<PortalFx>());
+            Mechanics.RegisterPrefabs();
             EngineLoop.BuildingAssets = false;
         }
 
@@ -56,12 +57,8 @@ namespace Host
             Scenes.Set(s_Engine.AddComponent<Engine>(), "m_PCSettings", settings);
             Scenes.Set(s_Engine.GetComponent<Engine>(), "m_MobileSettings", settings);
             s_Player = Player();
-            s_Camera = new GameObject("Main Camera Rig");
-            GameObject camera = Child("Main Camera", s_Camera.transform);
-            camera.tag = "MainCamera";
-            Camera cam = camera.AddComponent<Camera>();
-            cam.orthographic = true;
-            cam.orthographicSize = 5f;
+            Mechanics.PlayerParts(s_Player);
+            s_Camera = CameraRig.Prefab();
             s_Exit = Exit();
             EngineLoop.BuildingAssets = false;
             foreach (Level level in Scenes.Levels(settings))
@@ -79,6 +76,7 @@ namespace Host
             InteractWithWorldInterface world = Child("InteractWithWorldInterface", engine.transform).AddComponent<InteractWithWorldInterface>();
             Scenes.Set(world, "layerMask", (LayerMask)((1 << NodeLayer) | (1 << PortalLayer)));
             Scenes.Set(world, "hintSystemManager", hints);
+            CameraRig.BuildBootParts(engine);
         }
 
         public static LevelData Read(string json)
@@ -90,7 +88,7 @@ namespace Host
             return data;
         }
 
-        private static void Build(string json)
+        internal static void Build(string json)
         {
             LevelData data = Read(json);
             var design = new Dictionary<int, NodeObject>();
@@ -115,6 +113,8 @@ namespace Host
                 Scenes.Set(exit.GetComponentInChildren<WELVEREX_NodeObject>(), "id", nodeData.id);
             }
 
+            CameraRig.BuildLimits(design.Values.Select(n => n.transform.position));
+            ProgressUI.PlaceDetectors(json);
             LevelGenerator generator = new GameObject("LevelGenerator").AddComponent<LevelGenerator>();
             generator.engine = s_Engine;
             generator.playerPrefab = s_Player;
@@ -125,6 +125,7 @@ namespace Host
             generator.moveableMat = Resources.Load<Material>("Materials/Moveable");
             generator.staticMat = Resources.Load<Material>("Materials/Static");
             generator.exitMat = Resources.Load<Material>("Materials/Exit");
+            Mechanics.SetPrefabs(generator);
         }
 
         // The player: PlayerAgent with its lerp and animators, a collider and a kinematic body for the triggers.
@@ -195,7 +196,7 @@ namespace Host
             CurrentJumpsUi counter = jumps.AddComponent<CurrentJumpsUi>();
             FadeCanvasGroupUI jumpsFade = jumps.AddComponent<FadeCanvasGroupUI>();
             jumpsFade.canvasGroup = jumps.AddComponent<CanvasGroup>();
-            GameObject pin = Child("PinButton", jumps.transform, 0f, -100f);
+            GameObject pin = Child("PinButton", bar.transform, 400f, -100f);
             pin.AddComponent<Image>();
             Scenes.Set(counter, "m_CurrentJumpsTMPro", new[] { Child("CurrentJumps", jumps.transform).AddComponent<TextMeshProUGUI>() });
             Scenes.Set(counter, "m_MinJumpsTMPro", new[] { Child("MinimumJumps", jumps.transform, 60f, 0f).AddComponent<TextMeshProUGUI>() });
@@ -204,6 +205,7 @@ namespace Host
             Scenes.Set(counter, "m_PinnedImage", Child("Pinned", pin.transform));
             Scenes.Set(counter, "m_FadeCanvas", jumpsFade);
             Scenes.Set(menu, "m_CurrentJumpsUi", counter);
+            InGameSettings.Build(root.transform, bar, menuButton);
 
             GameObject target = Child("TapTarget", root.transform);
             FadeMeshFX dot = target.AddComponent<FadeMeshFX>();
@@ -225,6 +227,9 @@ namespace Host
             Scenes.Set(completeUI, "m_Panel", panel);
             Scenes.Set(completeUI, "m_ScoreTMPro", Child("Score", panel.transform).AddComponent<TextMeshProUGUI>());
             panel.SetActive(false);
+            CameraRig.BuildHud(root);
+            TutorialScene.HintParts(root.transform);
+            Mechanics.HudParts(root.transform);
             return root;
         }
 

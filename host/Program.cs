@@ -48,6 +48,7 @@ namespace Host
                 case "show": Show.Print(Console.Out); break;
                 case "quit": EngineLoop.QuitRequested = true; break;
                 case "level": LevelScene.GoTo(p[1]); EngineLoop.Step(); break;
+                case "hint": Prime31.MessageKit.MessageKit.post(Jalvifen.MessageType.HintBegin); EngineLoop.Step(); break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true));
                     EngineLoop.Step();
@@ -67,7 +68,7 @@ namespace Host
                     break;
                 case "pinch": Pinch(new Vector2(F(p[1]), F(p[2])), F(p[3])); break;
                 case "click": UnityEngine.EventSystems.EventSystem.Click(p[1]); EngineLoop.Step(); break;
-                case "hold": UnityEngine.EventSystems.EventSystem.Hold(p[1], F(p[2])); break;
+                case "hold": UnityEngine.EventSystems.EventSystem.Hold(p[1], F(p[2]), p.Length > 3 && p[3] == "show" ? () => Show.Print(Console.Out) : (Action)null); break;
                 default: Console.WriteLine("? unknown command: " + p[0]); break;
             }
         }

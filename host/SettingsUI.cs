@@ -33,6 +33,7 @@ namespace Host
             // Nothing in the game's code loads the credits scene: this button stands in for the scene's wiring.
             BootExtras.Button("CreditsButton", panel).onClick.AddListener(() => MessageKit<string>.post(MessageType.GoToLevel, CreditsScene));
             BootExtras.Button("AudioTestButton", panel).gameObject.AddComponent<AudioTestSceneButton>();
+            ProgressUI.Build(parent, panel);
             Sounding("SettingsCloseButton", panel, SoundFxEvent.MenuClose).onClick.AddListener(settings.Close);
 
             BuildLanguagePanel(parent);

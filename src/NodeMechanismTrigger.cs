@@ -59,11 +59,17 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         cubeTrailFx = Instantiate(Jalvifen.Framework.Engine.Settings.DynamicCubeSettings.CubeTrailFX, thisNodeObject.transform);
 
         MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver(MessageType.UndoEvent, OnUndoEvent);
+        MessageKit<int, Action<bool>>.addObserver(MessageType.TriggerNodeWithAttributeValidation, validateTrigger);
+        MessageKit<int, Action<bool>>.addObserver(MessageType.GetAttributeFromNodeValidation, validateGetAttribute);
+        MessageKit<int, Action<bool>>.addObserver(MessageType.ApplyAttributeToNodeValidation, validateAppyAttribute);
     }
 
     void OnDestroy()
     {
         MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver(MessageType.UndoEvent, OnUndoEvent);
+        MessageKit<int, Action<bool>>.removeObserver(MessageType.TriggerNodeWithAttributeValidation, validateTrigger);
+        MessageKit<int, Action<bool>>.removeObserver(MessageType.GetAttributeFromNodeValidation, validateGetAttribute);
+        MessageKit<int, Action<bool>>.removeObserver(MessageType.ApplyAttributeToNodeValidation, validateAppyAttribute);
     }
 
     void validateTrigger(int nodeId, Action<bool> callback)

@@ -272,6 +272,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
     {
         if (lerpTransform.isAnimate || isAnimate)
         {
+            s_InProgressCount--;
             return;
         }
 
@@ -324,7 +325,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
                 rayHitId = 3;
             }
 
-            if (direction == TRANSPOSE_DIRECTION.HORIZONTAL_X)
+            if (rayHitId == 0 && direction == TRANSPOSE_DIRECTION.HORIZONTAL_X)
             {
                 if (Physics.Raycast(origin + Vector3.forward * 0.45f, targetDirection, out hit, distance))
                 {
@@ -336,7 +337,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
                 }
             }
 
-            if (direction == TRANSPOSE_DIRECTION.HORIZONTAL_Z)
+            if (rayHitId == 0 && direction == TRANSPOSE_DIRECTION.HORIZONTAL_Z)
             {
                 if (Physics.Raycast(origin + Vector3.left * 0.45f, targetDirection, out hit, distance))
                 {

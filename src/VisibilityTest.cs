@@ -44,6 +44,7 @@ public class VisibilityTest
 
     bool IsPointVisible(Vector3 point)
     {
+        if (m_ReferenceCamera == null) m_ReferenceCamera = Camera.main;
         Vector3 viewPort = m_ReferenceCamera.WorldToViewportPoint(point);
 
         float height = CalculateOffset(viewPort.y, m_ReferenceCamera.orthographicSize);

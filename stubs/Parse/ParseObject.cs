@@ -1,5 +1,5 @@
 // Stand-in for the Parse SDK's ParseObject (namespace Parse): there is no server here; an object keeps its fields,
-// and SaveAsync records it and returns a completed task, so that results can be read.
+// and SaveAsync records and logs it ("Parse: saved CLASS") and returns a completed task, so that results can be read.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -25,6 +25,7 @@ namespace Parse
         public Task SaveAsync()
         {
             Saved.Add(this);
+            UnityEngine.Debug.Log("Parse: saved " + ClassName);
             return Task.CompletedTask;
         }
     }

@@ -77,6 +77,16 @@ namespace UnityEngine
             if (type == typeof(Transform) && m_Transform != null) return m_Transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            // As Unity's serializer does for a new script component: serialized arrays and lists start empty, not null.
+            if (c is MonoBehaviour)
+            {
+                foreach (System.Reflection.FieldInfo f in SerializedFields(type))
+                {
+                    if (f.GetValue(c) != null) continue;
+                    if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+            }
             if (c is Transform t)
             {
                 m_Transform = t;

@@ -240,6 +240,7 @@ namespace Jalvifen.CameraManagment
             m_CurrentState();
             m_PlayerCamera.transform.position = m_CameraPosition;
             m_PlayerCamera.orthographicSize = m_CameraOrthographicSize;
+            MessageKit<float>.post(MessageType.OnCameraZoomValueChanged, m_CameraOrthographicSize);
 
             if (m_IsPanning != (m_CurrentState == PanningZoomState)) {
                 m_IsPanning = m_CurrentState == PanningZoomState;
@@ -396,7 +397,7 @@ namespace Jalvifen.CameraManagment
 
         void OnMouseWheel(float delta)
         {
-            m_ZoomDelta = delta;
+            m_CameraOrthographicSize = Mathf.Clamp(m_CameraOrthographicSize + delta * m_CameraSettings.mouseWheelZoomSpeed, m_CameraSettings.zoomMin, m_CameraSettings.zoomMax);
         }
 
         void PanningZooming()

@@ -1,6 +1,8 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+using Prime31.MessageKit;
 using beyond.Inputs;
 using Jalvifen.Framework;
 
@@ -54,6 +56,17 @@ namespace Jalvifen.Debugging
             Destroy(fpsDisplay.gameObject);
             Destroy(m_OrientationDisplay.gameObject);
             Destroy(gameObject);
+#else
+            InputManager.onDebugWindow += showCanvas;
+            exitButton.onClick.AddListener(() => gameObject.SetActive(false));
+            frameRateButton.onClick.AddListener(toggleFPSDisplay);
+            m_OrientatonButton.onClick.AddListener(toggleOrientationDisplay);
+            edgeDetectionButton.onClick.AddListener(() => MessageKit<Action<bool>>.post(MessageType.ToggleEdgeDetection, edgeDetectionCallback));
+            screenOverlayButton.onClick.AddListener(() => MessageKit<Action<bool>>.post(MessageType.ToggleScreenOverlay, screenOverlayCallback));
+            antiAliasingButton.onClick.AddListener(() => MessageKit<Action<bool>>.post(MessageType.ToggleAntialiasing, toggleAntialiasingCallback));
+            m_FrameRate30Button.onClick.AddListener(() => setFrameRate(30));
+            m_FrameRate60Button.onClick.AddListener(() => setFrameRate(60));
+            gameObject.SetActive(false);
 #endif
         }
 

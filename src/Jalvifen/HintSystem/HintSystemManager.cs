@@ -53,6 +53,7 @@ namespace Jalvifen.HintSystem
             currentAction = null;
             currentActionListIndex = -1;
             waitForActionCompletion = false;
+            MessageKit.post(2002);
         }
 
         private void NextHint()

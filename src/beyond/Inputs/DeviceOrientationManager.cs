@@ -157,7 +157,9 @@ namespace beyond.Inputs
             }
 
             /*** DEVICE ORIENTATION ***/
-            CheckDeviceOrientation(Input.deviceOrientation);
+            if (m_EnableOrientationShortcut && Input.GetKeyDown(KeyCode.O))
+                m_EmulateDeviceOrientation = m_EmulateDeviceOrientation == DeviceOrientation.LandscapeLeft ? DeviceOrientation.LandscapeRight : m_EmulateDeviceOrientation == DeviceOrientation.LandscapeRight ? DeviceOrientation.Portrait : DeviceOrientation.LandscapeLeft;
+            CheckDeviceOrientation(m_EmulateDeviceOrientation != DeviceOrientation.Unknown ? m_EmulateDeviceOrientation : Input.deviceOrientation);
         }
 
         /// <summary>

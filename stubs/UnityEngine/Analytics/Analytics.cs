@@ -1,5 +1,5 @@
 // Stand-in for Unity Analytics (UnityEngine.Analytics): nothing is sent; each event is recorded, with a copy of its
-// parameters, so that results can be read.
+// parameters, and logged ("Analytics: NAME key=value ..."), so that results can be read.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -20,11 +20,13 @@ namespace UnityEngine.Analytics
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            Events.Add(new SentEvent
+            var sent = new SentEvent
             {
                 name = customEventName,
                 parameters = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData),
-            });
+            };
+            Events.Add(sent);
+            Debug.Log("Analytics: " + customEventName + string.Concat(System.Linq.Enumerable.Select(sent.parameters, p => " " + p.Key + "=" + p.Value)));
             return AnalyticsResult.Ok;
         }
     }

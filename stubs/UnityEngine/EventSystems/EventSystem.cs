@@ -143,9 +143,9 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Host command "hold NAME SECONDS": pointer enter and down on the object as in Click, then the frame loop
-        /// runs for that many seconds (EngineLoop.Run), then pointer up; no click.
+        /// runs for that many seconds (EngineLoop.Run), then whileHeld (if given), then pointer up; no click.
         /// </summary>
-        public static void Hold(string objectName, float seconds)
+        public static void Hold(string objectName, float seconds, Action whileHeld = null)
         {
             GameObject target = FindTarget(objectName);
             if (target == null) return;
@@ -153,6 +153,7 @@ namespace UnityEngine.EventSystems
             Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             EngineLoop.Run(seconds);
+            whileHeld?.Invoke();
             if (target) Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
         }
 

@@ -1,6 +1,8 @@
-// Stand-in for Unity's Graphics, RenderSettings, ScreenCapture and Cursor: nothing is drawn or captured here; settings
-// keep their values, and each screenshot asked for is recorded so that results can be read.
+// Stand-in for Unity's Graphics, RenderSettings, ScreenCapture and Cursor: nothing is drawn here; settings keep their
+// values, and a screenshot is a blank PNG of the screen's size (times superSize), written as on a device: a relative
+// file name goes under Application.persistentDataPath.
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -18,10 +20,17 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        /// <summary>The file names of the screenshots asked for (none is written here).</summary>
+        /// <summary>The file names of the screenshots asked for.</summary>
         public static readonly List<string> Captured = new List<string>();
 
-        public static void CaptureScreenshot(string filename, int superSize) { Captured.Add(filename); }
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            Captured.Add(filename);
+            string file = Path.Combine(Application.persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            int size = System.Math.Max(1, superSize);
+            File.WriteAllBytes(file, new Texture2D(Screen.width * size, Screen.height * size, TextureFormat.RGB24, false).EncodeToPNG());
+        }
     }
 
     public static class Cursor

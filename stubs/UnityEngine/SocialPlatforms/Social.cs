@@ -58,7 +58,11 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return s_LocalUser; } }
 
-        public static void ShowAchievementsUI() { AchievementsUIShown++; }
+        public static void ShowAchievementsUI()
+        {
+            AchievementsUIShown++;
+            Debug.Log("Social: achievements UI shown");
+        }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {

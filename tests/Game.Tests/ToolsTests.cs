@@ -1,0 +1,68 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ToolsTests
+    {
+        [Fact]
+        public void DebugWindowKeyShowsTheCanvasWhoseButtonsToggleTheDisplays()
+        {
+            string output = Session.RunHost(Session.NewDataFolder(), "wait 15\nshow\nkey F1\nclick Debug_frameRateButton\nclick Debug_OrientatonButton\nshow\n"
+                + "click Debug_frameRateButton\nclick Debug_exitButton\nshow\n");
+            string[] shows = output.Split("scene: ");
+
+            Assert.DoesNotContain("text FPSDisplay", shows[1]);
+            Assert.Contains("text ScreenSize: Screen Size : ", shows[2]);
+            Assert.Matches(@"text FPSDisplay: \d+\.\d ms \(\d+ fps\)", shows[2]);
+            Assert.Contains("text DeviceOrientationDisplay: Jalvifen:Portrait", shows[2]);
+            Assert.DoesNotContain("text FPSDisplay", shows[3]);
+            Assert.DoesNotContain("text ScreenSize", shows[3]);
+            Assert.Contains("text DeviceOrientationDisplay", shows[3]);
+        }
+
+        [Fact]
+        public void ScreenshotKeyWritesAPngOfTheScreen()
+        {
+            string data = Session.NewDataFolder();
+
+            Session.RunHost(data, "wait 15\nkey F12\nwait 1\n");
+
+            string file = Directory.GetFiles(Path.Combine(data, "Screenshots"), "Tutorial_1080x1920_*.png").Single();
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
+        }
+
+        [Fact]
+        public void MeshGeneratorBuildsTheNodeCubeThatLevelsUseAndInspectMeshDataReadsIt()
+        {
+            Session.StartInProcess();
+            Mesh nodeMesh = Object.FindObjectsOfType<WELVEREX_NodeObject>().First().GetComponent<MeshFilter>().mesh;
+            InspectMeshData inspect = Object.FindObjectOfType<InspectMeshData>();
+
+            typeof(InspectMeshData).GetMethod("UpdateMeshData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inspect, null);
+
+            Assert.Same(nodeMesh, inspect.mesh);
+            Assert.Equal(20, inspect._vectors.Length); // four sides and the top, four corners each
+            Assert.Equal(30, inspect._triangles.Length);
+            Assert.Equal(new Vector3(-0.5f, 0f, -0.5f), inspect._vectors[16]);
+        }
+
+        [Fact]
+        public void DesignNodesSnapToTheGrid()
+        {
+            Session.StartInProcess();
+            var node = new GameObject("Design node").AddComponent<SelveLor.NodeObject>();
+            node.transform.position = new Vector3(1.3f, 0.3f, 2.6f);
+            node.transform.rotation = Quaternion.Euler(0f, 100f, 0f);
+
+            EngineLoop.Step();
+
+            Assert.Equal(new Vector3(1f, 0.25f, 3f), node.transform.position);
+            Assert.Equal(90f, node.transform.rotation.eulerAngles.y, 3);
+            Object.Destroy(node.gameObject);
+        }
+    }
+}
