@@ -76,6 +76,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABlockedCubeMoveShakesTheCamera()
+        {
+            // Level_2_1: cube 2 holds x+1, and node 1 stands in its way.
+            string[] shows = Shows(Session.RunHost(Session.NewDataFolder(), "wait 15\nlevel Level_2_1\nwait 3\nshow\nswipe 611 1010 0 80\nshow\nwait 1\nshow\n"));
+
+            Assert.DoesNotContain("shaking", Cam(shows[0]).line);
+            Assert.Contains("collision: 1", shows[1]);
+            Assert.Contains("shaking", Cam(shows[1]).line);
+            Assert.DoesNotContain("shaking", Cam(shows[2]).line);
+        }
+
+        [Fact]
         public void HoldingTheInfoButtonShowsTheItemsAtTheirScreenPositions()
         {
             string[] shows = Shows(Session.RunHost(Session.NewDataFolder(), OnLevel + "hold AttributeInfoButton 0.5 show\nshow\n"));
