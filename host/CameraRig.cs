@@ -15,6 +15,7 @@ using Jalvifen.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
+using static Host.Scenes;
 
 namespace Host
 {
@@ -226,14 +227,6 @@ namespace Host
         {
             image.raycastTarget = false;
             return image;
-        }
-
-        private static GameObject Child(string name, Transform parent, Vector3 localPosition)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPosition;
-            return go;
         }
     }
 }

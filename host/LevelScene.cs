@@ -235,10 +235,7 @@ namespace Host
 
         private static GameObject Child(string name, Transform parent, float x = 0f, float y = 0f)
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = new Vector3(x, y, 0f);
-            return go;
+            return Scenes.Child(name, parent, new Vector3(x, y, 0f));
         }
 
         /// <summary>Host command "level NAME": loads a level (AssetPath or ShortName) as a level button does.</summary>

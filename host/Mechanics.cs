@@ -12,6 +12,7 @@ using SelveLor;
 using UnityEngine;
 using UnityEngine.UI;
 using FloorButton = Jalvifen.Mechanics.Buttons.Button;
+using static Host.Scenes;
 
 namespace Host
 {
@@ -181,14 +182,6 @@ namespace Host
             box.center = center;
             box.size = size;
             return box;
-        }
-
-        private static GameObject Child(string name, Transform parent, Vector3 at)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = at;
-            return go;
         }
     }
 }

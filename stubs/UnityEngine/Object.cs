@@ -89,11 +89,10 @@ namespace UnityEngine
             }
 
             var map = new Dictionary<object, object>();
-            var created = new List<GameObject>();
             GameObject clone;
             using (EngineLoop.Suspend())
             {
-                clone = CloneTree(sourceObject, map, created);
+                clone = CloneTree(sourceObject, map);
                 foreach (var pair in map.ToList())
                 {
                     if (pair.Key is Component sc && !(sc is Transform))
@@ -111,7 +110,7 @@ namespace UnityEngine
             return original is GameObject ? (Object)clone : (Object)map[original];
         }
 
-        private static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<GameObject> created)
+        private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
         {
             bool ui = EngineLoop.BuildingUI;
             EngineLoop.BuildingUI = source.transform is RectTransform;
@@ -120,7 +119,6 @@ namespace UnityEngine
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;
-            created.Add(go);
             Transform st = source.transform, dt = go.transform;
             map[st] = dt;
             if (st is RectTransform srt && dt is RectTransform drt) srt.CopyTo(drt);
@@ -136,7 +134,7 @@ namespace UnityEngine
             }
             foreach (Transform child in st.m_Children)
             {
-                GameObject cc = CloneTree(child.gameObject, map, created);
+                GameObject cc = CloneTree(child.gameObject, map);
                 cc.transform.SetParent(dt, false);
             }
             return go;
