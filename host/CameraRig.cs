@@ -1,8 +1,10 @@
 // Unity's part of the level camera and its overlays, as the prefab and scene files would hold them: the camera
 // rig prefab (CameraController driving an orthographic child camera, CameraManager with the image-effect
 // components, the shake, the device-orientation roll, the child camera mirrored by CameraParenting, the plane
-// that drags are measured on, the enlarge camera), the level's CameraLimits, the orientation manager and pinch
-// emulator under Engine, and the in-game overlay parts (info button and panel, desktop cursor, enlarge image).
+// that drags are measured on), the level's CameraLimits, the orientation manager and pinch emulator under Engine,
+// and the in-game overlay parts (info button and panel, desktop cursor, the enlarge view: its camera and image).
+// EnlargeClips stands in for the enlarge view's animator controller, whose clips show the image while
+// "IsActiveBool" is set (the stand-in's Instantiate keeps no controller).
 using System.Collections.Generic;
 using System.Linq;
 using beyond.Inputs;
@@ -19,6 +21,20 @@ using static Host.Scenes;
 
 namespace Host
 {
+    /// <summary>Stand-in for the enlarge view's animator controller: the image shows while "IsActiveBool" is set.</summary>
+    public sealed class EnlargeClips : MonoBehaviour
+    {
+        public Animator animator;
+        public GameObject image;
+
+        private void Awake()
+        {
+            GameObject shown = image;
+            animator.AddState("Open", "", a => a.GetBool("IsActiveBool"), ClipKeys.On(() => shown.SetActive(true)));
+            animator.AddState("Closed", "", a => true, ClipKeys.On(() => shown.SetActive(false)));
+        }
+    }
+
     public static class CameraRig
     {
         public const int PanningLayer = 10;
@@ -64,15 +80,6 @@ namespace Host
             GameObject plane = Child("PanningPlane", rig.transform, new Vector3(0f, 0f, 200f));
             plane.layer = PanningLayer;
             plane.AddComponent<BoxCollider>().size = new Vector3(4000f, 4000f, 0.1f);
-
-            GameObject enlarged = Child("Enlarged Camera", rig.transform, Vector3.zero);
-            enlarged.tag = "EnlargedCamera";
-            Camera enlargedCamera = enlarged.AddComponent<Camera>();
-            enlargedCamera.orthographic = true;
-            enlargedCamera.orthographicSize = 3f;
-            EnlargeSystemManager enlarge = enlarged.AddComponent<EnlargeSystemManager>();
-            Scenes.Set(enlarge, "m_enlargedCamera", enlargedCamera);
-            Scenes.Set(enlarge, "animator", enlarged.AddComponent<Animator>());
             return rig;
         }
 
@@ -105,7 +112,7 @@ namespace Host
         }
 
         /// <summary>In-game UI parts: the press-and-hold info button and its panel, the desktop cursor and the
-        /// enlarge image.</summary>
+        /// enlarge view.</summary>
         public static void BuildHud(GameObject root)
         {
             GameObject panelObject = Child("AttributeInfoPanel", root.transform, Vector3.zero);
@@ -169,10 +176,23 @@ namespace Host
             Scenes.Set(cursor, "m_CursorPivot", pivot.transform);
             Scenes.Set(cursor, "m_FillImage", NoRaycast(Child("Fill", pivot.transform, Vector3.zero).AddComponent<Image>()));
 
+            GameObject enlarged = Child("Enlarged Camera", root.transform, Vector3.zero);
+            enlarged.tag = "EnlargedCamera";
+            enlarged.transform.rotation = s_IsoRotation;
+            Camera enlargedCamera = enlarged.AddComponent<Camera>();
+            enlargedCamera.orthographic = true;
+            enlargedCamera.orthographicSize = 3f;
+            EnlargeSystemManager enlarge = enlarged.AddComponent<EnlargeSystemManager>();
+            Scenes.Set(enlarge, "m_enlargedCamera", enlargedCamera);
+            Scenes.Set(enlarge, "animator", enlarged.AddComponent<Animator>());
             GameObject enlargeImage = Child("EnlargeImage", root.transform, new Vector3(540f, 1500f, 0f));
             enlargeImage.AddComponent<Image>();
-            Scenes.Set(enlargeImage.AddComponent<EnlargeImageUI>(), "m_rectTransform", (RectTransform)enlargeImage.transform);
-            enlargeImage.SetActive(false);
+            EnlargeImageUI enlargeUI = enlargeImage.AddComponent<EnlargeImageUI>();
+            Scenes.Set(enlargeUI, "m_rectTransform", (RectTransform)enlargeImage.transform);
+            Scenes.Set(enlargeUI, "m_enlargedCamera", enlargedCamera);
+            EnlargeClips clips = enlarged.AddComponent<EnlargeClips>();
+            clips.animator = enlarged.GetComponent<Animator>();
+            clips.image = enlargeImage;
         }
 
         /// <summary>For `show`: the camera, the orientation, and the info items while the info panel shows.</summary>
@@ -196,15 +216,16 @@ namespace Host
             }
             AttributeInfoButton button = Object.FindObjectOfType<AttributeInfoButton>();
             if (button != null) o.WriteLine("info button: at " + Screen2(button.transform.position));
+            if (Object.FindObjectOfType<EnlargeImageUI>() != null) o.WriteLine("enlarge view: open");
             AttributeInfoPanel panel = Object.FindObjectOfType<AttributeInfoPanel>();
             if (panel == null || !panel.GetComponent<Animator>().GetBool("ShowBool")) return;
             foreach (ExitInfoItem exit in Object.FindObjectsOfType<ExitInfoItem>())
             {
-                o.WriteLine("info exit: " + Screen2(exit.transform.position));
+                o.WriteLine("info exit: " + Screen2(exit.transform.position) + " scale " + F(exit.transform.localScale.x));
             }
             foreach (AttributeInfoItem item in Object.FindObjectsOfType<AttributeInfoItem>().Where(i => i.Mechanism != null))
             {
-                o.WriteLine("info cube " + (item.Mechanism.node == null ? "-" : item.Mechanism.node.Id.ToString()) + ": " + Screen2(item.transform.position));
+                o.WriteLine("info cube " + (item.Mechanism.node == null ? "-" : item.Mechanism.node.Id.ToString()) + ": " + Screen2(item.transform.position) + " scale " + F(item.transform.localScale.x));
             }
         }
 

@@ -5,7 +5,9 @@
  * depends on it running first. Swipes only fire trigger mechanisms on cubes that hold one, while
  * taps send portals through ProcessGoToNodeCollider and every other hit through
  * ProcessRaycastAction. Path requests, whether from taps or from messages 200 and 300, end in
- * WELVEREX_Pathfinding and are announced to other systems through MessageKit ids.
+ * WELVEREX_Pathfinding and are announced to other systems through MessageKit ids. A tap whose five
+ * rays about its world point hit more than one object opens the enlarge view (150) instead, and a
+ * tap on that view (152) is cast through the enlarged camera.
  */
 using beyond;
 using beyond.Inputs;
@@ -19,6 +21,8 @@ using Jalvifen.HintSystem;
 
 public class InteractWithWorldInterface : MonoBehaviour
 {
+    const float RaySpread = 0.1f;
+
     RaySystem m_raySystem = new RaySystem();
     [SerializeField] LayerMask layerMask;
     Transform[] m_raycastedTransforms = new Transform[5];
@@ -48,6 +52,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         // stops reacting to them.
         MessageKit<int, Action<bool>>.addObserver(300, goToNodeValidation);
         MessageKit<WELVEREX_NodeObject>.addObserver(200, tryToFollowPath);
+        MessageKit<Vector2, Camera>.addObserver(152, OnEnlargedTap);
     }
 
     void OnDisable()
@@ -56,6 +61,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         InputManager.onSwipe -= SwipeOnCube;
         MessageKit<int, Action<bool>>.removeObserver(300, goToNodeValidation);
         MessageKit<WELVEREX_NodeObject>.removeObserver(200, tryToFollowPath);
+        MessageKit<Vector2, Camera>.removeObserver(152, OnEnlargedTap);
     }
 
     Camera MainCamera
@@ -123,7 +129,29 @@ public class InteractWithWorldInterface : MonoBehaviour
             return;
         }
 
+        // Five rays about the tap: when they hit more than one object the tap is ambiguous, and the
+        // enlarge view opens there instead.
+        m_worlTapPosition = MainCamera.ScreenToWorldPoint(tapPosition);
+        m_raySystem.SetCentralPoint(m_worlTapPosition, MainCamera.transform, RaySpread);
+        for (int i = 0; i < m_raycastedTransforms.Length; i++)
+        {
+            RaycastHit hit;
+            m_raycastedTransforms[i] = Physics.Raycast(m_raySystem.GetPoint(i), MainCamera.transform.forward, out hit, 1000f, layerMask) ? hit.transform : null;
+        }
+
+        Transform first = Array.Find(m_raycastedTransforms, t => t != null);
+        if (Array.Exists(m_raycastedTransforms, t => t != null && t != first))
+        {
+            MessageKit<Vector3>.post(150, m_worlTapPosition);
+            return;
+        }
+
         CertainRaycastScreen(tapPosition, MainCamera);
+    }
+
+    void OnEnlargedTap(Vector2 viewportPoint, Camera camera)
+    {
+        CertainRaycastScreen(EnlargedCamera.ViewportToScreenPoint(viewportPoint), EnlargedCamera);
     }
 
     void CertainRaycastScreen(Vector2 screenPoint, Camera raycastCamera)

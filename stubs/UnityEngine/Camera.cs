@@ -87,6 +87,11 @@ namespace UnityEngine
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
+        }
+
         /// <summary>A viewport point (z = distance along forward) to the world.</summary>
         private Vector3 ViewportToWorld(float vx, float vy, float depth)
         {

@@ -48,8 +48,10 @@ namespace Game.Tests
         public void PinchAndWheelZoomWithinTheZoomLimits()
         {
             string[] shows = Shows(Session.RunHost(Session.NewDataFolder(),
-                OnLevel + "show\nwheel 1\nshow\nwheel 10\nshow\npinch 540 960 0.3\nshow\nwheel -10\nshow\npinch 540 960 3\nshow\n"));
+                OnLevel + "hold AttributeInfoButton 1 show\nwheel 1\nhold AttributeInfoButton 1 show\nwheel 10\nshow\npinch 540 960 0.3\nshow\nwheel -10\nshow\npinch 540 960 3\nshow\n"));
             Assert.Equal(new[] { 9.5f, 9f, 8f, 12f, 12f, 8f }, shows.Select(s => Cam(s).size));
+            Func<string, float> scale = s => float.Parse(Regex.Match(s, @"info exit: \d+ \d+ scale (\S+)").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.True(scale(shows[1]) > scale(shows[0]));   // the info items grow with the zoom in
         }
 
         [Fact]
@@ -64,6 +66,17 @@ namespace Game.Tests
             Assert.Contains("player: node 3 ", shows[1]);
             Assert.InRange(ScreenX(shows[1], "player:"), 1080 * 0.175f, 1080 * 0.825f + 1);
             Assert.NotEqual(Cam(shows[0]).x, Cam(shows[1]).x);
+        }
+
+        [Fact]
+        public void ATapBetweenTwoNodesOpensTheEnlargeViewWhoseClickWalksThere()
+        {
+            // Level_1_1: 647 906 is halfway between node 2 (611 924) and node 3 (683 889).
+            string[] shows = Shows(Session.RunHost(Session.NewDataFolder(), OnLevel + "tap 647 906\nwait 2\nshow\nclick EnlargeImage\nwait 3\nshow\n"));
+            Assert.Contains("enlarge view: open", shows[0]);
+            Assert.Contains("player: node 1 ", shows[0]);
+            Assert.DoesNotContain("enlarge view", shows[1]);
+            Assert.Contains("player: node 3 ", shows[1]);
         }
 
         [Fact]

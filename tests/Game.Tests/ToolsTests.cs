@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -9,10 +10,11 @@ namespace Game.Tests
     public class ToolsTests
     {
         [Fact]
-        public void DebugWindowKeyShowsTheCanvasWhoseButtonsToggleTheDisplays()
+        public void DebugWindowKeyAndButtonShowTheCanvasWhoseButtonsToggleTheDisplays()
         {
             string output = Session.RunHost(Session.NewDataFolder(), "wait 15\nshow\nkey F1\nclick Debug_frameRateButton\nclick Debug_OrientatonButton\nshow\n"
-                + "click Debug_frameRateButton\nclick Debug_exitButton\nshow\n");
+                + "click Debug_frameRateButton\nclick Debug_exitButton\nshow\n"
+                + "click ShowDebugCanvasButton\nshow\nclick Debug_exitButton\nclick ShowDebugCanvasButton\nshow\n");
             string[] shows = output.Split("scene: ");
 
             Assert.DoesNotContain("text FPSDisplay", shows[1]);
@@ -22,6 +24,26 @@ namespace Game.Tests
             Assert.DoesNotContain("text FPSDisplay", shows[3]);
             Assert.DoesNotContain("text ScreenSize", shows[3]);
             Assert.Contains("text DeviceOrientationDisplay", shows[3]);
+            Assert.Contains("text ScreenSize", shows[4]);
+            Assert.Contains("text ScreenSize", shows[5]);
+        }
+
+        [Fact]
+        public void GodModeInTheSaveOpensEveryLevel()
+        {
+            string data = Session.NewDataFolder();
+            Session.RunHost(data, "wait 15\n");
+            JsonData saved = JsonMapper.ToObject(Session.SaveFile(data));
+            saved["m_IsFirstTime"] = false;
+            saved["m_GodModeEnabled"] = true;
+            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
+
+            string menu = Session.RunHost(data, "wait 15\nclick Group2\nwait 1\nshow\n");
+
+            Assert.Contains("menu: group Group2 Cubes: open", menu);
+            Assert.Contains("Level_2_2: open", menu);
+            JsonData stats = JsonMapper.ToObject(Session.SaveFile(data))["m_levelStatsDictionary"];
+            Assert.Equal(1, (int)stats["L_2_2"]["Status"]);   // unlocked
         }
 
         [Fact]

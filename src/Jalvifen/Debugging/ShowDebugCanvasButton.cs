@@ -10,7 +10,8 @@ namespace Jalvifen.Debugging
     {
         public void OnPointerClick(PointerEventData eventData)
         {
-
+            if (InputManager.onDebugWindow != null)
+                InputManager.onDebugWindow();
         }
     }
 }

@@ -180,10 +180,12 @@ namespace Jalvifen.Framework
 
         public static void UnlockLevelsGodMode()
         {
+            s_Instance.m_gameStats.UnlockLevelsGodMode(Settings.Level.AllLevels.ToArray());
         }
 
         public static void CompleteLevelGodMode(Level level)
         {
+            s_Instance.m_gameStats.CompleteLevelGodMode(level);
         }
 
         //////////////////////// Utils API:
@@ -205,7 +207,7 @@ namespace Jalvifen.Framework
         {
             get
             {
-                return false;
+                return (s_Instance == null) ? false : s_Instance.m_gameStats.m_GodModeEnabled;
             }
         }
 

@@ -29,7 +29,7 @@ namespace beyond.Inputs
         public static event Action<Vector2, Vector2, float> onPinchAction;
         public static event Action onPinchEnd;
         public static event Action<float> onMouseWheelAction;
-        public static event Action onDebugWindow;
+        public static Action onDebugWindow;
 
         [SerializeField] private float m_TapMaxDistance = 20f;
         [SerializeField] private float m_SwipeMinDistance = 50f;
