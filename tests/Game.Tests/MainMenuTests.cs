@@ -19,7 +19,7 @@ namespace Game.Tests
             saved["m_IsFirstTime"] = false;
             saved["m_CurrentLevel"] = "L_1_2";
             saved["m_levelStatsDictionary"]["L_1_1"]["Status"] = 3;
-            saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 80;
+            saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 100;
             saved["m_levelStatsDictionary"]["L_1_2"] = JsonMapper.ToObject("{\"LevelId\":\"L_1_2\",\"Status\":1}");
             File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
 
@@ -34,8 +34,8 @@ namespace Game.Tests
             Assert.Contains("menu: locked (4008)", shows[1]);
             Assert.DoesNotContain("menu: list", shows[2]);
             Assert.Contains("menu: list Steps", shows[3]);
-            Assert.Contains("#1 Level_1_1: open, stars 2/3, best 80", shows[3]);
-            Assert.Contains("#2 Level_1_2: open", shows[3]);
+            Assert.Contains("#1 Level_1_1: open, stars 3/3, fill 0.95 0.55 0.25 0.45 amount 1.00, best 100", shows[3]);   // group 1's colour, by the stars
+            Assert.Contains("#2 Level_1_2: open, fill 0.95 0.55 0.25 0.45 amount 0.00", shows[3]);
             Assert.Contains("#3 Level_1_3: locked\nmenu: locked (4008)", shows[3].Replace("\r", ""));
             Assert.StartsWith("Level_1_2", shows[4]);
             Assert.Contains("scene: Level_1_2", continued);

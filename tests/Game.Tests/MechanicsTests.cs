@@ -48,7 +48,9 @@ namespace Game.Tests
             + $"tap {At(0, 2, 0.85f)}\nwait 1\ntap {At(0, 2, 0.85f)}\nwait 1\nshow\n"   // walk onto cube 2, take x+1
             + $"tap {At(0, 4)}\nwait 2\ntap {At(0, 4)}\nwait 1\nshow\n"                  // walk onto cube 4, put it there
             + $"tap {At(0, 3)}\nwait 1\ntap {At(0, 4, -0.5f, -0.86f)}\nwait 1\nshow\n"  // from node 3, tap cube 4's side
-            + $"tap {At(0, 6)}\nwait 3\nshow\n"));
+            + $"tap {At(0, 6)}\nwait 3\nshow\n"
+            + $"click ContinueButton\nwait 0.65\nswipe {At(0, 7, 0.85f)} 0 80\nwait 3\n"   // a swipe while 2-2 loads
+            + $"tap {At(1, 2)}\nwait 2\nshow\n"));
 
         private static readonly string[] s_Portal = Shows(Session.RunHost(Session.NewDataFolder(), "wait 15\nlevel Level_2_2\nwait 3\n"
             + $"tap {At(1, 0)}\nwait 7\nshow\n"                                   // through the portal into the void
@@ -81,8 +83,11 @@ namespace Game.Tests
             Assert.Contains("inventory: empty", s_Cubes[4]);
             Assert.Contains("4 at 1 0 2 X+1", s_Cubes[5]);
             Assert.Contains("player: node 6 ", s_Cubes[6]);
+            Assert.Contains("text MinimumJumps: / 8", s_Cubes[6]);
+            Assert.Contains("text Score: 133", s_Cubes[6]);
             JsonData levels = JsonMapper.ToObject(Session.SaveFile(s_CubesData))["m_levelStatsDictionary"];
             Assert.Equal(LevelProgress.Completed, (int)levels["L_2_1"]["Status"]);
+            Assert.Equal(133, (int)levels["L_2_1"]["BestScore"]);
         }
 
         [Fact]
@@ -99,6 +104,8 @@ namespace Game.Tests
             Assert.Contains("buttons: 2 pressed", s_Portal[1]);
             Assert.Contains("groups: 5 turned 90\n", s_Portal[1]);
             Assert.Contains("groups: 5 turned 90, last turn blocked", s_Portal[2]);
+            Assert.Contains("groups: 5 turned 90\n", s_Cubes[7]);   // a swipe during the load left no move running
+            Assert.Contains("undo: shown", s_Cubes[7]);
         }
 
         [Fact]
@@ -106,7 +113,8 @@ namespace Game.Tests
         {
             Assert.Contains("player: node 6 ", s_Portal[3]);
             Assert.Contains("player: node 7 ", s_Portal[4]);
-            Assert.Contains("text Score:", s_Portal[4]);
+            Assert.Contains("text MinimumJumps: / 6", s_Portal[4]);
+            Assert.Matches("text Score: [1-9]", s_Portal[4]);
         }
 
         private static WELVEREX_NodeObject Node(int id, float x, float y, float z, Transform parent = null)

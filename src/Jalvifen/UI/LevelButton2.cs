@@ -33,6 +33,7 @@ namespace Jalvifen.UI
         {
             m_Level = level;
             UpdateUI();
+            ShowStats(groupColor);
             gameObject.SetActive(true);
             return this;
         }

@@ -2,8 +2,9 @@
  * Turns the engine's pointer input into gesture events, once per frame in Update. One finger (or
  * the left mouse button): a press and release that stays within the tap distance is a tap (raised
  * only while tapEnable is set); a press that starts on a dynamic cube and is released quickly after
- * a long move is a swipe on that cube; any other press that moves beyond the tap distance is a drag
- * (begin, an action every frame with the movement since the last frame, end). Two fingers make a
+ * a long move is a swipe on that cube (also only while tapEnable is set); any other press that moves
+ * beyond the tap distance is a drag (begin, an action every frame with the movement since the last
+ * frame, end). Two fingers make a
  * pinch (begin, action with the shrink of the finger distance, end) whose midpoint movement is also
  * sent as a drag action. The mouse wheel is sent negated, so that wheel up zooms in. isUI tells
  * whether the press started over UI. The public methods raise the pinch and drag events directly
@@ -140,7 +141,7 @@ namespace beyond.Inputs
 
             float distance = (position - m_StartPosition).magnitude;
 
-            if (m_OnCube && distance >= m_SwipeMinDistance && Time.time - m_StartTime <= m_SwipeMaxDuration)
+            if (m_OnCube && distance >= m_SwipeMinDistance && Time.time - m_StartTime <= m_SwipeMaxDuration && tapEnable)
             {
                 if (onSwipe != null)
                     onSwipe(m_StartPosition);
