@@ -47,7 +47,12 @@ namespace Host
                 case "wait": EngineLoop.Run(F(p[1])); break;
                 case "show": Show.Print(Console.Out); break;
                 case "quit": EngineLoop.QuitRequested = true; break;
-                case "level": LevelScene.GoTo(p[1]); EngineLoop.Step(); break;
+                case "level":
+                    // A registered scene that is not a level opens through the string form of GoToLevel.
+                    if (p[1] == BootExtras.CreditsScene || p[1] == BootExtras.AudioTestScene) Prime31.MessageKit.MessageKit<string>.post(Jalvifen.MessageType.GoToLevel, p[1]);
+                    else LevelScene.GoTo(p[1]);
+                    EngineLoop.Step();
+                    break;
                 case "hint": Prime31.MessageKit.MessageKit.post(Jalvifen.MessageType.HintBegin); EngineLoop.Step(); break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true));

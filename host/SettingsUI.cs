@@ -1,10 +1,8 @@
 // Unity's part of the settings UI that a scene holds (the main menu; the tutorial holds the language panel):
-// the settings button and panel (sound, music and haptics toggles, language, instructions, credits, sound test)
+// the settings button and panel (sound, music and haptics toggles, language, instructions, sound test)
 // and the language panel with one button per shipped language.
-using Jalvifen;
 using Jalvifen.Audio;
 using Jalvifen.UI;
-using Prime31.MessageKit;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.BootExtras;
@@ -30,8 +28,6 @@ namespace Host
             GameObject instructions = UI("InstructionsButton", panel);
             instructions.AddComponent<Image>();
             instructions.AddComponent<InstructionsButton>();
-            // Nothing in the game's code loads the credits scene: this button stands in for the scene's wiring.
-            BootExtras.Button("CreditsButton", panel).onClick.AddListener(() => MessageKit<string>.post(MessageType.GoToLevel, CreditsScene));
             BootExtras.Button("AudioTestButton", panel).gameObject.AddComponent<AudioTestSceneButton>();
             ProgressUI.Build(parent, panel);
             Sounding("SettingsCloseButton", panel, SoundFxEvent.MenuClose).onClick.AddListener(settings.Close);

@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Pending = new List<GameObject>();
         private static readonly List<CoroutineState> s_Coroutines = new List<CoroutineState>();
         private static readonly List<InvokeState> s_Invokes = new List<InvokeState>();
+        private static readonly List<Action> s_NextFrame = new List<Action>();
         private static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         private static readonly List<string> s_SceneNames = new List<string> { "" };
@@ -204,6 +205,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance();
+            foreach (Action call in s_NextFrame.ToList()) { s_NextFrame.Remove(call); try { call(); } catch (Exception e) { Report(e); } }
             RunSceneLoads();
             Broadcast("FixedUpdate", true);
             PhysicsStep?.Invoke();
@@ -363,6 +365,9 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeState { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
         }
 
+        /// <summary>Calls back at the start of the next frame (a stand-in service answering later).</summary>
+        internal static void NextFrame(Action call) { s_NextFrame.Add(call); }
+
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
@@ -512,6 +517,7 @@ namespace UnityEngine
             s_Pending.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
+            s_NextFrame.Clear();
             s_Destroys.Clear();
             s_SceneLoads.Clear();
             Exceptions.Clear();

@@ -78,11 +78,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGameCenterButtonOpensTheAchievementsAndALinkButtonItsLink()
+        public void TheMenuSignsInReportingTheSavedTotalAndTheGameCenterButtonOpensTheAchievementsAndALinkButtonItsLink()
         {
-            string output = Session.RunHost(ReturningPlayer(saved => { }), "wait 15\nclick SettingsButton\nshow\nclick GameCenterButton\nclick TwitterButton\n");
+            string output = Session.RunHost(ReturningPlayer(saved => saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 42), "wait 15\nclick SettingsButton\nshow\nclick GameCenterButton\nclick TwitterButton\n");
 
-            Assert.Contains("menu: button GameCenterButton\n", output.Replace("\r", ""));
+            Assert.Contains("Social: score TOTAL_BEST_SCORE 42", output);
+            Assert.Contains("menu: button GameCenterButton\n", output.Replace("\r", ""));    // signed in
             Assert.Contains("Social: achievements UI shown", output);
             Assert.Contains("OpenURL https://example.com/twitter", output);
         }
@@ -163,7 +164,6 @@ namespace Game.Tests
             Assert.False(stats.HasAchievement(Achievement.HIGH_SCORE_40));
             Assert.True(stats.HasAchievement(Achievement.HIGH_SCORE_ROW_20));    // levels 11 to 31
             Assert.False(stats.HasAchievement(Achievement.HIGH_SCORE_ROW_25));
-            Assert.Equal(100.0, Social.AchievementProgress["HIGH_SCORE_ROW_20"]);
         }
     }
 }

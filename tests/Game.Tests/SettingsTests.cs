@@ -26,15 +26,17 @@ namespace Game.Tests
         {
             string data = ReturningPlayer();
             string first = Session.RunHost(data, "wait 15\nclick SettingsButton\nclick MusicToggle\nclick SoundFxToggle\nshow\n"
-                + "click LanguageButton\nclick Language_French\nclick CreditsButton\nwait 3\nshow\n");
-            string second = Session.RunHost(data, "wait 15\nshow\nclick SettingsButton\nclick CreditsButton\nwait 3\nshow\nwait 3\nshow\nkey Escape\nwait 3\nshow\n");
+                + "click LanguageButton\nclick Language_French\nclick CreditsButton\nlevel Credits\nwait 3\nshow\n");
+            string second = Session.RunHost(data, "wait 15\nshow\nlevel Credits\nwait 3\nshow\nwait 3\nshow\nkey Escape\nwait 3\nlevel Nowhere\nwait 3\nshow\n");
 
             Assert.Contains("audio: music off, sound fx off, haptics on; mixer master 0 dB, music -80 dB, sound fx -80 dB", first);
+            Assert.Contains("click: no active object CreditsButton", first);
             Assert.Contains("<size=23>Graphisme</size>", first);
             Assert.Contains("audio: music off, sound fx off, haptics on; mixer master 0 dB, music -80 dB, sound fx -80 dB", second.Split("scene: ")[1]);
             Assert.Contains("<size=23>Graphisme</size>", second);
             float[] scroll = second.Split('\n').Where(l => l.StartsWith("scrollbar CreditsScrollbar: ")).Select(l => float.Parse(l.Substring(28))).ToArray();
             Assert.True(scroll[0] < 1f && scroll[1] < scroll[0]);
+            Assert.Contains("? no level Nowhere", second);
             Assert.StartsWith("MainMenu", second.Split("scene: ").Last());
             Assert.DoesNotContain("Exception", first + second);
         }

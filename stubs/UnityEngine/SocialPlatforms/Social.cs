@@ -1,7 +1,8 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms, its GameCenter platform): no
-// sign-in service exists here; the local user answers as a local user would (Authenticate calls back true, then
-// authenticated is true), and what the game reports (achievement progress, scores, resets, the achievements UI)
-// is recorded and logged so that results can be read. Before sign-in a report is refused (called back false).
+// sign-in service exists here; the local user answers as a local user would (a frame later, as a service answers:
+// authenticated turns true and Authenticate calls back true), and what the game reports (achievement progress,
+// scores, resets, the achievements UI) is recorded and logged so that results can be read. Before sign-in a report
+// is refused (called back false).
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -21,8 +22,11 @@ namespace UnityEngine.SocialPlatforms
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            callback?.Invoke(true);
+            EngineLoop.NextFrame(() =>
+            {
+                authenticated = true;
+                callback?.Invoke(true);
+            });
         }
     }
 }
