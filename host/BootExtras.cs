@@ -50,9 +50,9 @@ namespace Host
             EngineLoop.RegisterScene(CreditsScene, BuildCredits);
             EngineLoop.RegisterScene(AudioTestScene, BuildAudioTest);
 
-            Child("PanelManagerUI", engine.transform).AddComponent<PanelManagerUI>();
+            Scenes.Child("PanelManagerUI", engine.transform).AddComponent<PanelManagerUI>();
 
-            GameObject audio = Child("AudioSimpleManager", engine.transform);
+            GameObject audio = Scenes.Child("AudioSimpleManager", engine.transform);
             Animator audioAnimator = audio.AddComponent<Animator>();
             AudioSimpleManager audioManager = audio.AddComponent<AudioSimpleManager>();
             s_Mixer = Resources.Load<AudioMixer>(MixerPath);
@@ -61,7 +61,7 @@ namespace Host
             audioAnimator.AddState("MusicOn", "", a => a.GetBool("Music On"), ClipKeys.On(() => Scenes.Set(audioManager, "m_MusicVolume", 0f)));
             audioAnimator.AddState("MusicOff", "", a => true, ClipKeys.On(() => Scenes.Set(audioManager, "m_MusicVolume", -80f)));
 
-            GameObject soundFx = Child("SoundFxManager", engine.transform);
+            GameObject soundFx = Scenes.Child("SoundFxManager", engine.transform);
             Scenes.Set(soundFx.AddComponent<SoundFxManager>(), "m_settings", Resources.Load<SoundFxSettings>(SoundFxSettingsPath));
 
             Scenes.Set(app, "m_HelpPanel", BuildHelpPanel());
@@ -209,16 +209,9 @@ namespace Host
             }
         }
 
-        private static string OnOff(bool on) { return on ? "on" : "off"; }
+        internal static string OnOff(bool on) { return on ? "on" : "off"; }
 
         // ---- building blocks, shared with SettingsUI ----
-
-        public static GameObject Child(string name, Transform parent)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
-        }
 
         public static GameObject UI(string name, Transform parent)
         {
@@ -238,9 +231,15 @@ namespace Host
 
         public static Button Button(string name, Transform parent)
         {
-            GameObject go = UI(name, parent);
-            go.AddComponent<Image>();
-            return go.AddComponent<Button>();
+            return Clickable(UI(name, parent));
+        }
+
+        /// <summary>A button on an object, with its image as the button's graphic.</summary>
+        public static Button Clickable(GameObject go)
+        {
+            Button button = go.AddComponent<Button>();
+            button.image = go.AddComponent<Image>();
+            return button;
         }
 
         /// <summary>A panel that its GenericMenuAnimatorUi opens and closes ("Status"): the clip shows or hides

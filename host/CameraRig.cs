@@ -233,7 +233,7 @@ namespace Host
 
         private static string F(float v) { return v.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture); }
 
-        private static string Screen2(Vector3 p) { return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y); }
+        internal static string Screen2(Vector3 p) { return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y); }
 
         private static DeviceOrientationTransform.OrientationTransform Place(DeviceOrientation orientation, Vector3 position, float roll)
         {

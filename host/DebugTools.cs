@@ -36,18 +36,17 @@ namespace Host
                 "screenOverlayButton", "antiAliasingButton", "m_FrameRate30Button", "m_FrameRate60Button" })
             {
                 Button button = BootExtras.Button("Debug_" + field.Replace("m_", ""), canvas.transform);
-                button.image = button.GetComponent<Image>();
                 Scenes.Set(manager, field, button);
             }
             Scenes.Set(manager, "fpsDisplay", fps);
             Scenes.Set(manager, "m_OrientationDisplay", orientation);
             BootExtras.Button("UnlockAllLevelsButton", canvas.transform).gameObject.AddComponent<UnlockAllLevelsButton>();
 
-            Scenes.Set(BootExtras.Child("AutoTapTool", engine.transform).AddComponent<AutoTapTool>(), "inputManager", engine.GetComponentInChildren<InputManager>());
-            ScreenshotTool screenshot = BootExtras.Child("ScreenshotTool", engine.transform).AddComponent<ScreenshotTool>();
+            Scenes.Set(Scenes.Child("AutoTapTool", engine.transform).AddComponent<AutoTapTool>(), "inputManager", engine.GetComponentInChildren<InputManager>());
+            ScreenshotTool screenshot = Scenes.Child("ScreenshotTool", engine.transform).AddComponent<ScreenshotTool>();
             Scenes.Set(screenshot, "m_KeyCode", KeyCode.F12);
 
-            GameObject tools = BootExtras.Child("NodeMeshTools", engine.transform);
+            GameObject tools = Scenes.Child("NodeMeshTools", engine.transform);
             Mesh nodeMesh = Resources.Load<Mesh>("Meshes/Node");
             MeshGenerator generator = tools.AddComponent<MeshGenerator>();
             generator.mesh = nodeMesh;

@@ -129,37 +129,30 @@ namespace Host
         {
             InGameMenuUI menu = Object.FindObjectOfType<InGameMenuUI>();
             if (menu == null) return;
-            Animator bar = Field<Animator>(menu, "barAnimator");
+            Animator bar = MenuScene.Get<Animator>(menu, "barAnimator");
             o.WriteLine("in-game menu: " + (bar.GetBool("MenuIsHidden") ? "hidden" : "open"));
-            GenericMenuAnimatorUi panel = Object.FindObjectsOfType<GenericMenuAnimatorUi>().FirstOrDefault(p => Field<string>(p, "m_PanelId") == PanelId);
+            GenericMenuAnimatorUi panel = Object.FindObjectsOfType<GenericMenuAnimatorUi>().FirstOrDefault(p => MenuScene.Get<string>(p, "m_PanelId") == PanelId);
             if (panel != null) o.WriteLine("options panel: " + (panel.GetComponent<Canvas>().enabled ? "open" : "closed"));
             BackgroundColorManager colours = Object.FindObjectOfType<BackgroundColorManager>();
             if (colours != null)
             {
-                Color c = Field<Camera>(colours, "backgroundCamera").backgroundColor;
+                Color c = MenuScene.Get<Camera>(colours, "backgroundCamera").backgroundColor;
                 int index = Enumerable.Range(0, Engine.Settings.UI.BackgroundColorsCount).FirstOrDefault(i => Engine.Settings.UI.BackgroundColor(i).Equals(c), -1);
-                int marker = colours.GetComponentsInChildren<BackgroundColorButton>().ToList().FindIndex(b => Field<GameObject>(b, "m_SelectGameObject").activeSelf);
+                int marker = colours.GetComponentsInChildren<BackgroundColorButton>().ToList().FindIndex(b => MenuScene.Get<GameObject>(b, "m_SelectGameObject").activeSelf);
                 o.WriteLine("background colour: " + index + ", marker " + marker);
             }
             EdgeDetectionButton edge = Object.FindObjectOfType<EdgeDetectionButton>();
             if (edge != null)
             {
-                o.WriteLine("edge detection: setting " + OnOff(Engine.Settings.Camera.EdgeDetectionEnabled) + ", tick " + OnOff(Field<GameObject>(edge, "tickGameObject").activeSelf)
+                o.WriteLine("edge detection: setting " + OnOff(Engine.Settings.Camera.EdgeDetectionEnabled) + ", tick " + OnOff(MenuScene.Get<GameObject>(edge, "tickGameObject").activeSelf)
                     + string.Concat(Object.FindObjectsOfType<EdgeDetection>().Select(e => ", camera effect " + OnOff(e.enabled))));
             }
             CurrentJumpsUi jumps = Object.FindObjectOfType<CurrentJumpsUi>();
             if (jumps != null)
             {
-                float alpha = Field<FadeCanvasGroupUI>(jumps, "m_FadeCanvas").canvasGroup.alpha;
-                o.WriteLine("jumps counter: " + (alpha > 0.99f ? "shown" : alpha < 0.01f ? "hidden" : "fading") + ", " + (Field<GameObject>(jumps, "m_PinnedImage").activeSelf ? "pinned" : "unpinned"));
+                float alpha = MenuScene.Get<FadeCanvasGroupUI>(jumps, "m_FadeCanvas").canvasGroup.alpha;
+                o.WriteLine("jumps counter: " + (alpha > 0.99f ? "shown" : alpha < 0.01f ? "hidden" : "fading") + ", " + (MenuScene.Get<GameObject>(jumps, "m_PinnedImage").activeSelf ? "pinned" : "unpinned"));
             }
-        }
-
-        private static string OnOff(bool on) { return on ? "on" : "off"; }
-
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Host
         public const string LevelsFolder = "Levels/";
         public const int NodeLayer = 12;
         public const int PortalLayer = 14;
-        private const int IgnoreRaycastLayer = 2;
+        public const int IgnoreRaycastLayer = 2;
 
         private static GameObject s_Engine, s_Player, s_Camera, s_Exit;
 
@@ -258,18 +258,12 @@ namespace Host
             WELVEREX_NodeObject on = PlayerAgent.GetCurrentNode;
             if (Object.FindObjectOfType<PlayerAgent>() != null)
             {
-                o.WriteLine("player: node " + (on == null ? "-" : on.Id.ToString()) + " at " + ScreenAt(camera, PlayerAgent.position));
+                o.WriteLine("player: node " + (on == null ? "-" : on.Id.ToString()) + " at " + CameraRig.Screen2(camera.WorldToScreenPoint(PlayerAgent.position)));
             }
             foreach (WELVEREX_NodeObject node in Object.FindObjectsOfType<WELVEREX_NodeObject>().OrderBy(n => n.Id))
             {
-                o.WriteLine("node " + node.Id + ": " + ScreenAt(camera, node.transform.position) + (node.isExit ? " exit" : ""));
+                o.WriteLine("node " + node.Id + ": " + CameraRig.Screen2(camera.WorldToScreenPoint(node.transform.position)) + (node.isExit ? " exit" : ""));
             }
-        }
-
-        private static string ScreenAt(Camera camera, Vector3 position)
-        {
-            Vector3 p = camera.WorldToScreenPoint(position);
-            return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
         }
     }
 }

@@ -18,7 +18,6 @@ namespace Host
 {
     public static class Mechanics
     {
-        private const int IgnoreRaycastLayer = 2;
 
         private static GameObject s_PortalEntrance, s_PortalExit;
         private static FloorButton s_FloorButton;
@@ -43,7 +42,7 @@ namespace Host
             WELVEREX_NodeObject node = nodeObject.AddComponent<WELVEREX_NodeObject>();
             node.neighbourNodeArray = new WELVEREX_NodeObject[4];
             GameObject teleport = Child("Teleport", s_PortalEntrance.transform, Vector3.zero);
-            teleport.layer = IgnoreRaycastLayer;
+            teleport.layer = LevelScene.IgnoreRaycastLayer;
             teleport.AddComponent<TeleportationMechanism>().teleportaionDuration = 0.3f;
             Box(teleport, new Vector3(0f, 0.75f, 0f), new Vector3(0.6f, 0.5f, 0.6f)).isTrigger = true;
             GameObject portal = Child("PortalCollider", s_PortalEntrance.transform, Vector3.zero);
@@ -56,7 +55,7 @@ namespace Host
             GameObject ring = Child("Ring", s_PortalExit.transform, new Vector3(0f, 0.5f, 0f));
             ring.AddComponent<MeshRenderer>().material = Resources.Load<Material>("Materials/Portal");
 
-            var button = new GameObject("FloorButton") { layer = IgnoreRaycastLayer };
+            var button = new GameObject("FloorButton") { layer = LevelScene.IgnoreRaycastLayer };
             button.AddComponent<MeshRenderer>().material = Resources.Load<Material>("Materials/Button");
             Box(button, new Vector3(0f, 0.25f, 0f), new Vector3(0.8f, 0.5f, 0.8f)).isTrigger = true;
             s_FloorButton = button.AddComponent<FloorButton>();

@@ -24,7 +24,6 @@ namespace Host
             BootExtras.Button("ResetProgressButton", settingsPanel).gameObject.AddComponent<ResetProgressButton>();
 
             Button gameCenter = BootExtras.Button("GameCenterButton", settingsPanel);
-            gameCenter.image = gameCenter.GetComponent<Image>();
             GameCenterButton gameCenterButton = gameCenter.gameObject.AddComponent<GameCenterButton>();
             Scenes.Set(gameCenterButton, "m_Image", UI("GameCenterIcon", gameCenter.transform).AddComponent<Image>());
             Scenes.Set(gameCenterButton, "m_InteractableColor", Color.white);
@@ -67,7 +66,7 @@ namespace Host
                 var explorer = new GameObject("ExplorerAchievementDetector");
                 WELVEREX_NodeObject[] nodes = JsonMapper.ToObject<int[]>(file["ExplorerDetector"].ToJson()).Select(id =>
                 {
-                    GameObject node = Child("Node " + id, explorer.transform);
+                    GameObject node = Scenes.Child("Node " + id, explorer.transform);
                     node.SetActive(false);
                     WELVEREX_NodeObject reference = node.AddComponent<WELVEREX_NodeObject>();
                     reference.Id = id;

@@ -52,9 +52,9 @@ namespace Host
             GameObject button = UI("HintButton", root);
             button.AddComponent<Image>();
             button.AddComponent<HintButton>();
-            Child("HintGoIndicator", root).AddComponent<HintGoActionIndicator>();
+            Scenes.Child("HintGoIndicator", root).AddComponent<HintGoActionIndicator>();
 
-            GameObject indicator = Child("PlayerActionIndicator", root);
+            GameObject indicator = Scenes.Child("PlayerActionIndicator", root);
             PlayerActionIndicatorUi actions = indicator.AddComponent<PlayerActionIndicatorUi>();
             Scenes.Set(actions, "m_GoCanvas", UI("GoIndicator", indicator.transform).AddComponent<Canvas>());
             Scenes.Set(actions, "m_GetSetCanvas", UI("GetSetIndicator", indicator.transform).AddComponent<Canvas>());
@@ -108,7 +108,7 @@ namespace Host
             TutorialSwipeHelpPanel swipePanel = swipeHelp.AddComponent<TutorialSwipeHelpPanel>();
             Scenes.Set(swipePanel, "m_Animator", swipeHelp.AddComponent<Animator>());
             Scenes.Set(swipePanel, "m_ImageTransform", UI("SwipeHand", swipeHelp.transform).transform);
-            GameObject swipe = Child("SwipeIndicator", null);
+            GameObject swipe = Scenes.Child("SwipeIndicator", null);
             Scenes.Set(swipe.AddComponent<SwipeIndicatorUi>(), "m_Animator", swipe.AddComponent<Animator>());
 
             var parts = new List<TutorialComponent>
@@ -122,12 +122,12 @@ namespace Host
             TutorialComponent_Visibility visibility = Part<TutorialComponent_Visibility>("Visibility", n[50], "TXT_TUTORIAL_VISIBILITY_", 2, ("m_FirstNode", n[51]), ("m_SecondNode", n[52]));
             Scenes.Set(visibility, "m_UiMessage", Label("VisibilityMessage", canvasObject.transform, "Some sides are hidden: turn the view."));
             Scenes.Set(visibility, "m_UiLineAnchor", UI("VisibilityLineAnchor", canvasObject.transform).transform);
-            Scenes.Set(visibility, "m_LineRenderer", Child("VisibilityLine", visibility.transform).AddComponent<LineRenderer>());
+            Scenes.Set(visibility, "m_LineRenderer", Scenes.Child("VisibilityLine", visibility.transform).AddComponent<LineRenderer>());
             Scenes.Set(visibility, "m_Camera", Camera.main);
             parts.Add(visibility);
             TutorialComponent_Exit exit = Part<TutorialComponent_Exit>("Exit", n[60], "TXT_TUTORIAL_EXIT_", 1, ("m_ExitNode", n[61]), ("m_ExitTransform", n[61].transform));
             exit.transform.position = n[61].transform.position;
-            GameObject portal = Child("ExitPortal", exit.transform);
+            GameObject portal = Scenes.Child("ExitPortal", exit.transform);
             portal.AddComponent<GoToNodeCollider>().nodeObjectToGo = n[61];
             parts.Add(exit);
 
@@ -154,7 +154,7 @@ namespace Host
 
         private static T Part<T>(string name, WELVEREX_NodeObject start, string prefix, int states, params (string field, object value)[] fields) where T : TutorialComponent
         {
-            T part = Child("Tutorial_" + name, null).AddComponent<T>();
+            T part = Scenes.Child("Tutorial_" + name, null).AddComponent<T>();
             Scenes.Set(part, "m_StartNode", start);
             Scenes.Set(part, "m_TextTagPrefix", prefix);
             Scenes.Set(part, "m_NumberOfStates", states);

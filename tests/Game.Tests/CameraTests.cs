@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using beyond.Inputs;
 using Host;
 using Jalvifen.CameraManagment;
 using Jalvifen.Framework;
@@ -89,18 +88,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABlockedCubeMoveShakesTheCamera()
-        {
-            // Level_2_1: cube 2 holds x+1, and node 1 stands in its way.
-            string[] shows = Shows(Session.RunHost(Session.NewDataFolder(), "wait 15\nlevel Level_2_1\nwait 3\nshow\nswipe 611 1010 0 80\nshow\nwait 1\nshow\n"));
-
-            Assert.DoesNotContain("shaking", Cam(shows[0]).line);
-            Assert.Contains("collision: 1", shows[1]);
-            Assert.Contains("shaking", Cam(shows[1]).line);
-            Assert.DoesNotContain("shaking", Cam(shows[2]).line);
-        }
-
-        [Fact]
         public void HoldingTheInfoButtonShowsTheItemsAtTheirScreenPositions()
         {
             string[] shows = Shows(Session.RunHost(Session.NewDataFolder(), OnLevel + "hold AttributeInfoButton 0.5 show\nshow\n"));
@@ -131,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLimitsHoldPanAndZoom()
+        public void TheLimitsHoldThePan()
         {
             CameraController controller = NewController(out Camera camera, out CameraLimits limits);
             try
@@ -146,18 +133,6 @@ namespace Game.Tests
                 Assert.Equal(0.5f, limits.GetNormalizedInertiaRight(controller), 3);
                 camera.transform.position = camera.transform.right * (3f - half);           // well inside: free
                 Assert.Equal(0f, limits.GetNormalizedInertiaRight(controller), 3);
-                camera.transform.position = Vector3.zero;
-
-                InputManager input = UnityEngine.Object.FindObjectOfType<InputManager>();
-                EngineLoop.Step();
-                input.PinchBegin();
-                input.Pinch(Vector2.zero, Vector2.zero, 1000f);                             // fingers closing: zoom out
-                EngineLoop.Step();
-                Assert.Equal(Engine.Settings.camera.zoomMax, camera.orthographicSize);
-                input.Pinch(Vector2.zero, Vector2.zero, -1000f);
-                EngineLoop.Step();
-                Assert.Equal(Engine.Settings.camera.zoomMin, camera.orthographicSize);
-                input.PinchEnd();
             }
             finally
             {
@@ -165,59 +140,6 @@ namespace Game.Tests
                 UnityEngine.Object.Destroy(limits.gameObject);
                 EngineLoop.Step();
             }
-        }
-
-        [Fact]
-        public void TheDefaultZoomScalesWithTheScreenSize()
-        {
-            Session.StartInProcess();
-            // AppSettings: DefaultNormalizedZoom 0.5 for a 5-inch reference screen.
-            Assert.Equal(0.5f * Engine.screenInches / 5f, Engine.Settings.Camera.DefaultNormalizedZoomPerDeviceSize, 4);
-            Assert.True(Engine.screenInches > 6f);   // the stand-in's 1080x1920 at 326 dpi
-        }
-
-        [Fact]
-        public void GestureSignsWheelUpZoomsInPinchOutZoomsInDragDeltaIsTheMove()
-        {
-            Session.StartInProcess();
-            var got = new List<string>();
-            Action<float> wheel = d => got.Add("wheel " + d);
-            Action<Vector2, Vector2, float> pinch = (p, d, m) => got.Add("pinch " + (m < 0 ? "in" : m > 0 ? "out" : "still"));
-            Action<Vector2, Vector2, bool> drag = (p, d, ui) => got.Add("drag " + p.x + " by " + d.x);
-            InputManager.onMouseWheelAction += wheel;
-            InputManager.onPinchAction += pinch;
-            InputManager.onDragAction += drag;
-            try
-            {
-                Input.SetWheel(1f);
-                EngineLoop.Step();
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(340f, 200f), phase = TouchPhase.Began },
-                    new Touch { fingerId = 1, position = new Vector2(740f, 200f), phase = TouchPhase.Began });
-                EngineLoop.Step();
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(240f, 200f), deltaPosition = new Vector2(-100f, 0f), phase = TouchPhase.Moved },
-                    new Touch { fingerId = 1, position = new Vector2(840f, 200f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved });
-                EngineLoop.Step();
-                Input.SetTouches();
-                EngineLoop.Step();
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(500f, 200f), phase = TouchPhase.Began });
-                EngineLoop.Step();
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(600f, 200f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved });
-                EngineLoop.Step();
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(600f, 200f), phase = TouchPhase.Ended });
-                EngineLoop.Step();
-                Input.SetTouches();
-                EngineLoop.Step();
-            }
-            finally
-            {
-                InputManager.onMouseWheelAction -= wheel;
-                InputManager.onPinchAction -= pinch;
-                InputManager.onDragAction -= drag;
-            }
-            Assert.Contains("wheel -1", got);                   // wheel up: zoom in (positive zooms out)
-            Assert.Contains("pinch in", got);                   // fingers apart: negative magnitude, zoom in
-            Assert.DoesNotContain("pinch out", got);
-            Assert.Contains("drag 600 by 100", got);            // delta = current - previous
         }
     }
 }

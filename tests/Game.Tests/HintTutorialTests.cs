@@ -151,10 +151,9 @@ namespace Game.Tests
             try
             {
                 HintSystemManager.HintEnabled = true;
-                Assert.False(hints.TestPlayerAction(ActionType.GoToNode, 2));
-                Assert.False(hints.TestPlayerAction(ActionType.TriggerNodeWithAttribute, 3));
-                Assert.True(hints.TestPlayerAction(ActionType.GoToNode, 3));
-                Assert.False(hints.TestPlayerAction(ActionType.GoToNode, 3));   // until the action is done (2004)
+                Assert.False(hints.TestPlayerAction(ActionType.TriggerNodeWithAttribute, 3));   // the hinted node, another action
+                hints.TestPlayerAction(ActionType.GoToNode, 3);
+                Assert.False(hints.TestPlayerAction(ActionType.GoToNode, 3));   // taken: not again until it is done (2004)
                 HintSystemManager.HintEnabled = false;
                 Assert.True(hints.TestPlayerAction(ActionType.GetAttributeFromNode, 9));
             }

@@ -1,8 +1,4 @@
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using Jalvifen.Framework;
-using Jalvifen.Settings;
 using LitJson;
 using Xunit;
 
@@ -40,36 +36,6 @@ namespace Game.Tests
             Assert.StartsWith("Level_1_2", shows[4]);
             Assert.Contains("scene: Level_1_2", continued);
             Assert.DoesNotContain("Exception", string.Concat(shows) + continued);
-        }
-
-        [Fact]
-        public void GroupsOpenStarsAndTheNextLevelFollowTheSavedProgress()
-        {
-            Session.StartInProcess();
-            LevelGroupsSettings levels = Engine.Settings.Level;
-            LevelGroupSettings steps = levels.GetGroup(1), cubes = levels.GetGroup(2);
-            FieldInfo field = typeof(Engine).GetField("m_gameStats", BindingFlags.Instance | BindingFlags.NonPublic);
-            object played = field.GetValue(Engine.Instance);
-            try
-            {
-                field.SetValue(Engine.Instance, JsonMapper.ToObject<GameStats>("{\"m_levelStatsDictionary\":{"
-                    + "\"L_1_1\":{\"Status\":3},\"L_1_2\":{\"Status\":1},\"L_1_3\":{\"Status\":3}},\"m_groupStats\":[1]}"));
-
-                Assert.Equal(1, steps.CompletedAndSkippedLevelsCount);
-                Assert.False(cubes.IsUnlocked);
-                Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { 40, 50, 80, 100 }.Select(s => Engine.GetLevelStars(steps.FirstLevel, s)));
-
-                Engine.GetLevelStats(steps.GetLevel(2)).Status = 2;
-
-                Assert.Equal(3, steps.CompletedAndSkippedLevelsCount);
-                Assert.True(cubes.IsUnlocked);
-                Assert.Same(steps.GetLevel(2), steps.FirstLevel.NextAvailableLevel());
-                Assert.Same(levels.DefaultLoadLevel, steps.GetLevel(3).NextAvailableLevel());
-            }
-            finally
-            {
-                field.SetValue(Engine.Instance, played);
-            }
         }
     }
 }

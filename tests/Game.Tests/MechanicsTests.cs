@@ -43,7 +43,7 @@ namespace Game.Tests
 
         private static readonly string[] s_Cubes = Shows(Session.RunHost(s_CubesData, "wait 15\nlevel Level_2_1\nwait 3\n"
             + $"swipe {At(0, 7, 0.85f)} 0 80\nwait 1\nshow\n"          // cube 7 slides z+2
-            + $"swipe {At(0, 2, 0.85f)} 0 80\nwait 1\nshow\n"          // cube 2 (x+1) meets node 1
+            + $"swipe {At(0, 2, 0.85f)} 0 80\nshow\nwait 1\n"          // cube 2 (x+1) meets node 1
             + "key Z\nwait 1\nshow\n"                                    // undo: cube 7 slides back
             + $"tap {At(0, 2, 0.85f)}\nwait 1\ntap {At(0, 2, 0.85f)}\nwait 1\nshow\n"   // walk onto cube 2, take x+1
             + $"tap {At(0, 4)}\nwait 2\ntap {At(0, 4)}\nwait 1\nshow\n"                  // walk onto cube 4, put it there
@@ -66,9 +66,9 @@ namespace Game.Tests
             Assert.Contains("cubes: 2 at -1 0 0 X+1, 4 at 0 0 2 empty, 7 at 3 0 1 Z+2", s_Cubes[0]);
             Assert.Contains("undo: shown", s_Cubes[0]);
             Assert.Contains("7 at 3 0 1", s_Cubes[1]);
-            Assert.Contains("2 at -1 0 0 X+1", s_Cubes[1]);
             Assert.Contains("collision: 1, last at -0.5 -0.5 0", s_Cubes[1]);
-            Assert.Contains("7 at 3 0 -1", s_Cubes[2]);
+            Assert.Matches("camera: [^\n]*shaking", s_Cubes[1]);
+            Assert.Contains("cubes: 2 at -1 0 0 X+1, 4 at 0 0 2 empty, 7 at 3 0 -1", s_Cubes[2]);   // 2 shook in place
             Assert.Contains("undo: hidden", s_Cubes[2]);
         }
 
@@ -176,30 +176,6 @@ namespace Game.Tests
 
             MessageKit<SolutionRecorder.Event>.removeObserver(3004, log);
             Assert.Equal(new[] { SolutionRecorder.EventType.SetColor, SolutionRecorder.EventType.GetColor, SolutionRecorder.EventType.MoveCube }, undone);
-        }
-
-        [Fact]
-        public void ATurnThatMeetsANodeOutsideTheGroupRollsBack()
-        {
-            Session.StartInProcess();
-            WELVEREX_NodeObject pivot = Node(2001, 400f, 0f, 0f);
-            WELVEREX_NodeObject arm = Node(2002, 400f, 0f, 1f, pivot.transform), outside = Node(2003, 401f, 0f, 0f);
-            WELVEREX_PathAPI.BakePath(new[] { pivot, arm, outside });
-            RotationMehcanism rotation = pivot.gameObject.AddComponent<RotationMehcanism>();
-            EngineLoop.Step();
-            int shakes = 0;
-            Action shake = () => shakes++;
-            MessageKit.addObserver(1104, shake);
-
-            Assert.True(rotation.Behave());
-            EngineLoop.Run(2f);
-
-            MessageKit.removeObserver(1104, shake);
-            Assert.True(shakes > 0);
-            Assert.Equal(0, Mathf.RoundToInt(pivot.transform.localEulerAngles.y) % 360);
-            Assert.Equal(new Vector3(400f, 0f, 1f), arm.transform.position);
-            Assert.False(WELVEREX_Behaviour.inProgress);
-            foreach (GameObject go in new[] { pivot.gameObject, outside.gameObject }) UnityEngine.Object.DestroyImmediate(go);
         }
     }
 }

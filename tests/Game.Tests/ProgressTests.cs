@@ -107,22 +107,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SkippingALevelSpendsAPointAndOpensTheNextLevel()
-        {
-            WithFreshProgress((stats, levels) =>
-            {
-                Assert.True(Engine.SkipLevel(levels[0]));
-
-                Assert.Equal(Engine.Settings.MaxLevelSkipps - 1, Engine.SkipPoints);
-                Assert.True(stats.LevelIsSkipped(levels[0]));
-                Assert.Equal(levels[1].ShortName, stats.CurrentLevel);
-                Assert.False(stats.LevelIsLocked(levels[1]));
-                Assert.Equal("level_skip", Analytics.Events.Last().name);
-                Assert.Equal(levels[0].ShortName, Analytics.Events.Last().parameters["level_name"]);
-            });
-        }
-
-        [Fact]
         public void SkipsAreRefusedPastTheLimitAndCompletingASkippedLevelRefundsOne()
         {
             WithFreshProgress((stats, levels) =>

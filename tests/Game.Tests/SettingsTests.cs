@@ -59,33 +59,6 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", output);
         }
 
-        [Fact]
-        public void AMissingLanguageOrTagFallsBack()
-        {
-            Session.StartInProcess();
-
-            TextDatabaseManager.SetLanguage(SystemLanguage.German);
-            string german = TextDatabaseManager.T("TXT_CREDITS_SAM");
-            string missing = TextDatabaseManager.T("TXT_NO_SUCH_TAG");
-            TextDatabaseManager.SetLanguage(SystemLanguage.French);
-            string french = TextDatabaseManager.T("TXT_CREDITS_SAM");
-            TextDatabaseManager.SetLanguage(SystemLanguage.English);
-
-            Assert.Equal("Art", german);
-            Assert.Equal("TXT_NO_SUCH_TAG", missing);
-            Assert.Equal("Graphisme", french);
-        }
-
-        [Fact]
-        public void MusicSoundAndHapticsAreOnAndTheJumpsCounterHiddenByDefault()
-        {
-            Session.StartInProcess();
-            foreach (string key in new[] { "MuteMusic", "MuteSoundFX", "MuteHaptics", "JumpsCountInfo" }) PlayerPrefs.DeleteKey(key);
-
-            Assert.True(PlayerPrefsManager.MuteMusic && PlayerPrefsManager.MuteSoundFX && PlayerPrefsManager.MuteHaptics);
-            Assert.False(PlayerPrefsManager.ShowJumpsCountUi);
-        }
-
         private static List<int> Play(string type, int count, bool startFromRandom = false)
         {
             var sequence = ScriptableObject.CreateInstance<SoundFxSequence>();

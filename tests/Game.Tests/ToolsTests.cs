@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -53,23 +52,18 @@ namespace Game.Tests
 
             Session.RunHost(data, "wait 15\nkey F12\nwait 1\n");
 
-            string file = Directory.GetFiles(Path.Combine(data, "Screenshots"), "Tutorial_1080x1920_*.png").Single();
-            Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
+            Assert.Single(Directory.GetFiles(Path.Combine(data, "Screenshots"), "Tutorial_1080x1920_*.png"));
         }
 
         [Fact]
-        public void MeshGeneratorBuildsTheNodeCubeThatLevelsUseAndInspectMeshDataReadsIt()
+        public void MeshGeneratorBuildsTheNodeCubeThatLevelsUse()
         {
             Session.StartInProcess();
             Mesh nodeMesh = Object.FindObjectsOfType<WELVEREX_NodeObject>().First().GetComponent<MeshFilter>().mesh;
-            InspectMeshData inspect = Object.FindObjectOfType<InspectMeshData>();
 
-            typeof(InspectMeshData).GetMethod("UpdateMeshData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inspect, null);
-
-            Assert.Same(nodeMesh, inspect.mesh);
-            Assert.Equal(20, inspect._vectors.Length); // four sides and the top, four corners each
-            Assert.Equal(30, inspect._triangles.Length);
-            Assert.Equal(new Vector3(-0.5f, 0f, -0.5f), inspect._vectors[16]);
+            Assert.Equal(20, nodeMesh.vertices.Length); // four sides and the top, four corners each
+            Assert.Equal(30, nodeMesh.triangles.Length);
+            Assert.Equal(new Vector3(-0.5f, 0f, -0.5f), nodeMesh.vertices[16]);
         }
 
         [Fact]

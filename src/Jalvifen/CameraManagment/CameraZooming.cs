@@ -95,9 +95,6 @@ namespace Jalvifen.CameraManagment
             this.plane = new Plane(_camera.transform.forward, _camera.transform.position + _camera.transform.position * 5f);
 
             InputManager.onMouseWheelAction += OnMouseWheel;
-            InputManager.onPinchAction += OnPinch;
-            InputManager.onPinchEnd += OnPinchEnd;
-            InputManager.onTapAction += OnTapAction;
             DeviceOrientationManager.onScreenOrientationChanged += OnScreenOrientationChanged;
 
             prevCameraOrthoSize = _camera.orthographicSize;
@@ -113,9 +110,6 @@ namespace Jalvifen.CameraManagment
         void OnDestroy()
         {
             InputManager.onMouseWheelAction -= OnMouseWheel;
-            InputManager.onPinchAction -= OnPinch;
-            InputManager.onPinchEnd -= OnPinchEnd;
-            InputManager.onTapAction -= OnTapAction;
             DeviceOrientationManager.onScreenOrientationChanged -= OnScreenOrientationChanged;
         }
 

@@ -1,5 +1,4 @@
 using Jalvifen.Framework;
-using static Jalvifen.Framework.Engine;
 using Prime31.MessageKit;
 using UnityEngine;
 

@@ -1,9 +1,8 @@
 /*
- * Applies the language that PlayerPrefsManager posts (MessageType.SetLanguage): picks the font for
- * that language and has TextDatabaseManager load its texts. Lives in the boot scene under the
+ * Applies the language that PlayerPrefsManager posts (MessageType.SetLanguage): has
+ * TextDatabaseManager load its texts. Lives in the boot scene under the
  * Engine, so that it observes the message from before the first post and across scene loads.
  */
-using System;
 using Prime31.MessageKit;
 using TMPro;
 using UnityEngine;
@@ -13,21 +12,10 @@ namespace WELVEREX.Language
 {
     public class LanguageManager : MonoBehaviour
     {
-        [Serializable]
-        public class LanguageFontAsset
-        {
-            public SystemLanguage Language;
-            public TMP_FontAsset FontAsset;
-        }
-
         public static TMP_FontAsset currentFontAsset;
-
-        [SerializeField] TMP_FontAsset m_DefaultFontAsset;
-        [SerializeField] LanguageFontAsset[] m_LanguageFontAssets = new LanguageFontAsset[0];
 
         private void Awake()
         {
-            currentFontAsset = m_DefaultFontAsset;
             MessageKit<SystemLanguage>.addObserver(Jalvifen.MessageType.SetLanguage, OnLanguage);
         }
 
@@ -38,15 +26,6 @@ namespace WELVEREX.Language
 
         private void OnLanguage(SystemLanguage language)
         {
-            currentFontAsset = m_DefaultFontAsset;
-            foreach (LanguageFontAsset item in m_LanguageFontAssets)
-            {
-                if (item.Language == language)
-                {
-                    currentFontAsset = item.FontAsset;
-                }
-            }
-
             TextDatabaseManager.SetLanguage(language);
         }
     }

@@ -1,7 +1,8 @@
 /*
  * Tracks screen shape and physical device orientation each frame and raises static events when
  * either changes. Update compares the width/height-based screen orientation with the stored one,
- * then passes Input.deviceOrientation to CheckDeviceOrientation. That method drops face-up and
+ * then passes the emulated orientation (the O key cycles it) or, while none is set,
+ * Input.deviceOrientation to CheckDeviceOrientation. That method drops face-up and
  * face-down readings, stores the new value and derives an application orientation that folds
  * upside-down into portrait. The last instance to wake is kept in a static field so the static
  * properties can read its state. Init reseeds the stored values on Awake and whenever the app
