@@ -76,21 +76,11 @@ namespace Game.Tests
             Assert.Equal("[1,2]", saved["m_groupStats"].ToJson());
         }
 
-        private static WELVEREX_NodeObject Node(int id, float x, float y, float z)
-        {
-            var go = new GameObject("test node " + id);
-            go.transform.position = new Vector3(100f + x, y, z);
-            go.AddComponent<BoxCollider>();
-            WELVEREX_NodeObject node = go.AddComponent<WELVEREX_NodeObject>();
-            node.Id = id;
-            return node;
-        }
-
         [Fact]
         public void APathFollowsTheLinksOfTheBakedGraph()
         {
             Session.StartInProcess();
-            WELVEREX_NodeObject[] nodes = { Node(1, 0, 0, 0), Node(2, 0, 0.25f, 1), Node(3, 1, 0.25f, 1), Node(4, 1, 0.75f, 2), Node(5, 3, 0, 0) };
+            WELVEREX_NodeObject[] nodes = { Session.Node(1, 100, 0, 0), Session.Node(2, 100, 0.25f, 1), Session.Node(3, 101, 0.25f, 1), Session.Node(4, 101, 0.75f, 2), Session.Node(5, 103, 0, 0) };
             WELVEREX_PathAPI.BakePath(nodes);
 
             Assert.True(WELVEREX_Pathfinding.FindPath(nodes[0], nodes[2]));

@@ -117,23 +117,11 @@ namespace Game.Tests
             Assert.Matches("text Score: [1-9]", s_Portal[4]);
         }
 
-        private static WELVEREX_NodeObject Node(int id, float x, float y, float z, Transform parent = null)
-        {
-            var go = new GameObject("test node " + id);
-            go.transform.position = new Vector3(x, y, z);
-            go.transform.SetParent(parent);
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Materials/Moveable");
-            WELVEREX_NodeObject node = go.AddComponent<WELVEREX_NodeObject>();
-            node.Id = id;
-            return node;
-        }
-
         [Fact]
         public void ABlockedMoveLeavesTheCubeAndTheGraphAsTheyWereAndTheCountReturnsToZero()
         {
             Session.StartInProcess();
-            WELVEREX_NodeObject cube = Node(1001, 300f, 0f, 0f), next = Node(1002, 300f, 0f, 1f);
+            WELVEREX_NodeObject cube = Session.Node(1001, 300f, 0f, 0f), next = Session.Node(1002, 300f, 0f, 1f);
             cube.gameObject.AddComponent<NodeMechanismTrigger>();
             WELVEREX_PathAPI.BakePath(new[] { cube, next });
             var post = new GameObject("test post");   // narrow: only the rays through the cube's middle meet it

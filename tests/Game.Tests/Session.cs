@@ -40,6 +40,18 @@ namespace Game.Tests
 
         public static string SaveFile(string dataFolder) { return File.ReadAllText(Path.Combine(dataFolder, "gs.json")); }
 
+        // A node of a test graph at a world position, as LevelGenerator makes one.
+        public static WELVEREX_NodeObject Node(int id, float x, float y, float z)
+        {
+            var go = new GameObject("test node " + id);
+            go.transform.position = new Vector3(x, y, z);
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Materials/Moveable");
+            WELVEREX_NodeObject node = go.AddComponent<WELVEREX_NodeObject>();
+            node.Id = id;
+            return node;
+        }
+
         private static bool s_Started;
 
         // The one run of the game inside this process, past AppInit's start, for the rules the jobs rest on.

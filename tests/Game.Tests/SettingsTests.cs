@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Jalvifen.Audio;
-using Jalvifen.Framework;
 using UnityEngine;
-using WELVEREX.TextDB;
 using Xunit;
 
 namespace Game.Tests
