@@ -97,7 +97,7 @@ namespace Host
         private static void Touch(Vector2 at, Vector2 delta, TouchPhase phase, bool pressed)
         {
             Input.SetMouse(at, pressed);
-            Input.SetTouches(new Touch { fingerId = 0, position = at, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = Time.deltaTime });
+            Input.SetTouches(new Touch { fingerId = 0, position = at, deltaPosition = delta, phase = phase });
             EngineLoop.Step();
         }
 

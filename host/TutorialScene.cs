@@ -3,8 +3,7 @@
 // (LevelScene.Build), saved generated as the editor's LevelGenerator made it (so that the tutorial's parts can
 // name its nodes), with the TutorialManager, its parts (one island of nodes each), the progress dots, the swipe
 // help, the side-tap hints and the language panel. The message animator's clips are missing art: its state rules
-// ("ShowState"/"HideState" by "ShowBool") carry TutorialAnimatorState, whose callbacks the animator delivers in
-// its own update (AnimatorUpdate), after the scripts' Update, as Unity does.
+// ("ShowState"/"HideState" by "ShowBool") carry TutorialAnimatorState.
 using System.Collections.Generic;
 using System.Linq;
 using Jalvifen.Settings;
@@ -18,29 +17,6 @@ using static Host.BootExtras;
 
 namespace Host
 {
-    /// <summary>The animator's update: the state callbacks that a parameter change caused, run after Update.</summary>
-    public sealed class AnimatorUpdate : MonoBehaviour
-    {
-        private readonly List<System.Action> m_Pending = new List<System.Action>();
-
-        public sealed class Deferred : StateMachineBehaviour
-        {
-            public StateMachineBehaviour Inner;
-            public AnimatorUpdate Update;
-
-            public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { Update.m_Pending.Add(() => Inner.OnStateEnter(animator, stateInfo, layerIndex)); }
-
-            public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { Update.m_Pending.Add(() => Inner.OnStateExit(animator, stateInfo, layerIndex)); }
-        }
-
-        private void LateUpdate()
-        {
-            System.Action[] now = m_Pending.ToArray();
-            m_Pending.Clear();
-            foreach (System.Action call in now) call();
-        }
-    }
-
     public static class TutorialScene
     {
         private const string LevelFile = "Levels/Tutorial";
@@ -88,10 +64,7 @@ namespace Host
             Canvas canvas = canvasObject.AddComponent<Canvas>();
             TextMeshProUGUI text = UI("TutorialMessage", canvasObject.transform).AddComponent<TextMeshProUGUI>();
             Animator messageAnimator = canvasObject.AddComponent<Animator>();
-            AnimatorUpdate animatorUpdate = canvasObject.AddComponent<AnimatorUpdate>();
-            AnimatorUpdate.Deferred state = ScriptableObject.CreateInstance<AnimatorUpdate.Deferred>();
-            state.Inner = ScriptableObject.CreateInstance<TutorialAnimatorState>();
-            state.Update = animatorUpdate;
+            TutorialAnimatorState state = ScriptableObject.CreateInstance<TutorialAnimatorState>();
             messageAnimator.SetBool("ShowBool", true);
             messageAnimator.AddState("Show", "ShowState", a => a.GetBool("ShowBool"), state);
             messageAnimator.AddState("Hide", "HideState", a => true, state);

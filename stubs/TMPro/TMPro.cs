@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep their text and font (nothing is drawn),
+// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep their text (nothing is drawn),
 // TMP_FontAsset is a plain asset, TMP_InputValidator the base of the game's input validators.
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,11 +8,10 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
-        [SerializeField] protected TMP_FontAsset m_fontAsset;
 
         public virtual string text { get { return m_text; } set { m_text = value; } }
 
-        public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; } }
+        public TMP_FontAsset font { set { } }
     }
 
     public class TextMeshProUGUI : TMP_Text

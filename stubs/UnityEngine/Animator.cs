@@ -1,7 +1,8 @@
 // Stand-in for Unity's Animator, Animation and StateMachineBehaviour. The Animator keeps its parameters
-// (Set*/Get*); its states are rules given by the host (AddState): after a parameter change, the first state whose
-// condition holds becomes current, and the StateMachineBehaviours attached to the states it leaves and enters get
-// OnStateExit/OnStateEnter, so that code waiting on state callbacks runs. Nothing is drawn.
+// (Set*/Get*); its states are rules given by the host (AddState): in the animator's update, which EngineLoop runs
+// each frame after the scripts' Update as Unity does, the first state whose condition holds becomes current, and the
+// StateMachineBehaviours attached to the states it leaves and enters get OnStateExit/OnStateEnter, so that code
+// waiting on state callbacks runs. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,12 +19,6 @@ namespace UnityEngine
         public bool IsName(string name) { return m_Name == name; }
 
         public bool IsTag(string tag) { return m_Tag == tag; }
-
-        public int shortNameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-
-        public int tagHash { get { return Animator.StringToHash(m_Tag ?? ""); } }
-
-        public float normalizedTime { get { return 1f; } }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -51,11 +46,9 @@ namespace UnityEngine
             public AnimatorStateInfo Info { get { return new AnimatorStateInfo { m_Name = Name, m_Tag = Tag }; } }
         }
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { set { } }
 
-        public float speed { get; set; } = 1f;
-
-        public bool applyRootMotion { get; set; }
+        public float speed { set { } }
 
         public static int StringToHash(string name)
         {
@@ -71,21 +64,11 @@ namespace UnityEngine
         public void AddState(string name, string tag, Func<Animator, bool> condition, params StateMachineBehaviour[] behaviours)
         {
             m_States.Add(new State { Name = name, Tag = tag, Condition = condition, Behaviours = behaviours });
-            Evaluate();
         }
 
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            return m_States.SelectMany(s => s.Behaviours).OfType<T>().FirstOrDefault();
-        }
+        private void Set(int id, object value) { m_Parameters[id] = value; }
 
-        private void Set(int id, object value)
-        {
-            m_Parameters[id] = value;
-            Evaluate();
-        }
-
-        private void Evaluate()
+        internal void Evaluate()
         {
             State next = m_States.FirstOrDefault(s => s.Condition(this));
             if (next == m_Current || next == null) return;
@@ -110,8 +93,6 @@ namespace UnityEngine
 
         public bool GetBool(int id) { return m_Parameters.TryGetValue(id, out object v) && v is bool b && b; }
 
-        public void SetTrigger(string name) { SetTrigger(Id(name)); }
-
         public void SetTrigger(int id)
         {
             int count = m_Parameters.TryGetValue(id, out object v) && v is int n ? n : 0;
@@ -119,14 +100,8 @@ namespace UnityEngine
             Set(id, count + 1);
         }
 
-        public void ResetTrigger(string name) { m_Parameters.Remove(StringToHash(name)); }
-
-        public void ResetTrigger(int id) { m_Parameters.Remove(id); }
-
         /// <summary>The triggers that were set, in order (what an animation would have played).</summary>
         public readonly List<string> Triggers = new List<string>();
-
-        public void SetInteger(string name, int value) { Set(Id(name), value); }
 
         public void SetInteger(int id, int value) { Set(id, value); }
 
@@ -136,8 +111,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { Set(Id(name), value); }
 
-        public void SetFloat(int id, float value) { Set(id, value); }
-
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 
         public float GetFloat(int id) { return m_Parameters.TryGetValue(id, out object v) && v is float f ? f : 0f; }
@@ -146,26 +119,17 @@ namespace UnityEngine
         {
             return m_Current == null ? new AnimatorStateInfo() : m_Current.Info;
         }
-
-        public void Play(string stateName) { Play(stateName, 0, 0f); }
-
-        public void Play(string stateName, int layer, float normalizedTime = 0f) { Triggers.Add(stateName); }
-
-        public void Rebind() { m_Parameters.Clear(); }
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AnimationClip : Object { }
 
     public class AnimationState
     {
-        public float speed { get; set; } = 1f;
+        public float speed { set { } }
 
-        public float time { get; set; }
+        public float time { set { } }
     }
 
     public class Animation : Behaviour
@@ -181,19 +145,13 @@ namespace UnityEngine
             }
         }
 
-        public WrapMode wrapMode { get; set; }
-
-        public AnimationClip clip { get; set; }
-
-        public bool isPlaying { get; private set; }
+        public WrapMode wrapMode { set { } }
 
         /// <summary>How many times Play was called (the logo animation and the like are only recorded).</summary>
         public int PlayCount { get; private set; }
 
-        public bool Play() { isPlaying = true; PlayCount++; return true; }
+        public bool Play() { PlayCount++; return true; }
 
-        public bool Play(string animation) { return Play(); }
-
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 }

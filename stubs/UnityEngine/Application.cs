@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { set { } }
 
         public static string persistentDataPath
         {
@@ -30,21 +30,13 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 
         public static string version { get { return "1.0"; } }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         public static bool isPlaying { get { return true; } }
-
-        public static bool isEditor { get { return false; } }
-
-        public static bool isMobilePlatform { get { return false; } }
 
         /// <summary>The URLs the game asked to open (nothing is opened here).</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -54,45 +46,28 @@ namespace UnityEngine
             OpenedUrls.Add(url);
             Debug.Log("OpenURL " + url);
         }
-
-        public static void Quit() { EngineLoop.QuitRequested = true; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1080;
+        public static int width { get; } = 1080;
 
-        public static int height { get; internal set; } = 1920;
+        public static int height { get; } = 1920;
 
-        public static float dpi { get; internal set; } = 326f;
+        public static float dpi { get; } = 326f;
 
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-
-        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
-
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int sleepTimeout { set { } }
     }
-
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-
-        public static string deviceModel { get { return "stand-in"; } }
-
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
     }
-
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
     public static class PlayerPrefs
     {
@@ -128,11 +103,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
@@ -140,15 +110,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
 
-        public static void SetFloat(string key, float value) { Set(key, value); }
-
         public static void SetString(string key, string value) { Set(key, value); }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         internal static void Forget() { s_Values = null; }
     }

@@ -20,7 +20,6 @@ namespace UnityEngine
         [SerializeField] private float m_NearClipPlane = 0.3f;
         [SerializeField] private DepthTextureMode m_DepthTextureMode;
         [SerializeField] private Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        private float m_Aspect = -1f;
 
         protected Camera()
         {
@@ -41,7 +40,7 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+        public bool orthographic { set { m_Orthographic = value; } }
 
         /// <summary>Half the view's height in world units (orthographic).</summary>
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
@@ -49,13 +48,10 @@ namespace UnityEngine
         /// <summary>The vertical field of view in degrees (perspective).</summary>
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-
-        /// <summary>Width / height: the screen's unless set.</summary>
+        /// <summary>Width / height: the screen's.</summary>
         public float aspect
         {
-            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }

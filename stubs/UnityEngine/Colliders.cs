@@ -15,7 +15,7 @@ namespace UnityEngine
             Physics.Register(this);
         }
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool enabled { set { m_Enabled = value; } }
 
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
@@ -56,7 +56,7 @@ namespace UnityEngine
         [SerializeField] private Vector3 m_Center = Vector3.zero;
         [SerializeField] private Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 center { set { m_Center = value; } }
 
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
@@ -123,9 +123,7 @@ namespace UnityEngine
         [SerializeField] private Vector3 m_Center = Vector3.zero;
         [SerializeField] private float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
+        public float radius { set { m_Radius = value; } }
 
         internal Vector3 WorldCenter { get { return transform.TransformPoint(m_Center); } }
 
@@ -171,10 +169,9 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        [SerializeField] private bool m_IsKinematic;
         [SerializeField] private Vector3 m_Velocity = Vector3.zero;
 
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+        public bool isKinematic { set { } }
 
         /// <summary>Kept as set; nothing integrates it.</summary>
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }

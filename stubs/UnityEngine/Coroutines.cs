@@ -66,12 +66,6 @@ namespace UnityEngine
     {
         public bool isDone { get; private set; }
 
-        public float progress { get { return isDone ? 1f : 0f; } }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
@@ -79,10 +73,5 @@ namespace UnityEngine
             isDone = true;
             completed?.Invoke(this);
         }
-    }
-
-    public sealed class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (no Unity type of this name exists): the registry of live objects, the
-// lifecycle messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy,
-// OnApplicationPause), coroutines, Invoke, end-of-frame Destroy and scene loads, on a fixed frame step.
+// lifecycle messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy),
+// coroutines, Invoke, the animators' update, end-of-frame Destroy and scene loads, on a fixed frame step.
 // The host program and the tests drive it with Step().
 using System;
 using System.Collections;
@@ -19,7 +19,6 @@ namespace UnityEngine
         private static readonly List<Action> s_NextFrame = new List<Action>();
         private static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-        private static readonly List<string> s_SceneNames = new List<string> { "" };
         private static int s_Suspended;
 
         /// <summary>Exceptions thrown by the game's code; the loop logs them and goes on, as Unity does.</summary>
@@ -33,10 +32,6 @@ namespace UnityEngine
 
         /// <summary>GameObjects created while this is set get a RectTransform.</summary>
         public static bool BuildingUI { get; set; }
-
-        internal static int CurrentSceneHandle { get; private set; }
-
-        internal static string SceneName(int handle) { return s_SceneNames[handle]; }
 
         public static bool Suspended { get { return s_Suspended > 0; } }
 
@@ -192,14 +187,6 @@ namespace UnityEngine
             }
         }
 
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (Behaviour b in ActiveBehaviours())
-            {
-                if (HasMessage(b, "OnApplicationPause")) CallMessage(b, "OnApplicationPause", paused);
-            }
-        }
-
         // ---- the frame ----
 
         public static void Step()
@@ -218,6 +205,10 @@ namespace UnityEngine
             Broadcast("Update", true);
             RunInvokes();
             RunCoroutines(false);
+            foreach (Animator a in LiveObjects().SelectMany(g => g.m_Components.OfType<Animator>()).ToList())
+            {
+                if (a.isActiveAndEnabled && !a.m_Destroyed) try { a.Evaluate(); } catch (Exception e) { Report(e); }
+            }
             Broadcast("LateUpdate", true);
             RunDestroys();
             RunCoroutines(true);
@@ -237,7 +228,6 @@ namespace UnityEngine
         {
             public MonoBehaviour Owner;
             public Coroutine Handle;
-            public IEnumerator Root;
             public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
             public object Wait;
             public float ResumeAt;
@@ -246,7 +236,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var state = new CoroutineState { Owner = owner, Root = routine, Handle = new Coroutine() };
+            var state = new CoroutineState { Owner = owner, Handle = new Coroutine() };
             state.Stack.Push(routine);
             s_Coroutines.Add(state);
             Advance(state);
@@ -335,16 +325,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle)
-        {
-            foreach (CoroutineState s in s_Coroutines.Where(x => x.Owner == owner && x.Handle == handle).ToList()) Finish(s);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (CoroutineState s in s_Coroutines.Where(x => ReferenceEquals(x.Owner, owner) && x.Root == routine).ToList()) Finish(s);
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (CoroutineState s in s_Coroutines.Where(x => ReferenceEquals(x.Owner, owner)).ToList()) Finish(s);
@@ -371,11 +351,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(i => ReferenceEquals(i.Owner, owner) && i.Method == method);
         }
 
         private static void RunInvokes()
@@ -474,10 +449,7 @@ namespace UnityEngine
             {
                 DestroyNow(root);
             }
-            s_SceneNames.Add(name);
-            CurrentSceneHandle = s_SceneNames.Count - 1;
             UnityEngine.SceneManagement.SceneManager.s_ActiveScene = name;
-            Time.s_LevelLoadTime = Time.time;
             using (Suspend())
             {
                 build();
@@ -502,13 +474,6 @@ namespace UnityEngine
         /// <summary>Registers an asset (a prefab) that Resources.Load returns under that path.</summary>
         public static void RegisterAsset(string path, Object asset) { Resources.s_Registered[path] = asset; }
 
-        public static void SetScreen(int width, int height, float dpi)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            Screen.dpi = dpi;
-        }
-
         /// <summary>Forgets every object, coroutine and pending call (tests start each case from nothing).</summary>
         public static void Reset()
         {
@@ -521,7 +486,6 @@ namespace UnityEngine
             s_Destroys.Clear();
             s_SceneLoads.Clear();
             Exceptions.Clear();
-            CurrentSceneHandle = 0;
             UnityEngine.SceneManagement.SceneManager.s_ActiveScene = "";
             Time.Reset();
             Input.Reset();

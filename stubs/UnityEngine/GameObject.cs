@@ -1,5 +1,5 @@
 // Stand-in for Unity's GameObject: active state, tag, layer, components (AddComponent, GetComponent(s),
-// in children and in parent), Find by name and by tag. Written from the game's calls.
+// in children and in parent), Find by tag. Written from the game's calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroyOnLoad;
         internal readonly bool m_IsAsset;
-        internal int m_Scene;
         private Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
@@ -29,7 +28,6 @@ namespace UnityEngine
             this.name = name;
             m_ActiveSelf = active;
             m_IsAsset = EngineLoop.BuildingAssets;
-            m_Scene = EngineLoop.CurrentSceneHandle;
             m_Transform = (Transform)AddComponentInternal(EngineLoop.BuildingUI ? typeof(RectTransform) : typeof(Transform), false);
             EngineLoop.Register(this);
         }
@@ -41,10 +39,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public bool isStatic { get; set; }
-
-        public UnityEngine.SceneManagement.Scene scene { get { return new UnityEngine.SceneManagement.Scene(m_DontDestroyOnLoad ? "DontDestroyOnLoad" : EngineLoop.SceneName(m_Scene)); } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -122,10 +116,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type); }
-
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-
         public T[] GetComponents<T>() { return m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray(); }
 
         public Component[] GetComponents(Type type) { return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray(); }
@@ -133,8 +123,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -176,29 +164,7 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in m_Transform.Tree().ToList()) g.SendMessage(methodName, value, options);
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (GameObject root in EngineLoop.LiveObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-                {
-                    Transform found = root.transform.Find(parts[1]);
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            return EngineLoop.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

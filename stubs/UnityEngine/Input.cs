@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public Vector2 deltaPosition { get; set; }
 
-        public float deltaTime { get; set; }
-
-        public int tapCount { get; set; }
-
         public TouchPhase phase { get; set; }
     }
 
@@ -50,23 +46,13 @@ namespace UnityEngine
 
         public static Vector2 mouseScrollDelta { get; private set; }
 
-        public static bool touchSupported { get; set; }
-
-        public static bool multiTouchEnabled { get; set; } = true;
-
-        public static bool mousePresent { get { return true; } }
-
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.Portrait;
-
-        public static Vector3 acceleration { get; set; }
 
         public static int touchCount { get { return s_Touches.Length; } }
 
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
 
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-
-        public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_MouseDown.Any(b => b); } }
 
         public static bool GetMouseButton(int button) { return s_Mouse[button]; }
 
@@ -77,10 +63,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 
         public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key); }
-
-        public static bool GetKeyUp(KeyCode key) { return false; }
-
-        public static bool GetKeyDown(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k); }
 
         public static float GetAxis(string axisName)
         {
@@ -94,8 +76,6 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         // ---- the host's side ----
 
@@ -138,29 +118,10 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        private static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Node" };
-
         private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
-        public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
             set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else m_Name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
+        public HideFlags hideFlags { set { } }
 
         public int GetInstanceID() { return m_InstanceId; }
 
@@ -61,19 +61,7 @@ namespace UnityEngine
             return (T)Clone(original, null, false, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, position, rotation);
-        }
-
         public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, false, position, rotation);
-        }
 
         private static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
@@ -221,8 +209,6 @@ namespace UnityEngine
         // ---- Find ----
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 

@@ -41,8 +41,6 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
 
         public string text { get; }
-
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public static class Resources
@@ -51,13 +49,11 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         /// <summary>The folder that holds the game's resources (copied beside the program).</summary>
-        public static string RootFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string RootFolder { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static void ClearCache() { s_Loaded.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type type)
         {
@@ -69,30 +65,12 @@ namespace UnityEngine
             return result;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string folder = Path.Combine(RootFolder, path);
-            if (!Directory.Exists(folder)) return new T[0];
-            return Directory.GetFiles(folder)
-                .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/')))
-                .Where(a => a != null).ToArray();
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var request = new ResourceRequest { asset = Load<T>(path) };
-            request.Complete();
-            return request;
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
             op.Complete();
             return op;
         }
-
-        public static void UnloadAsset(Object asset) { }
 
         private static string FindFile(string path)
         {

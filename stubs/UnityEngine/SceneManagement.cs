@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.SceneManagement: LoadSceneAsync/LoadScene destroy what is not
+// Stand-in for Unity's UnityEngine.SceneManagement: LoadSceneAsync destroys what is not
 // DontDestroyOnLoad and build the scene that the host registered under that name (EngineLoop.RegisterScene).
 using System;
 using System.Collections.Generic;
@@ -12,12 +12,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { this.name = name; }
 
         public string name { get; }
-
-        public bool isLoaded { get { return name == SceneManager.s_ActiveScene; } }
-
-        public int buildIndex { get { return new List<string>(SceneManager.s_Builders.Keys).IndexOf(name); } }
-
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
 
     public static class SceneManager
@@ -31,8 +25,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCountInBuildSettings { get { return s_Builders.Count; } }
 
-        public static int sceneCount { get { return 1; } }
-
         public static Scene GetActiveScene() { return new Scene(s_ActiveScene); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
@@ -43,9 +35,5 @@ namespace UnityEngine.SceneManagement
             EngineLoop.QueueSceneLoad(sceneName, op);
             return op;
         }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineLoop.QueueSceneLoad(sceneName, new AsyncOperation()); }
     }
 }

@@ -8,13 +8,7 @@ namespace UnityEngine.AI
         private bool m_HasDestination;
         private Vector3 m_Destination;
 
-        [field: SerializeField] public float speed { get; set; } = 3.5f;
-
-        public Vector3 destination
-        {
-            get { return m_HasDestination ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
+        [field: SerializeField] public float speed { get; } = 3.5f;
 
         public bool SetDestination(Vector3 target)
         {

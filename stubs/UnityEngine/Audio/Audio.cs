@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio (AudioSource, AudioClip; UnityEngine.Audio's AudioMixer, AudioMixerGroup): no sound is
-// made here; sources and mixers keep the values set on them, and each clip played is recorded so results can be read.
+// made here; mixers keep the values set on them, sources their pitch, and each clip played is recorded so results
+// can be read.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -25,13 +26,13 @@ namespace UnityEngine
         /// <summary>Every clip played by any source, in order (the stand-in's record).</summary>
         public static readonly List<PlayedClip> Played = new List<PlayedClip>();
 
-        [field: SerializeField] public AudioMixerGroup outputAudioMixerGroup { get; set; }
+        public AudioMixerGroup outputAudioMixerGroup { set { } }
 
-        [field: SerializeField] public bool loop { get; set; }
+        public bool loop { set { } }
 
-        [field: SerializeField] public bool playOnAwake { get; set; } = true;
+        public bool playOnAwake { set { } }
 
-        [field: SerializeField] public float spatialBlend { get; set; }
+        public float spatialBlend { set { } }
 
         [field: SerializeField] public float pitch { get; set; } = 1f;
 

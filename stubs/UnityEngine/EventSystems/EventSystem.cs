@@ -28,9 +28,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-
-        public EventSystem eventSystem { get; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -39,21 +37,9 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId { get; set; }
-
         public Vector2 position { get; set; }
 
-        public Vector2 delta { get; set; }
-
-        public Vector2 pressPosition { get; set; }
-
-        public int clickCount { get; set; }
-
         public InputButton button { get; set; }
-
-        public GameObject pointerEnter { get; set; }
-
-        public GameObject pointerPress { get; set; }
     }
 
     public class EventSystem : UIBehaviour
@@ -183,14 +169,8 @@ namespace UnityEngine.EventSystems
             }
             return new PointerEventData(current)
             {
-                pointerId = -1,
                 position = position,
-                pressPosition = position,
-                delta = Vector2.zero,
-                clickCount = 1,
-                button = PointerEventData.InputButton.Left,
-                pointerEnter = target,
-                pointerPress = target
+                button = PointerEventData.InputButton.Left
             };
         }
 

@@ -1,11 +1,11 @@
-// Stand-in for Unity's Gizmos (editor scene-view drawing): inert; colour and matrix keep their values.
+// Stand-in for Unity's Gizmos (editor scene-view drawing): inert.
 namespace UnityEngine
 {
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
+        public static Color color { set { } }
 
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static Matrix4x4 matrix { set { } }
 
         public static void DrawLine(Vector3 from, Vector3 to) { }
 

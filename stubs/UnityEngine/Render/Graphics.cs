@@ -1,5 +1,5 @@
-// Stand-in for Unity's Graphics, RenderSettings, ScreenCapture and Cursor: nothing is drawn here; settings keep their
-// values, and a screenshot is a blank PNG of the screen's size (times superSize), written as on a device: a relative
+// Stand-in for Unity's Graphics, RenderSettings, ScreenCapture and Cursor: nothing is drawn here; settings are
+// dropped, and a screenshot is a blank PNG of the screen's size (times superSize), written as on a device: a relative
 // file name goes under Application.persistentDataPath.
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
+        public static bool fog { set { } }
     }
 
     public static class ScreenCapture
@@ -35,6 +35,6 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
+        public static bool visible { set { } }
     }
 }

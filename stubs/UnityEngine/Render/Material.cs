@@ -1,5 +1,5 @@
-// Stand-in for Unity's Material and Shader: nothing is drawn; a material keeps the colours, floats, textures and
-// render queue set on it (by name or by Shader.PropertyToID), and `new Material(Material)` copies them.
+// Stand-in for Unity's Material and Shader: nothing is drawn; a material keeps the colours and render queue set on
+// it (by name or by Shader.PropertyToID), and `new Material(Material)` copies them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,8 +38,6 @@ namespace UnityEngine
         private static readonly int ColorId = Shader.PropertyToID("_Color");
 
         private readonly Dictionary<int, Color> m_Colors = new Dictionary<int, Color>();
-        private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        private readonly Dictionary<int, Texture> m_Textures = new Dictionary<int, Texture>();
         private Shader m_Shader;
 
         private Material() { }
@@ -52,8 +50,6 @@ namespace UnityEngine
             renderQueue = source.renderQueue;
             name = source.name;
             foreach (var pair in source.m_Colors) m_Colors[pair.Key] = pair.Value;
-            foreach (var pair in source.m_Floats) m_Floats[pair.Key] = pair.Value;
-            foreach (var pair in source.m_Textures) m_Textures[pair.Key] = pair.Value;
         }
 
         // The queue of an opaque shader ("Geometry").
@@ -72,18 +68,8 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 
-        public void SetFloat(int nameID, float value) { m_Floats[nameID] = value; }
+        public void SetFloat(int nameID, float value) { }
 
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-
-        public float GetFloat(int nameID) { return m_Floats.TryGetValue(nameID, out float f) ? f : 0f; }
-
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
-
-        public void SetTexture(int nameID, Texture value) { m_Textures[nameID] = value; }
-
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
-
-        public Texture GetTexture(int nameID) { return m_Textures.TryGetValue(nameID, out Texture t) ? t : null; }
+        public void SetTexture(int nameID, Texture value) { }
     }
 }

@@ -32,9 +32,7 @@ namespace UnityEngine
     {
         [SerializeField] private Mesh m_Mesh;
 
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-
-        // Unity copies the shared mesh on the first read of .mesh; the game only assigns it, so both name one mesh here.
+        // Unity copies the shared mesh on the first read of .mesh; the game only assigns it, so it is one mesh here.
         public Mesh mesh { get { return m_Mesh; } set { m_Mesh = value; } }
     }
 }

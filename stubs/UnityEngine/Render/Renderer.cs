@@ -1,17 +1,16 @@
 // Stand-in for Unity's Renderer and the renderers the game names (MeshRenderer, SkinnedMeshRenderer, SpriteRenderer,
-// LineRenderer, ParticleSystemRenderer): nothing is drawn; they keep the values set on them so results can be read.
+// LineRenderer, ParticleSystemRenderer): nothing is drawn; materials and colour are kept as set so results can be read.
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_SharedMaterial;
 
         // The copy that reading .material made for this renderer (as Unity, the first read clones the shared material).
         private Material m_OwnMaterial;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool enabled { set { } }
 
         public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; } }
 
@@ -47,15 +46,8 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] m_Positions = new Vector3[2];
-        [SerializeField] private bool m_UseWorldSpace = true;
 
-        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
-
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { System.Array.Resize(ref m_Positions, value); }
-        }
+        public bool useWorldSpace { set { } }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -66,7 +58,5 @@ namespace UnityEngine
             }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 }

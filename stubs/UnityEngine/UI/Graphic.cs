@@ -22,13 +22,12 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_FillClockwise = true;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
-        public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
+        public bool fillClockwise { set { } }
     }
 
     public class Text : MaskableGraphic
