@@ -26,8 +26,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -134,16 +132,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        private readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
-
-        public AnimationState this[string name]
-        {
-            get
-            {
-                if (!m_States.TryGetValue(name, out AnimationState state)) m_States[name] = state = new AnimationState();
-                return state;
-            }
-        }
+        public AnimationState this[string name] { get { return new AnimationState(); } }
 
         public WrapMode wrapMode { set { } }
 

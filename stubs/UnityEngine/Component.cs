@@ -69,6 +69,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
     }
 }

@@ -192,7 +192,9 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance();
-            foreach (Action call in s_NextFrame.ToList()) { s_NextFrame.Remove(call); try { call(); } catch (Exception e) { Report(e); } }
+            Action[] nextFrame = s_NextFrame.ToArray();
+            s_NextFrame.Clear();
+            foreach (Action call in nextFrame) { try { call(); } catch (Exception e) { Report(e); } }
             RunSceneLoads();
             Broadcast("FixedUpdate", true);
             PhysicsStep?.Invoke();
@@ -337,12 +339,11 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float At;
-            public float Repeat;
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            s_Invokes.Add(new InvokeState { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
+            s_Invokes.Add(new InvokeState { Owner = owner, Method = method, At = Time.time + time });
         }
 
         /// <summary>Calls back at the start of the next frame (a stand-in service answering later).</summary>
@@ -359,8 +360,8 @@ namespace UnityEngine
             {
                 if (i.Owner == null) { s_Invokes.Remove(i); continue; }
                 if (Time.time < i.At - 1e-5f || !s_Invokes.Contains(i)) continue;
-                if (i.Repeat > 0f) i.At += i.Repeat; else s_Invokes.Remove(i);
-                if (i.Owner.isActiveAndEnabled || i.Repeat <= 0f) CallMessage(i.Owner, i.Method);
+                s_Invokes.Remove(i);
+                CallMessage(i.Owner, i.Method);
             }
         }
 
