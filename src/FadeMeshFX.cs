@@ -44,20 +44,22 @@ public class FadeMeshFX : MonoBehaviour {
     }
 
     /// <summary>
-    /// FadeIn and FadeOut set this so Update knows which end state to force; FadeToAlpha leaves it
-    /// unchanged, and Update resets it to GENERIC after acting on it.
+    /// FadeIn and FadeOut set this so Update knows which end state to force; FadeToAlpha resets it
+    /// to GENERIC, and so does Update after acting on it.
     /// </summary>
     FADE_TYPE fadeType = FADE_TYPE.GENERIC;
 
 	public float FadeOut(float _duration)
 	{
+        FadeToAlpha (_duration, 0);
         fadeType = FADE_TYPE.OUT;
-        return FadeToAlpha (_duration, 0);
+        return _duration;
 	}
 	public float FadeIn(float _duration)
 	{
+		FadeToAlpha (_duration, 1);
         fadeType = FADE_TYPE.IN;
-		return FadeToAlpha (_duration, 1);
+		return _duration;
 	}
 	/// <summary>
 	/// Returns the duration so a caller can wait that long. The renderer is switched on at once,
@@ -66,6 +68,7 @@ public class FadeMeshFX : MonoBehaviour {
 	public float FadeToAlpha(float _duration, float targetAlpha)
 	{
 		fade = false;
+		fadeType = FADE_TYPE.GENERIC;
 		timer = 0;
 		currentColor = GetCurrentColor();
 		beginAlphaColor = currentColor.a;

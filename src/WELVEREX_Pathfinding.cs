@@ -109,7 +109,7 @@ public static class WELVEREX_Pathfinding
         {
             if (openList[i].fCost <= currentNode.fCost)
             {
-                if (openList[i].hCost < currentNode.hCost)
+                if (openList[i].fCost < currentNode.fCost || openList[i].hCost < currentNode.hCost)
                 {
                     currentNode = openList[i];
                 }

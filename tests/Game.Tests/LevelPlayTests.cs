@@ -89,6 +89,29 @@ namespace Game.Tests
             Assert.False(WELVEREX_Pathfinding.FindPath(nodes[0], nodes[4]));   // not next to any node
 
             foreach (WELVEREX_NodeObject node in nodes) Object.DestroyImmediate(node.gameObject);
+
+            // Two ways from (5, 3) to (3, 1), of six steps and of four: the path takes the shorter.
+            float[] xzy = { 5, 3, 0, 4, 3, 0, 3, 3, 0, 2, 3, 0, 2, 2, 0, 2, 1, 0, 3, 1, .25f, 5, 2, .25f, 4, 2, .5f, 4, 1, .5f, 3, 0, .5f, 2, 0, .5f, 1, 0, .5f, 0, 0, .5f, 0, 1, .5f, 0, 2, .5f };
+            nodes = Enumerable.Range(0, 16).Select(i => Session.Node(i, 200 + xzy[3 * i], xzy[3 * i + 2], xzy[3 * i + 1])).ToArray();
+            WELVEREX_PathAPI.BakePath(nodes);
+            Assert.True(WELVEREX_Pathfinding.FindPath(nodes[0], nodes[15]));
+            Assert.Equal(new[] { 7, 8, 9, 6, 10, 11, 12, 13, 14, 15 }, WELVEREX_Pathfinding.GetPath().Select(n => n.Id));
+            foreach (WELVEREX_NodeObject node in nodes) Object.DestroyImmediate(node.gameObject);
+        }
+
+        [Fact]
+        public void AFadeOutCutShortByAnotherFadeEndsAsTheOtherAsks()
+        {
+            Session.StartInProcess();
+            var fade = new GameObject("test fade").AddComponent<FadeMeshFX>();
+            fade.thisSpriteRenderer = fade.gameObject.AddComponent<SpriteRenderer>();
+            fade.FadeOut(1f);
+            EngineLoop.Run(0.5f);
+            fade.FadeToAlpha(0.5f, 0.5f);
+            EngineLoop.Run(1f);
+
+            Assert.Equal(0.5f, fade.thisSpriteRenderer.color.a, 3);
+            Object.DestroyImmediate(fade.gameObject);
         }
 
         [Fact]
