@@ -95,7 +95,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
             return;
         }
 
-        if (thisNodeObject.IsPlayerOn() && PlayerInventory.CurrentMechanism == null)
+        if (thisNodeObject.IsPlayerOn() && PlayerInventory.CurrentMechanism == null && nodeMechanism != null)
         {
             AddMechanismToInventory(false);
             callback(true);
@@ -112,7 +112,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
             return;
         }
 
-        if (thisNodeObject.IsPlayerOn() && PlayerInventory.CurrentMechanism != null)
+        if (thisNodeObject.IsPlayerOn() && PlayerInventory.CurrentMechanism != null && nodeMechanism == null)
         {
             ApplyMechanismFromInventory(false, true);
             callback(true);

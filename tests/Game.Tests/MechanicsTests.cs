@@ -150,6 +150,79 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFloorButtonComesBackToWhereItRestsAndStaysUpOnceNothingStandsOnIt()
+        {
+            Session.StartInProcess();
+            var node = new GameObject("test button node");
+            node.transform.position = new Vector3(400f, 0f, 0f);
+            var go = new GameObject("test button");
+            go.transform.SetParent(node.transform, false);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<Jalvifen.Mechanics.Buttons.Button>().Init(new SelveLor.ButtonData { buttonType = Jalvifen.Mechanics.Buttons.ButonType.RepeatBehaviour }, new WELVEREX_Behaviour[0]);
+            GameObject[] feet = Enumerable.Range(0, 2).Select(i => new GameObject("test foot " + i) { tag = "Player" }).ToArray();
+            foreach (GameObject foot in feet) { foot.AddComponent<BoxCollider>(); foot.AddComponent<Rigidbody>(); foot.transform.position = Vector3.one * 500f; }
+            EngineLoop.Step();
+
+            feet[0].transform.position = go.transform.position;   // on and off again before the button is down
+            EngineLoop.Run(0.1f);
+            feet[0].transform.position = Vector3.one * 500f;
+            EngineLoop.Run(1f);
+            foreach (GameObject foot in feet) foot.transform.position = go.transform.position;   // two on it, then off one by one
+            EngineLoop.Run(1f);
+            Assert.Equal(-0.1f, go.transform.position.y, 3);
+            foreach (GameObject foot in feet) { foot.transform.position = Vector3.one * 500f; EngineLoop.Run(0.1f); }
+            EngineLoop.Run(1f);
+
+            Assert.Equal(new Vector3(400f, 0f, 0f), go.transform.position);
+            foreach (GameObject o in feet.Append(node)) UnityEngine.Object.DestroyImmediate(o);
+        }
+
+        [Fact]
+        public void ATurnedMechanismSlidesAlongTheWorldAxisItEndsOn()
+        {
+            Session.StartInProcess();
+            var mechanism = new GameObject("test transpose").AddComponent<TransposeMechanism>();
+            mechanism.transform.position = new Vector3(450f, 0f, 0f);
+            mechanism.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            mechanism.direction = TRANSPOSE_DIRECTION.HORIZONTAL_X;
+            mechanism.ignoreNodeMechanismProgress = true;
+            EngineLoop.Step();
+
+            mechanism.Behave();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(0f, mechanism.transform.position.z, 3);
+            EngineLoop.Run(1f);
+            Assert.Equal(new Vector3(451f, 0f, 0f), mechanism.transform.position);
+            UnityEngine.Object.DestroyImmediate(mechanism.gameObject);
+        }
+
+        [Fact]
+        public void TheHintChecksTakeOnlyFromAFullCubeAndPutOnlyOnAnEmptyOne()
+        {
+            Session.StartInProcess();
+            Transform player = UnityEngine.Object.FindObjectOfType<PlayerAgent>().transform;
+            Vector3 was = player.position;
+            WELVEREX_NodeObject cube = Session.Node(1003, 600f, 0f, 0f);
+            cube.gameObject.AddComponent<NodeMechanismTrigger>();
+            WELVEREX_PathAPI.BakePath(new[] { cube });
+            player.position = cube.PlayerPosition;
+            var answers = new List<bool>();
+            MessageKit<int, Action<bool>>.post(302, 1003, answers.Add);   // take from the empty cube, nothing carried
+
+            var mechanism = new GameObject("test mechanism").AddComponent<TransportationMechanism>();
+            mechanism.node = cube;
+            EngineLoop.Step();
+            var carried = new GameObject("test carried").AddComponent<TransportationMechanism>();
+            MessageKit<NodeMechanismBehaviour>.post(1100, carried);
+            MessageKit<int, Action<bool>>.post(301, 1003, answers.Add);   // put on the full cube, one carried
+
+            MessageKit.post(1102);
+            player.position = was;
+            Assert.Equal(new[] { false, false }, answers);
+            foreach (GameObject go in new[] { cube.gameObject, mechanism.gameObject, carried.gameObject }) UnityEngine.Object.DestroyImmediate(go);
+        }
+
+        [Fact]
         public void UndoTakesBackTheLastRecordedActionFirst()
         {
             Session.StartInProcess();

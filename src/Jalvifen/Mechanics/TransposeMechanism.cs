@@ -103,7 +103,7 @@ namespace Jalvifen.Mechanics
                 }
                 else
                 {
-                    transform.Translate(_axis * _tranpositionStep * Time.deltaTime);
+                    transform.Translate(_axis * _tranpositionStep * Time.deltaTime, Space.World);
                 }
                 if (hasBlocked)
                 {
@@ -125,7 +125,7 @@ namespace Jalvifen.Mechanics
                     }
                     else
                     {
-                        transform.Translate(_axis * -1 * _tranpositionStep * Time.deltaTime);
+                        transform.Translate(_axis * -1 * _tranpositionStep * Time.deltaTime, Space.World);
                     }
                     yield return null;
                 }

@@ -29,6 +29,7 @@ namespace Jalvifen.Mechanics.Buttons
         public Collider thisCollider = default(Collider);
         private TransformLerpAnimation lerpTransform;
         private bool isPressed = default(bool);
+        private Vector3 restLocalPosition;
 
         public Button Init(ButtonData data, WELVEREX_Behaviour[] behaviours)
         {
@@ -48,6 +49,7 @@ namespace Jalvifen.Mechanics.Buttons
         
         private void Start()
         {
+            restLocalPosition = transform.localPosition;
             if (type == ButonType.PressedOnce)
             {
                 InitPressedOnceButton();
@@ -75,11 +77,12 @@ namespace Jalvifen.Mechanics.Buttons
 
         private void SwitchState()
         {
+            Vector3 restPosition = transform.parent != null ? transform.parent.TransformPoint(restLocalPosition) : restLocalPosition;
             if (isPressed)
             {
                 lerpTransform.Lerp(
                     transform.position,
-                    transform.position + transform.up * moveDistance, moveDuration);
+                    restPosition, moveDuration);
                 if (type == ButonType.ReverseBehaviourOnRelease && triggerBehaviours != null)
                 {
                     foreach (WELVEREX_Behaviour behaviour in triggerBehaviours)
@@ -93,7 +96,7 @@ namespace Jalvifen.Mechanics.Buttons
             {
                 lerpTransform.Lerp(
                     transform.position,
-                    transform.position - transform.up * moveDistance, moveDuration);
+                    restPosition - transform.up * moveDistance, moveDuration);
                 foreach(WELVEREX_Behaviour behaviour in triggerBehaviours)
                 {
                     if(behaviour != null)
@@ -123,7 +126,7 @@ namespace Jalvifen.Mechanics.Buttons
             {
                 return;
             }
-            if(type != ButonType.PressedOnce)
+            if(type != ButonType.PressedOnce && isPressed)
             {
                 SwitchState();
             }
