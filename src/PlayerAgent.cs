@@ -452,6 +452,7 @@ public class PlayerAgent : MonoBehaviour
 
             if ( node != null )
             {
+                nextPosition = node.PlayerPosition;
                 MessageKit<WELVEREX_NodeObject>.post(MessageType.PlayerArrivedOnCube, node);
             }
         }

@@ -34,7 +34,7 @@ public static class WELVEREX_ColorConverter
             return new Color(v, v, v, a);
         }
 
-        float sectorPos = h / 60.0f;
+        float sectorPos = (h % 360f) / 60.0f;
         int sectorNumber = (int)(sectorPos);
         // get the fractional part of the sector
         float fractionalSector = sectorPos - sectorNumber;
@@ -77,7 +77,7 @@ public static class WELVEREX_ColorConverter
                 v4.g = p;
                 v4.b = v;
                 break;
-            default:            // last sector or angle == 360.
+            default:            // last sector.
                 v4.r = v;
                 v4.g = p;
                 v4.b = q;
