@@ -23,7 +23,7 @@ public class CreditsScroll : MonoBehaviour
 
     void Start()
     {
-        positionY = transform.localPosition.z;
+        positionY = transform.position.z;
     }
 
     private void Update()

@@ -131,6 +131,11 @@ public class MeshGenerator : MonoBehaviour
         mesh.uv = combinedMesh.uv;
         mesh.uv2 = combinedMesh.uv2;
         mesh.triangles = combinedMesh.triangles;
+
+        foreach (Mesh tempMesh in new Mesh[] { sideMesh0, sideMesh1, sideMesh2, sideMesh3, sideMesh4, combinedMesh })
+        {
+            DestroyImmediate(tempMesh);
+        }
     }
 
     Vector2[] GenerateSecondUVs(int side)

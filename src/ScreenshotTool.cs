@@ -2,7 +2,7 @@
  * Captures a screenshot when the configured key goes down and ignores the key while a capture is
  * still running. The coroutine can turn scene fog off, then waits a frame and writes a PNG under
  * path, named by level name, screen size and current time and scaled by superSize. It waits one
- * more frame before clearing the busy flag.
+ * more frame, puts the scene fog back as it was and clears the busy flag.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ public class ScreenshotTool : MonoBehaviour
     IEnumerator GetScreenshot()
     {
         m_InProgress = true;
+        bool sceneFog = RenderSettings.fog;
 
         if (!fog)
         {
@@ -31,10 +32,11 @@ public class ScreenshotTool : MonoBehaviour
         yield return null;
 
         ScreenCapture.CaptureScreenshot(string.Format("{0}/{1}_{2}x{3}_{4}.png", path, Jalvifen.LevelManagment.LevelManager.CurrentLevelName,
-            Screen.width, Screen.height, System.DateTime.Now.ToString("yyMMdd-hmm")), superSize);
+            Screen.width, Screen.height, System.DateTime.Now.ToString("yyMMdd-HHmmss")), superSize);
 
         yield return null;
 
+        RenderSettings.fog = sceneFog;
         m_InProgress = false;
     }
 

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Jalvifen;
 using Jalvifen.HintSystem;
+using Jalvifen.Tutorial;
 using Jalvifen.UI;
 using LitJson;
 using Prime31.MessageKit;
@@ -140,6 +141,33 @@ namespace Game.Tests
                 MessageKit.removeObserver(MessageType.HintBegin, onBegin);
                 Object.DestroyImmediate(button.gameObject);
             }
+        }
+
+        [Fact]
+        public void TheTransferPartMovesOnlyFromTheStepThatAnActionBelongsTo()
+        {
+            Session.StartInProcess();
+            var part = new GameObject("test transfer").AddComponent<TutorialComponent_Transfer>();
+            WELVEREX_NodeObject left = Session.Node(1101, 400f, 0f, 0f), right = Session.Node(1102, 402f, 0f, 0f), other = Session.Node(1103, 404f, 0f, 0f);
+            foreach ((string field, object value) in new (string, object)[] { ("m_LeftNode", left), ("m_RightNode", right), ("m_NextToRightNode", other),
+                ("m_Manager", Object.FindObjectOfType<TutorialManager>()), ("m_TextTagPrefix", "TXT_TUTORIAL_TRANSFER_") }) Host.Scenes.Set(part, field, value);
+            TutorialProgressItem firstDot = Object.FindObjectOfType<TutorialProgressManager>().GetComponentInChildren<TutorialProgressItem>();
+
+            part.OnBegin();                     // go to the left cube
+            part.OnTriggerNode(right);          // the right cube moved before its step
+            bool early = firstDot.isFilled;
+            part.OnGetAttribute(other);         // a colour taken elsewhere in the first step
+            part.OnPlayerArrived(left);
+            bool afterGet = firstDot.isFilled;
+            part.OnPlayerArrived(other);        // walked off: back to the first step
+            part.OnApplyAttribute(other);       // a colour given elsewhere in the first step
+            part.OnPlayerArrived(left);
+
+            Assert.False(early);
+            Assert.True(afterGet);
+            Assert.True(firstDot.isFilled);
+            foreach (Component c in new Component[] { part, left, right, other }) Object.DestroyImmediate(c.gameObject);
+            EngineLoop.Run(2f);                 // the message shows again and taps are back on
         }
 
         [Fact]

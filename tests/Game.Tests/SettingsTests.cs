@@ -57,6 +57,21 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", output);
         }
 
+        [Fact]
+        public void ASoundManagerWakingAgainWithTheSameSettingsStillPlays()
+        {
+            Session.StartInProcess();
+            var go = new GameObject("second sound manager");
+            go.SetActive(false);
+            Host.Scenes.Set(go.AddComponent<SoundFxManager>(), "m_settings", Resources.Load<SoundFxSettings>(Host.BootExtras.SoundFxSettingsPath));
+            go.SetActive(true);   // the boot's manager set up the same asset
+
+            Prime31.MessageKit.MessageKit<SoundFxEvent>.post(5000, SoundFxEvent.ButtonUi);
+
+            Assert.Contains(AudioSource.Played, p => p.source.gameObject == go);
+            Object.DestroyImmediate(go);
+        }
+
         private static List<int> Play(string type, int count, bool startFromRandom = false)
         {
             var sequence = ScriptableObject.CreateInstance<SoundFxSequence>();

@@ -56,6 +56,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScreenshotWithoutFogPutsTheSceneFogBack()
+        {
+            Session.StartInProcess();
+            RenderSettings.fog = true;
+
+            new Host.Commands().Run("key F12");
+            EngineLoop.Run(1f);
+
+            Assert.True(RenderSettings.fog);
+            RenderSettings.fog = false;
+        }
+
+        [Fact]
         public void MeshGeneratorBuildsTheNodeCubeThatLevelsUse()
         {
             Session.StartInProcess();

@@ -29,6 +29,7 @@ namespace Jalvifen.Audio
 
         public void Init()
         {
+            soundFxDictionary.Clear();
             for (int i = 0; i < MessagesCount; i++)
             {
                 soundFxDictionary.Add(soundFxMessages[i].soundFxEvent, soundFxMessages[i].soundFx);

@@ -36,7 +36,7 @@ namespace Jalvifen.Framework
 
         AppSettings appSettings
         {
-            get { return m_PCSettings; }
+            get { return Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android ? m_MobileSettings : m_PCSettings; }
         }
 
         public static float screenInches

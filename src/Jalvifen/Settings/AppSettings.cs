@@ -660,13 +660,13 @@ namespace Jalvifen.Settings
 		}
 
 		/// <summary>
-		/// groupId is 1-based: id 1 returns element 0, and any id past the array length returns
-		/// null.
+		/// groupId is 1-based: id 1 returns element 0, and any id below 1 or past the array length
+		/// returns null.
 		/// </summary>
 		public LevelGroupSettings GetGroup(int groupId)
 		{
 			int id = groupId - 1;
-			if (LevelGroupSettings.Length <= id)
+			if (id < 0 || LevelGroupSettings.Length <= id)
 				return null;
 
 			return LevelGroupSettings[id];

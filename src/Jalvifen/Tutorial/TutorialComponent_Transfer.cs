@@ -58,7 +58,7 @@ namespace Jalvifen.Tutorial
                         break;
                 }
             }
-            else if (nodeObject.Id == m_RightNode.Id)
+            else if (nodeObject.Id == m_RightNode.Id && m_State == State.MoveRightCube)
             {
                 NextState();
             }
@@ -139,6 +139,10 @@ namespace Jalvifen.Tutorial
 
         private void PrevState()
         {
+            if (m_State == State.GoToLeftNode || m_State == State.MoveLeftCube)
+            {
+                return;
+            }
             m_State--;
             UpdateState();
         }

@@ -57,7 +57,10 @@ namespace Jalvifen.UI
         private void InitBackgroundColor(Level level)
         {
             this.SetBackgroundColorCallback(level.BackgroundColorIndex());
-            m_BackgroundColorButtons[level.BackgroundColorIndex()].Select(true);
+            for (int i = 0; i < m_BackgroundColorButtons.Count; i++)
+            {
+                m_BackgroundColorButtons[i].Select(level.BackgroundColorIndex() == i);
+            }
         }
 
         private void SetBackgroundColor(int colorIndex)

@@ -138,6 +138,7 @@ namespace Jalvifen.UI
 
         private void DynamicCubeCursor(WELVEREX_NodeObject nodeObject)
         {
+            DefaultCursor();
             if (nodeObject.IsPlayerOn())
             {
                 if (nodeObject.nodeMechanismTrigger.hasAttribute)

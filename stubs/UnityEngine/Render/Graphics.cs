@@ -1,6 +1,6 @@
 // Stand-in for Unity's Graphics, RenderSettings, ScreenCapture and Cursor: nothing is drawn here; settings are
-// dropped, and a screenshot is a blank PNG of the screen's size (times superSize), written as on a device: a relative
-// file name goes under Application.persistentDataPath.
+// dropped (the fog flag is kept), and a screenshot is a blank PNG of the screen's size (times superSize), written as
+// on a device: a relative file name goes under Application.persistentDataPath.
 using System.Collections.Generic;
 using System.IO;
 
@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog { set { } }
+        public static bool fog { get; set; }
     }
 
     public static class ScreenCapture

@@ -37,6 +37,11 @@ namespace Jalvifen.UI.GroupLevels
 
         private float m_TotalDistanceSquare;
 
+        private void Awake()
+        {
+            Update();
+        }
+
         private void Update()
         {
             m_TotalDistanceSquare = m_TopPivot.position.y - m_BottomPivot.position.y;

@@ -75,6 +75,7 @@ namespace Jalvifen.UI.GroupLevels.New
                 return;
             }
 
+            gameObject.SetActive(true);
             StopAllCoroutines();
             StartCoroutine(UpdateBars(loRemnant));
         }
