@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Host;
 using Jalvifen.CameraManagment;
 using Jalvifen.Framework;
 using UnityEngine;
 using Xunit;
+using CameraTest = beyond.Tests.CameraTest;
 
 namespace Game.Tests
 {
@@ -133,6 +135,46 @@ namespace Game.Tests
                 Assert.Equal(0.5f, limits.GetNormalizedInertiaRight(controller), 3);
                 camera.transform.position = camera.transform.right * (3f - half);           // well inside: free
                 Assert.Equal(0f, limits.GetNormalizedInertiaRight(controller), 3);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(camera.gameObject);
+                UnityEngine.Object.Destroy(limits.gameObject);
+                EngineLoop.Step();
+            }
+        }
+
+        [Fact]
+        public void TheTestControllerResetsIntoItsLimitsPansWithoutSoftLimitsAndIdlesAfterALock()
+        {
+            Session.StartInProcess();
+            var limits = new GameObject("Test Limits") { transform = { localPosition = new Vector3(50f, 0f, 0f) } }.AddComponent<CameraTest.CameraLimits>();
+            Scenes.Set(limits, "m_Width", 20f);                                     // hard x 40..60, soft 42..58, inner 43..57
+            Scenes.Set(limits, "m_Height", 40f);
+            Scenes.Set(limits, "m_Padding", 4f);
+            Scenes.Set(limits, "m_InnerPadding", 2f);
+            Camera camera = new GameObject("Test Camera") { transform = { localPosition = new Vector3(0f, 0f, -100f) } }.AddComponent<Camera>();
+            camera.orthographic = true;
+            CameraTest.CameraController controller = camera.gameObject.AddComponent<CameraTest.CameraController>();
+            Scenes.Set(controller, "m_PlayerCamera", camera);
+            Scenes.Set(controller, "m_ZoomSpeed", 1f);
+            Scenes.Set(controller, "m_PinchFactor", 1f);
+            Action<string, object[]> call = (m, a) => typeof(CameraTest.CameraController).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, a);
+            try
+            {
+                EngineLoop.Step();                                                   // the start view is off the hard limits: reset
+                Assert.Equal((50f, 6f), (camera.transform.localPosition.x, camera.orthographicSize));
+                call("OnPinchBegin", new object[0]);
+                call("OnPinch", new object[] { Vector2.zero, Vector2.zero, 20f });   // spans both soft edges: lock
+                call("OnPinchEnd", new object[0]);
+                EngineLoop.Step();
+                EngineLoop.Step();
+                call("OnDragBegin", new object[] { Vector2.zero });
+                call("Panning", new object[] { Vector3.right });                   // soft limits off
+                call("OnMouseWheel", new object[] { -10f });                        // would reach a size of -4
+                call("OnDragEnd", new object[] { Vector2.zero });
+                EngineLoop.Step();
+                Assert.Equal(("Idle", 49f, 6f), (controller.__STATE__, camera.transform.localPosition.x, camera.orthographicSize));
             }
             finally
             {

@@ -207,6 +207,7 @@ namespace Jalvifen.CameraManagment
             MessageKit.addObserver(1501, OnCompleteLevel);
             MessageKit.addObserver(304, OnDeathZone);
             MessageKit<Jalvifen.HintSystem.ActionList.Action>.addObserver(2001, OnHintAction);
+            MessageKit.addObserver(MessageType.HintEnd, OnHintEnd);
         }
 
         void OnDisable()
@@ -225,6 +226,7 @@ namespace Jalvifen.CameraManagment
             MessageKit.removeObserver(1501, OnCompleteLevel);
             MessageKit.removeObserver(304, OnDeathZone);
             MessageKit<Jalvifen.HintSystem.ActionList.Action>.removeObserver(2001, OnHintAction);
+            MessageKit.removeObserver(MessageType.HintEnd, OnHintEnd);
         }
 
         void OnDeathZone()
@@ -287,6 +289,11 @@ namespace Jalvifen.CameraManagment
             if (m_CurrentState == IdleState) {
                 m_CurrentState = FollowState;
             }
+        }
+
+        void OnHintEnd()
+        {
+            m_CurrentHintNode = null;
         }
 
         void OnCompleteLevel()
@@ -403,7 +410,7 @@ namespace Jalvifen.CameraManagment
         void PanningZooming()
         {
             m_CameraPosition = m_PlayerCamera.transform.position + m_PlayerCamera.transform.right * m_DragDelta.x * -1f + m_PlayerCamera.transform.up * m_DragDelta.y * -1f;
-            m_CameraOrthographicSize = Mathf.Clamp(m_PlayerCamera.orthographicSize + m_ZoomDelta * m_CameraSettings.mouseWheelZoomSpeed, m_CameraSettings.zoomMin, m_CameraSettings.zoomMax);
+            m_CameraOrthographicSize = Mathf.Clamp(m_PlayerCamera.orthographicSize + m_ZoomDelta, m_CameraSettings.zoomMin, m_CameraSettings.zoomMax);
         }
 
         void PanningZoomState()

@@ -29,7 +29,7 @@ namespace Jalvifen.CameraManagment
             MessageKit.addObserver(1501, diactivatePanning);
 
             if (target == null)
-                target = GameObject.FindGameObjectWithTag("Player").transform.parent;
+                target = GameObject.FindGameObjectWithTag("Player")?.transform.parent;
 
             if (target == null)
             {
@@ -61,6 +61,9 @@ namespace Jalvifen.CameraManagment
             InputManager.onDragEnd -= SetPanningOff;
             InputManager.onPinchBegin -= SetPanningOn;
             InputManager.onPinchEnd -= SetPanningOff;
+
+            if (cameraTargetTracking == null)
+                return;
 
             cameraTargetTracking.onTargetOutOfSafeAreaBegin -= SetFollowingOn;
             cameraTargetTracking.onTargetOutOfSafeAreaEnd -= SetFollowingOff;

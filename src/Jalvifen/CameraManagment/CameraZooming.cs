@@ -99,10 +99,12 @@ namespace Jalvifen.CameraManagment
 
             prevCameraOrthoSize = _camera.orthographicSize;
             // Snaps to the size for InitNormalizedZoomPerDeviceSize, then retargets to the default
-            // value, so the coroutine later eases the camera from one to the other.
+            // value, so the coroutine later eases the camera from one to the other (without
+            // settings, the inspector value is kept).
             ApplyZoom(false);
 
-            normalizedZoomValue = Engine.Settings.Camera.DefaultNormalizedZoomPerDeviceSize;
+            if (Engine.Settings != null)
+                normalizedZoomValue = Engine.Settings.Camera.DefaultNormalizedZoomPerDeviceSize;
 
             StartCoroutine(UpdateZoom());
         }
@@ -117,9 +119,9 @@ namespace Jalvifen.CameraManagment
 
         IEnumerator UpdateZoom()
         {
-            // Sizes are applied only after this wait, while OnMouseWheel may already move the
-            // target.
-            yield return new WaitForSeconds(Engine.Settings.Camera.WaitDurationBeforeCameraFunctionality);
+            // Sizes are applied only after this wait (none without settings), while OnMouseWheel
+            // may already move the target.
+            yield return new WaitForSeconds(Engine.Settings != null ? Engine.Settings.Camera.WaitDurationBeforeCameraFunctionality : 0f);
 
             while (true)
             {

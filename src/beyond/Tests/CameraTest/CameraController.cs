@@ -99,8 +99,9 @@ namespace beyond.Tests.CameraTest
 
         /// <summary>
         /// Pan and zoom are tracked as separate flags, so one gesture ending leaves PanningZooming
-        /// active while the other continues. Lock and Unlock always replace the state. Every listed
-        /// action returns true.
+        /// active while the other continues. Lock and Unlock always replace the state; Lock also
+        /// clears both flags, as the stop actions are ignored while locked. Every listed action
+        /// returns true.
         /// </summary>
         bool ChangeState(StateAction action)
         {
@@ -110,6 +111,8 @@ namespace beyond.Tests.CameraTest
                     m_StateUpdate = IdleUpdate;
                     return true;
                 case StateAction.Lock:
+                    m_IsPanning = false;
+                    m_IsZooming = false;
                     m_StateUpdate = LockUpdate;
                     return true;
                 case StateAction.StartPan:
@@ -276,7 +279,10 @@ namespace beyond.Tests.CameraTest
 
             //Allow next position to push against soft limits
             if (!m_ApplySoftLimits)
+            {
+                m_Position -= vector3Right * deltaMovement.x + vector3Up * deltaMovement.y;
                 return;
+            }
                 
             // Tests the candidate position. If it would straddle both soft edges of an axis, the
             // controller locks and the step is skipped below.
@@ -314,8 +320,11 @@ namespace beyond.Tests.CameraTest
         void Zoom(float magnitude)
         {
             // Example: size 5, magnitude -0.5 and m_ZoomSpeed 2 give a target of 4. A positive
-            // magnitude enlarges the view.
+            // magnitude enlarges the view; a target of zero or less is skipped.
             var targetOrthoSize = m_OrthoSize + (magnitude * m_ZoomSpeed);
+
+            if (targetOrthoSize <= 0f)
+                return;
             
             //Allow next position to push against soft limits
             CalculateLimits(m_Position,targetOrthoSize);
@@ -445,10 +454,10 @@ namespace beyond.Tests.CameraTest
             m_CameraLimits = CameraLimits.instance;
 
             // If the starting view does not fit the hard rectangle, the camera is reset to the
-            // origin at z = -100 with the largest allowed size.
+            // limits' centre at z = -100 with the largest allowed size.
             if (!m_CameraLimits.CheckHardLimits(m_PlayerCamera))
             {
-                m_Position = new Vector3(0f, 0f, -100f);
+                m_Position = new Vector3(m_CameraLimits.transform.localPosition.x, m_CameraLimits.transform.localPosition.y, -100f);
 
                 m_PlayerCamera.transform.localPosition = m_Position;
 

@@ -98,12 +98,12 @@ namespace beyond.Tests.CameraTest{
         {
             get
             {
-                // Picks the axis from the screen shape and subtracts the full inner padding from a
-                // soft edge coordinate. Example: softMaxX 8 and m_InnerPadding 2 give 6 in
-                // portrait.
+                // Picks the axis from the screen shape and subtracts the full inner padding from the
+                // soft rectangle's half-extent. Example: soft x bounds 42 to 58 and m_InnerPadding 2
+                // give 6 in portrait.
                 return Screen.height > Screen.width ? // Potrait
-                    softMaxX - m_InnerPadding :
-                    softMaxY - m_InnerPadding;
+                    (softMaxX - softMinX) * 0.5f - m_InnerPadding :
+                    (softMaxY - softMinY) * 0.5f - m_InnerPadding;
             }
         }
 
