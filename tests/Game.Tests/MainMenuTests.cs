@@ -1,4 +1,3 @@
-using System.IO;
 using LitJson;
 using Xunit;
 
@@ -9,15 +8,13 @@ namespace Game.Tests
         [Fact]
         public void AReturningPlayerOpensAGroupAndLoadsALevelOrContinues()
         {
-            string data = Session.NewDataFolder();
-            Session.RunHost(data, "wait 15\n");
-            JsonData saved = JsonMapper.ToObject(Session.SaveFile(data));
-            saved["m_IsFirstTime"] = false;
-            saved["m_CurrentLevel"] = "L_1_2";
-            saved["m_levelStatsDictionary"]["L_1_1"]["Status"] = 3;
-            saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 100;
-            saved["m_levelStatsDictionary"]["L_1_2"] = JsonMapper.ToObject("{\"LevelId\":\"L_1_2\",\"Status\":1}");
-            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
+            string data = Session.ReturningPlayer(saved =>
+            {
+                saved["m_CurrentLevel"] = "L_1_2";
+                saved["m_levelStatsDictionary"]["L_1_1"]["Status"] = 3;
+                saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 100;
+                saved["m_levelStatsDictionary"]["L_1_2"] = JsonMapper.ToObject("{\"LevelId\":\"L_1_2\",\"Status\":1}");
+            });
 
             string[] shows = Session.RunHost(data, "wait 15\nshow\nclick Group2\nwait 1\nshow\nclick Group1\nwait 1\nshow\n"
                 + "click LevelButton(Clone)#3\nwait 1\nclick LevelButton(Clone)#2\nwait 3\nshow\n").Split("scene: ");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -19,22 +18,10 @@ namespace Game.Tests
 {
     public class ProgressTests
     {
-        // A player past the tutorial, with the given changes to the saved progress.
-        private static string ReturningPlayer(Action<JsonData> change)
-        {
-            string data = Session.NewDataFolder();
-            Session.RunHost(data, "wait 15\n");
-            JsonData saved = JsonMapper.ToObject(Session.SaveFile(data));
-            saved["m_IsFirstTime"] = false;
-            change(saved);
-            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
-            return data;
-        }
-
         [Fact]
         public void HoldingTheResetBarFillsItLettingGoDrainsItAndAFullHoldResetsTheProgress()
         {
-            string data = ReturningPlayer(saved =>
+            string data = Session.ReturningPlayer(saved =>
             {
                 saved["m_levelStatsDictionary"]["L_1_1"]["Status"] = LevelProgress.Completed;
                 saved["m_levelStatsDictionary"]["L_1_2"] = JsonMapper.ToObject("{\"LevelId\":\"L_1_2\",\"Status\":1}");
@@ -60,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void ClimbingAndExploringStoreTheLevelAchievementsAndReportThemByCount()
         {
-            string data = ReturningPlayer(saved => saved["m_AchClimbLevels"] = JsonMapper.ToObject("[\"L_2_1\"]"));
+            string data = Session.ReturningPlayer(saved => saved["m_AchClimbLevels"] = JsonMapper.ToObject("[\"L_2_1\"]"));
             Dictionary<int, string>[] at = Session.RunHost(data, "wait 15\nlevel Level_1_2\nwait 3\nshow\nlevel Level_1_3\nwait 3\nshow\n")
                 .Split("scene: ").Skip(1).Select(show => Regex.Matches(show, @"node (\d+): (\d+ \d+)")
                 .ToDictionary(m => int.Parse(m.Groups[1].Value), m => m.Groups[2].Value)).ToArray();
@@ -80,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void TheMenuSignsInReportingTheSavedTotalAndTheGameCenterButtonOpensTheAchievementsAndALinkButtonItsLink()
         {
-            string output = Session.RunHost(ReturningPlayer(saved => saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 42), "wait 15\nclick SettingsButton\nshow\nclick GameCenterButton\nclick TwitterButton\n");
+            string output = Session.RunHost(Session.ReturningPlayer(saved => saved["m_levelStatsDictionary"]["L_1_1"]["BestScore"] = 42), "wait 15\nclick SettingsButton\nshow\nclick GameCenterButton\nclick TwitterButton\n");
 
             Assert.Contains("Social: score TOTAL_BEST_SCORE 42", output);
             Assert.Contains("menu: button GameCenterButton\n", output.Replace("\r", ""));    // signed in

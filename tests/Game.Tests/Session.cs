@@ -1,6 +1,8 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using Host;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,18 @@ namespace Game.Tests
         }
 
         public static string SaveFile(string dataFolder) { return File.ReadAllText(Path.Combine(dataFolder, "gs.json")); }
+
+        // A player past the tutorial, with the given changes to the saved progress.
+        public static string ReturningPlayer(Action<JsonData> change = null)
+        {
+            string data = NewDataFolder();
+            RunHost(data, "wait 15\n");
+            JsonData saved = JsonMapper.ToObject(SaveFile(data));
+            saved["m_IsFirstTime"] = false;
+            change?.Invoke(saved);
+            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
+            return data;
+        }
 
         // A node of a test graph at a world position, as LevelGenerator makes one.
         public static WELVEREX_NodeObject Node(int id, float x, float y, float z)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Jalvifen.Audio;
@@ -11,18 +10,10 @@ namespace Game.Tests
     public class SettingsTests
     {
         // A data folder of a player past the tutorial: a later start opens the main menu.
-        private static string ReturningPlayer()
-        {
-            string data = Session.NewDataFolder();
-            Session.RunHost(data, "wait 15\n");
-            File.WriteAllText(Path.Combine(data, "gs.json"), Session.SaveFile(data).Replace("\"m_IsFirstTime\":true", "\"m_IsFirstTime\":false"));
-            return data;
-        }
-
         [Fact]
         public void LanguageAndAudioChoicesApplyAndAreKept()
         {
-            string data = ReturningPlayer();
+            string data = Session.ReturningPlayer();
             string first = Session.RunHost(data, "wait 15\nclick SettingsButton\nclick MusicToggle\nclick SoundFxToggle\nshow\n"
                 + "click LanguageButton\nclick Language_French\nclick CreditsButton\nlevel Credits\nwait 3\nshow\n");
             string second = Session.RunHost(data, "wait 15\nshow\nlevel Credits\nwait 3\nshow\nwait 3\nshow\nkey Escape\nwait 3\nlevel Nowhere\nwait 3\nshow\n");
@@ -42,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void EscapeClosesTheTopPanelAndTheInstructionsPageAndTheSoundTestPlays()
         {
-            string output = Session.RunHost(ReturningPlayer(), "wait 15\nclick SettingsButton\nclick LanguageButton\nkey Escape\nshow\nkey Escape\nshow\n"
+            string output = Session.RunHost(Session.ReturningPlayer(), "wait 15\nclick SettingsButton\nclick LanguageButton\nkey Escape\nshow\nkey Escape\nshow\n"
                 + "click SettingsButton\nclick InstructionsButton\nshow\ndrag 800 900 -500 0\nshow\nclick InstructionsCloseButton\n"
                 + "click AudioTestButton\nwait 3\nclick BeatButton(Clone)\nshow\n");
             string[] shows = output.Split("scene: ").Skip(1).ToArray();

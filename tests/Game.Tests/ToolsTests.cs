@@ -30,12 +30,7 @@ namespace Game.Tests
         [Fact]
         public void GodModeInTheSaveOpensEveryLevel()
         {
-            string data = Session.NewDataFolder();
-            Session.RunHost(data, "wait 15\n");
-            JsonData saved = JsonMapper.ToObject(Session.SaveFile(data));
-            saved["m_IsFirstTime"] = false;
-            saved["m_GodModeEnabled"] = true;
-            File.WriteAllText(Path.Combine(data, "gs.json"), saved.ToJson());
+            string data = Session.ReturningPlayer(saved => saved["m_GodModeEnabled"] = true);
 
             string menu = Session.RunHost(data, "wait 15\nclick Group2\nwait 1\nshow\n");
 
