@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.Framework;
 using static Jalvifen.Framework.Engine;
 
@@ -38,16 +39,16 @@ public class DynamicCubeStateAnimation : MonoBehaviour
         this.nodeMechanismTrigger = nodeMechanismTrigger;
         m_MeshRenderer = nodeMechanismTrigger.meshRenderer;
 
-        MessageKit<bool>.addObserver(1003, playerIsMoving);
-        MessageKit<WELVEREX_NodeObject>.addObserver(1004, onPlayerArrivedOnCube);
+        MessageKit<bool>.addObserver(MessageType.PlayerIsMoving, playerIsMoving);
+        MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.PlayerArrivedOnCube, onPlayerArrivedOnCube);
 
         return this;
     }
 
     void OnDestroy()
     {
-        MessageKit<bool>.removeObserver(1003, playerIsMoving);
-        MessageKit<WELVEREX_NodeObject>.removeObserver(1004, onPlayerArrivedOnCube);
+        MessageKit<bool>.removeObserver(MessageType.PlayerIsMoving, playerIsMoving);
+        MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.PlayerArrivedOnCube, onPlayerArrivedOnCube);
     }
 
     public void PlayBlackAnimation()

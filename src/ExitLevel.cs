@@ -4,6 +4,7 @@
  * 1501.
  */
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.FX;
 using UnityEngine;
 using Jalvifen.Framework;
@@ -21,7 +22,7 @@ public class ExitLevel : WELVEREX_Behaviour
     {
         if (other.tag == "Player")
         {
-            MessageKit.post(1501);
+            MessageKit.post(MessageType.CompleteLevel);
         }
     }
 

@@ -1,4 +1,5 @@
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.FX;
 using UnityEngine;
 
@@ -50,7 +51,7 @@ public class GoToNodeCollider : MonoBehaviour
 
     public void TryToGoToNode()
     {
-        MessageKit<WELVEREX_NodeObject>.post(200, nodeObjectToGo);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.GoToNode, nodeObjectToGo);
     }
 
     public void PlayPortalAnimFX()

@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Prime31.MessageKit;
+using Jalvifen;
 using Jalvifen.Framework;
 using static Jalvifen.Framework.Engine;
 using Jalvifen.HintSystem;
@@ -50,18 +51,18 @@ public class InteractWithWorldInterface : MonoBehaviour
         // Message 300 asks whether a node id is reachable and answers through the callback;
         // message 200 requests a walk to a node. OnDisable removes both, so a disabled object
         // stops reacting to them.
-        MessageKit<int, Action<bool>>.addObserver(300, goToNodeValidation);
-        MessageKit<WELVEREX_NodeObject>.addObserver(200, tryToFollowPath);
-        MessageKit<Vector2, Camera>.addObserver(152, OnEnlargedTap);
+        MessageKit<int, Action<bool>>.addObserver(MessageType.GoToNodeValidation, goToNodeValidation);
+        MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.GoToNode, tryToFollowPath);
+        MessageKit<Vector2, Camera>.addObserver(MessageType.TapOnEnlargeImage, OnEnlargedTap);
     }
 
     void OnDisable()
     {
         InputManager.onTapAction -= OnSingleTap;
         InputManager.onSwipe -= SwipeOnCube;
-        MessageKit<int, Action<bool>>.removeObserver(300, goToNodeValidation);
-        MessageKit<WELVEREX_NodeObject>.removeObserver(200, tryToFollowPath);
-        MessageKit<Vector2, Camera>.removeObserver(152, OnEnlargedTap);
+        MessageKit<int, Action<bool>>.removeObserver(MessageType.GoToNodeValidation, goToNodeValidation);
+        MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.GoToNode, tryToFollowPath);
+        MessageKit<Vector2, Camera>.removeObserver(MessageType.TapOnEnlargeImage, OnEnlargedTap);
     }
 
     Camera MainCamera
@@ -142,7 +143,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         Transform first = Array.Find(m_raycastedTransforms, t => t != null);
         if (Array.Exists(m_raycastedTransforms, t => t != null && t != first))
         {
-            MessageKit<Vector3>.post(150, m_worlTapPosition);
+            MessageKit<Vector3>.post(MessageType.ActivateEnlargeSystem, m_worlTapPosition);
             return;
         }
 
@@ -278,7 +279,7 @@ public class InteractWithWorldInterface : MonoBehaviour
                 return;
             }
 
-            MessageKit<WELVEREX_NodeObject>.post(4016, exitNodeObject);
+            MessageKit<WELVEREX_NodeObject>.post(MessageType.TeleportationExitObstacle, exitNodeObject);
         }
     }
 
@@ -339,7 +340,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         // posted on 1001 before the callback gets true.
         if (WELVEREX_Pathfinding.FindPath(PlayerAgent.GetCurrentNode, node))
         {
-            MessageKit<Transform>.post(1001, node.transform);
+            MessageKit<Transform>.post(MessageType.LocatePlayer, node.transform);
             callback(true);
 
             return;
@@ -354,20 +355,20 @@ public class InteractWithWorldInterface : MonoBehaviour
 
         // Posted before the hint check, so listeners on 990 hear every request even when the hint
         // system rejects it.
-        MessageKit<WELVEREX_NodeObject>.post(990, node);
+        MessageKit<WELVEREX_NodeObject>.post(MessageType.TryToFollowPath, node);
 
         if (!hintSystemManager.TestPlayerAction(ActionType.GoToNode, node.Id)) { return; }
 
         if (WELVEREX_Pathfinding.FindPath(PlayerAgent.GetCurrentNode, node))
         {
-            MessageKit.post(3002);
-            MessageKit<List<WELVEREX_NodeObject>>.post(1000, WELVEREX_Pathfinding.GetPath());
+            MessageKit.post(MessageType.ClearReversibleAction);
+            MessageKit<List<WELVEREX_NodeObject>>.post(MessageType.FollowPath, WELVEREX_Pathfinding.GetPath());
             drawPath = true;
 
             // The indicator duration is path length times Player.InitMoveDuration, so a length of
             // 4 at 0.25 s gives 1 s. Nodes with a portal collider get -1 instead.
             var duration = node.HasGoToNodeCollider() ? -1 : WELVEREX_Pathfinding.GetPathLength() * Settings.Player.InitMoveDuration;
-            MessageKit<Vector3, float>.post(4001, node.IndicatorPosition(), duration);
+            MessageKit<Vector3, float>.post(MessageType.TapToGoAndFollowPath, node.IndicatorPosition(), duration);
 
             return;
         }
@@ -377,7 +378,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         // A failed path shows the 4002 indicator only for nodes without a portal collider.
         if (!node.HasGoToNodeCollider())
         {
-            MessageKit<Vector3>.post(4002, node.IndicatorPosition());
+            MessageKit<Vector3>.post(MessageType.TapToGoAndPathNotFound, node.IndicatorPosition());
         }
     }
 

@@ -1,3 +1,4 @@
+using Jalvifen;
 using Jalvifen.Audio;
 using Jalvifen.Framework;
 using Jalvifen.FX;
@@ -45,7 +46,7 @@ public class TeleportationMechanism : MonoBehaviour
             teleportationInProgress = true;
             
             this.PlaySoundFx(SoundFxEvent.EnterPortal);
-            Prime31.MessageKit.MessageKit<Transform, float>.post(1002, locationTarget, teleportaionDuration);
+            Prime31.MessageKit.MessageKit<Transform, float>.post(MessageType.Teleport, locationTarget, teleportaionDuration);
             
             teleportationInProgress = false;
         }

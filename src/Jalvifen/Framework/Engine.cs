@@ -71,14 +71,14 @@ namespace Jalvifen.Framework
             
             StartCoroutine(InitGame());
 
-            MessageKit<IReversible>.addObserver(3000, m_UndoManager.SetUndoAction);
-            MessageKit.addObserver(3001, m_UndoManager.ApplyUndoAction);
-            MessageKit.addObserver(3002, m_UndoManager.ClearUndoAction);
+            MessageKit<IReversible>.addObserver(MessageType.RecordReversibleAction, m_UndoManager.SetUndoAction);
+            MessageKit.addObserver(MessageType.UndoReversibleAction, m_UndoManager.ApplyUndoAction);
+            MessageKit.addObserver(MessageType.ClearReversibleAction, m_UndoManager.ClearUndoAction);
 
-            MessageKit<Level>.addObserver(20, LevelLoadStarted);
-            MessageKit.addObserver(1501, OnLevelComplete);
-            MessageKit.addObserver(1006, m_scoreManager.CountNewJump);
-            MessageKit<WELVEREX_NodeObject>.addObserver(201, m_scoreManager.CountNewTrigger);
+            MessageKit<Level>.addObserver(MessageType.LevelLoadStarted, LevelLoadStarted);
+            MessageKit.addObserver(MessageType.CompleteLevel, OnLevelComplete);
+            MessageKit.addObserver(MessageType.PlayerCountJump, m_scoreManager.CountNewJump);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.TriggerNodeWithAttribute, m_scoreManager.CountNewTrigger);
         }
 
         private void LevelLoadStarted(Level level)
@@ -112,7 +112,7 @@ namespace Jalvifen.Framework
 
         void OnLevelComplete()
         {
-            MessageKit<bool>.post(4003, true);
+            MessageKit<bool>.post(MessageType.ActivateCameraBlur, true);
 
             m_scoreManager.CountNewJump();
 
@@ -120,7 +120,7 @@ namespace Jalvifen.Framework
 
             m_gameStats.OnLevelCompleted(LevelManager.CurrentLevel, m_scoreManager.CurrentScore, m_scoreManager.CurrentJumps, m_scoreManager.CurrentTriggers, m_scoreManager.CurrentDuration, m_scoreManager.CurrentSolution);
 
-            MessageKit<ScoreManager>.post(1501, m_scoreManager);
+            MessageKit<ScoreManager>.post(MessageType.CompleteLevel, m_scoreManager);
         }
 
         void OnApplicationPause(bool pause)
@@ -155,7 +155,7 @@ namespace Jalvifen.Framework
             {
                 AnalyticsManager.ReportFirstOpen();
 
-                MessageKit<Level>.post(10, Settings.Level.TutorialLevel);
+                MessageKit<Level>.post(MessageType.GoToLevel, Settings.Level.TutorialLevel);
             }
             else
             {
@@ -328,8 +328,8 @@ namespace Jalvifen.Framework
 
         private void SubscribeGameStatsObservers()
         {
-            MessageKit.addObserver(4102, m_gameStats.OnCompleteTutorial);
-            MessageKit<Level>.addObserver(22, m_gameStats.OnLevelBegin);
+            MessageKit.addObserver(MessageType.TutorialEnd, m_gameStats.OnCompleteTutorial);
+            MessageKit<Level>.addObserver(MessageType.LevelLoadEnd, m_gameStats.OnLevelBegin);
         }
     }
 }

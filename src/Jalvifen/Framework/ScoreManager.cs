@@ -28,11 +28,11 @@ namespace Jalvifen.Framework
         }
         public ScoreManager()
         {
-            MessageKit<List<WELVEREX_NodeObject>>.addObserver(1000, RecordFollowPath);
+            MessageKit<List<WELVEREX_NodeObject>>.addObserver(MessageType.FollowPath, RecordFollowPath);
 
-            MessageKit<WELVEREX_NodeObject>.addObserver(201, RecordTriggerNode);
-            MessageKit<WELVEREX_NodeObject>.addObserver(202, RecordSetColor);
-            MessageKit<WELVEREX_NodeObject>.addObserver(203, RecordGetColor);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.TriggerNodeWithAttribute, RecordTriggerNode);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.ApplyAttributeToNode, RecordSetColor);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.GetAttributeFromNode, RecordGetColor);
         }
 
         public void RecordFollowPath(List<WELVEREX_NodeObject> nodeList)
@@ -103,7 +103,7 @@ namespace Jalvifen.Framework
 
             CurrentJumps -= jumps;
 
-            MessageKit<int>.post(4017, CurrentJumps);
+            MessageKit<int>.post(MessageType.OnJumpCountChanged, CurrentJumps);
         }
 
         public void CountNewJump()
@@ -114,7 +114,7 @@ namespace Jalvifen.Framework
 
             CurrentJumps++;
 
-            MessageKit<int>.post(4017, CurrentJumps);
+            MessageKit<int>.post(MessageType.OnJumpCountChanged, CurrentJumps);
         }
 
         public void CountNewTrigger(WELVEREX_NodeObject node)

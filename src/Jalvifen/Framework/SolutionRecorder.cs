@@ -68,11 +68,11 @@ namespace Jalvifen.Framework
         public SolutionRecorder(ScoreManager scoreManager)
         {
             m_ScoreManager = scoreManager;
-            MessageKit<int, TransportationMechanismData>.addObserver(3006, RecordUndoCubeMovementEvent);
-            MessageKit<int, TransportationMechanismData>.addObserver(3007, RecordUndoGetColorEvent);
-            MessageKit<int>.addObserver(3008, RecordUndoSetColorEvent);
-            MessageKit<int, bool>.addObserver(3005, RecordJump);
-            MessageKit.addObserver(3004, UndoEvent);
+            MessageKit<int, TransportationMechanismData>.addObserver(MessageType.RecordUndoCubeMovementEvent, RecordUndoCubeMovementEvent);
+            MessageKit<int, TransportationMechanismData>.addObserver(MessageType.RecordUndoGetColorEvent, RecordUndoGetColorEvent);
+            MessageKit<int>.addObserver(MessageType.RecordUndoSetColorEvent, RecordUndoSetColorEvent);
+            MessageKit<int, bool>.addObserver(MessageType.RecordUndoPathEvent, RecordJump);
+            MessageKit.addObserver(MessageType.UndoEvent, UndoEvent);
         }
 
         public void StartRecorder()
@@ -131,7 +131,7 @@ namespace Jalvifen.Framework
                 m_ScoreManager.RemoveJumps(1);
             }
 
-            MessageKit<Event>.post(3004, ev);
+            MessageKit<Event>.post(MessageType.UndoEvent, ev);
             if (m_EventList.Count == 0 && onUndoExistsChanged != null) {
                 onUndoExistsChanged(false);
             }

@@ -17,14 +17,14 @@ namespace Jalvifen.HintSystem
 
         private void Awake()
         {
-            MessageKit.addObserver(2000, HintBegin);
-            MessageKit.addObserver(2004, onHintActioCompleted);
+            MessageKit.addObserver(MessageType.HintBegin, HintBegin);
+            MessageKit.addObserver(MessageType.HintActionCompleted, onHintActioCompleted);
         }
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(2000, HintBegin);
-            MessageKit.removeObserver(2004, onHintActioCompleted);
+            MessageKit.removeObserver(MessageType.HintBegin, HintBegin);
+            MessageKit.removeObserver(MessageType.HintActionCompleted, onHintActioCompleted);
         }
 
         private void onHintActioCompleted()
@@ -43,7 +43,7 @@ namespace Jalvifen.HintSystem
             currentAction = null;
             currentActionListIndex = -1;
             waitForActionCompletion = false;
-            MessageKit<System.Action, System.Action>.post(12, () => HintEnabled = true, NextHint);
+            MessageKit<System.Action, System.Action>.post(MessageType.ReplayLevel, () => HintEnabled = true, NextHint);
         }
 
         private void HintEnd()
@@ -53,7 +53,7 @@ namespace Jalvifen.HintSystem
             currentAction = null;
             currentActionListIndex = -1;
             waitForActionCompletion = false;
-            MessageKit.post(2002);
+            MessageKit.post(MessageType.HintEnd);
         }
 
         private void NextHint()
@@ -65,7 +65,7 @@ namespace Jalvifen.HintSystem
                 HintEnd();
                 return;
             }
-            MessageKit<ActionList.Action>.post(2001, currentAction);
+            MessageKit<ActionList.Action>.post(MessageType.Hint, currentAction);
         }
 
         public bool TestPlayerAction(ActionType type, int nodeId)
@@ -80,7 +80,7 @@ namespace Jalvifen.HintSystem
             }
             if (currentAction.Is(type, nodeId))
             {
-                Prime31.MessageKit.MessageKit.post(2003);
+                Prime31.MessageKit.MessageKit.post(MessageType.HintActionBegin);
                 waitForActionCompletion = true;
                 StartCoroutine(waitForNextHint());
                 return true;

@@ -128,7 +128,7 @@ namespace Jalvifen.LevelManagment
             yield return m_WaitForEndOfFrame; // Wait for the fonts to get loaded
             if(callback != null) callback();
             
-            MessageKit<Level>.post(21, m_CurrentLevel);
+            MessageKit<Level>.post(MessageType.LevelLoadCompletedBeforeFadeIn, m_CurrentLevel);
             
             if (m_ShowGroupLevel)
             {

@@ -93,7 +93,7 @@ namespace Jalvifen.Mechanics
             {
                 return;
             }
-            MessageKit.post(1104);
+            MessageKit.post(MessageType.RotationMechanismCollision);
             transformMechanism.hasBlocked = true;
             isTriggered = true;
         }

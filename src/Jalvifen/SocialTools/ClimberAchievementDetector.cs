@@ -22,7 +22,7 @@ namespace Jalvifen.SocialTools
 		{
 			if (PlayerAgent.position.y > transform.position.y)
 			{
-				MessageKit<LevelManagment.Level>.post(6001, LevelManagment.LevelManager.CurrentLevel);
+				MessageKit<LevelManagment.Level>.post(MessageType.ClimbAchievement, LevelManagment.LevelManager.CurrentLevel);
 				gameObject.SetActive(false);
 			}
 		}

@@ -27,12 +27,12 @@ namespace Jalvifen.SocialTools
 
 		private void AddObservers()
 		{
-			MessageKit<WELVEREX_NodeObject>.addObserver(1004, PlayerArrivedOnCube);
+			MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.PlayerArrivedOnCube, PlayerArrivedOnCube);
 		}
 
 		private void RemoveObservers()
 		{
-			MessageKit<WELVEREX_NodeObject>.removeObserver(1004, PlayerArrivedOnCube);
+			MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.PlayerArrivedOnCube, PlayerArrivedOnCube);
 		}
 
 		private void PlayerArrivedOnCube(WELVEREX_NodeObject node)
@@ -41,7 +41,7 @@ namespace Jalvifen.SocialTools
 			{
 				if (m_Nodes[i].Id == node.Id)
 				{
-					MessageKit<LevelManagment.Level>.post(6002, LevelManagment.LevelManager.CurrentLevel);
+					MessageKit<LevelManagment.Level>.post(MessageType.ExploreAchievement, LevelManagment.LevelManager.CurrentLevel);
 					RemoveObservers();
 					return;
 				}

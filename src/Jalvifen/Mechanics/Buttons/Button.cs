@@ -116,7 +116,7 @@ namespace Jalvifen.Mechanics.Buttons
             {
                 return;
             }
-            MessageKit.post(999);
+            MessageKit.post(MessageType.StopFollowPath);
             SwitchState(); 
         }
 
