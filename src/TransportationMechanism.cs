@@ -400,7 +400,7 @@ public class TransportationMechanism : NodeMechanismBehaviour
 
         for (int i = 0; i < shakeCount; i++)
         {
-            node.transform.position = new Vector3(currentPosition.x + UnityEngine.Random.Range(-0.1f, blockedShakeRange), currentPosition.y + UnityEngine.Random.Range(-0.1f, blockedShakeRange), currentPosition.z + UnityEngine.Random.Range(-0.1f, blockedShakeRange));
+            node.transform.position = new Vector3(currentPosition.x + UnityEngine.Random.Range(-blockedShakeRange, blockedShakeRange), currentPosition.y + UnityEngine.Random.Range(-blockedShakeRange, blockedShakeRange), currentPosition.z + UnityEngine.Random.Range(-blockedShakeRange, blockedShakeRange));
             yield return new WaitForSeconds(waitingDuration);
         }
 

@@ -7,7 +7,7 @@ public class WELVEREX_NodeObject : MonoBehaviour
     private const float RAYCAST_DISTANCE = 1f;
     private const float RAYCAST_HEIGHT_TOLERANCE = 0.3f;
     
-    private static readonly LayerMask NODE_LAYER_MASK = 1 << 12;
+    private static readonly LayerMask NODE_LAYER_MASK = 1 << NODE_COLLIDER_LAYER;
     private static readonly LayerMask BLOCK_CONNECTION_MASK = 1 << 13;
 
     private const int NODE_COLLIDER_LAYER = 12;

@@ -39,7 +39,7 @@ public static class WELVEREX_Tools
     /// <returns>Will return <b>true</b> if input is in <see cref="tryValue"/> range (+/- <see cref="step"/>)</returns>
     static bool TryQuantization(float input, int tryValue, uint step)
     {
-        if (input >= tryValue - (long)step && input <= tryValue + (long)step)
+        if (input >= tryValue - step && input <= tryValue + step)
         {
             return true;
         }

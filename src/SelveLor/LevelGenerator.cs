@@ -216,9 +216,7 @@ namespace SelveLor
                 var data = t.second;
                 var node = WELVEREX_NodeObject.GetNodeWithId( data.nodeId );
 
-                var type = data.mechanismType;
-
-                switch( type )
+                switch( data.mechanismType )
                 {
                     case BUTTON_MECHANISM_TYPE.ROTATION:
 

@@ -42,7 +42,7 @@ namespace Jalvifen.Framework
         public static float screenInches
         {
             get {
-                float num = Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height));
+                float num = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
                 return (Screen.dpi <= 0f) ? -1f : (num / Screen.dpi);
             }
         }

@@ -103,7 +103,7 @@ namespace Jalvifen.Mechanics
                     _axis = Vector3.down;
                     break;
             }
-            float _angleStep = (float)ANGLE_QUANTUM.QUARTER / (float)Framework.Engine.Settings.Rotation.RotationDuration;
+            float _angleStep = (float)ANGLE_QUANTUM.QUARTER / Framework.Engine.Settings.Rotation.RotationDuration;
             float _angleCounter = 0;
             bool _rotate = true;
             while (_rotate)
