@@ -42,7 +42,7 @@ public class InteractWithWorldInterface : MonoBehaviour
     /// null unless the last hit was a portal collider.
     /// </summary>
     private GoToNodeCollider m_CurrentGoToNodeCollider;
-    private Vector3 m_worlTapPosition;
+    private Vector3 m_worldTapPosition;
 
     void OnEnable()
     {
@@ -132,8 +132,8 @@ public class InteractWithWorldInterface : MonoBehaviour
 
         // Five rays about the tap: when they hit more than one object the tap is ambiguous, and the
         // enlarge view opens there instead.
-        m_worlTapPosition = MainCamera.ScreenToWorldPoint(tapPosition);
-        m_raySystem.SetCentralPoint(m_worlTapPosition, MainCamera.transform, RaySpread);
+        m_worldTapPosition = MainCamera.ScreenToWorldPoint(tapPosition);
+        m_raySystem.SetCentralPoint(m_worldTapPosition, MainCamera.transform, RaySpread);
         for (int i = 0; i < m_raycastedTransforms.Length; i++)
         {
             RaycastHit hit;
@@ -143,7 +143,7 @@ public class InteractWithWorldInterface : MonoBehaviour
         Transform first = Array.Find(m_raycastedTransforms, t => t != null);
         if (Array.Exists(m_raycastedTransforms, t => t != null && t != first))
         {
-            MessageKit<Vector3>.post(MessageType.ActivateEnlargeSystem, m_worlTapPosition);
+            MessageKit<Vector3>.post(MessageType.ActivateEnlargeSystem, m_worldTapPosition);
             return;
         }
 
@@ -382,9 +382,9 @@ public class InteractWithWorldInterface : MonoBehaviour
         }
     }
 
-    void TryToTriggerMechanism(NodeMechanismTrigger nodeMechanism)
+    void TryToTriggerMechanism(NodeMechanismTrigger nodeMechanismTrigger)
     {
-        nodeMechanism.BehaveTriggerMechanism(hintSystemManager);
+        nodeMechanismTrigger.BehaveTriggerMechanism(hintSystemManager);
     }
 
     /// <summary>
@@ -446,14 +446,14 @@ public class InteractWithWorldInterface : MonoBehaviour
         Vector3 centralWorldPoint;
         Vector3[] otherVectors = new Vector3[4];
 
-        public void SetCentralPoint(Vector3 point, Transform diretion, float size)
+        public void SetCentralPoint(Vector3 point, Transform direction, float size)
         {
             centralWorldPoint = point;
 
-            otherVectors[0] = point + diretion.right * size + diretion.up * size;
-            otherVectors[1] = point + diretion.right * size - diretion.up * size;
-            otherVectors[2] = point - diretion.right * size + diretion.up * size;
-            otherVectors[3] = point - diretion.right * size - diretion.up * size;
+            otherVectors[0] = point + direction.right * size + direction.up * size;
+            otherVectors[1] = point + direction.right * size - direction.up * size;
+            otherVectors[2] = point - direction.right * size + direction.up * size;
+            otherVectors[3] = point - direction.right * size - direction.up * size;
         }
 
         public Vector3 GetPoint(int index)

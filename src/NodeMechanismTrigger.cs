@@ -61,7 +61,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.addObserver(MessageType.UndoEvent, OnUndoEvent);
         MessageKit<int, Action<bool>>.addObserver(MessageType.TriggerNodeWithAttributeValidation, validateTrigger);
         MessageKit<int, Action<bool>>.addObserver(MessageType.GetAttributeFromNodeValidation, validateGetAttribute);
-        MessageKit<int, Action<bool>>.addObserver(MessageType.ApplyAttributeToNodeValidation, validateAppyAttribute);
+        MessageKit<int, Action<bool>>.addObserver(MessageType.ApplyAttributeToNodeValidation, validateApplyAttribute);
     }
 
     void OnDestroy()
@@ -69,7 +69,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         MessageKit<Jalvifen.Framework.SolutionRecorder.Event>.removeObserver(MessageType.UndoEvent, OnUndoEvent);
         MessageKit<int, Action<bool>>.removeObserver(MessageType.TriggerNodeWithAttributeValidation, validateTrigger);
         MessageKit<int, Action<bool>>.removeObserver(MessageType.GetAttributeFromNodeValidation, validateGetAttribute);
-        MessageKit<int, Action<bool>>.removeObserver(MessageType.ApplyAttributeToNodeValidation, validateAppyAttribute);
+        MessageKit<int, Action<bool>>.removeObserver(MessageType.ApplyAttributeToNodeValidation, validateApplyAttribute);
     }
 
     void validateTrigger(int nodeId, Action<bool> callback)
@@ -105,7 +105,7 @@ public class NodeMechanismTrigger : MonoBehaviour, IReversible
         callback(false);
     }
 
-    void validateAppyAttribute(int nodeId, Action<bool> callback)
+    void validateApplyAttribute(int nodeId, Action<bool> callback)
     {
         if (nodeId != thisNodeObject.Id)
         {

@@ -29,7 +29,7 @@ public class PlayerAgent : MonoBehaviour
     private TransformLerpAnimation lerpTransform;
     private bool teleportationInProgress = false;
     private bool gravityEnabled = false;
-    private bool toBeStoped = false;
+    private bool toBeStopped = false;
 
     // PlayerAgent is inactive if main level camera is active
     bool inactive = false;
@@ -106,7 +106,7 @@ public class PlayerAgent : MonoBehaviour
 
     private PlayerState playerState;
 
-    private void chacgeState(PlayerState state)
+    private void changeState(PlayerState state)
     {
         switch (playerState)
         {
@@ -310,7 +310,7 @@ public class PlayerAgent : MonoBehaviour
 
     void StopFollowPath()
     {
-        toBeStoped = true;
+        toBeStopped = true;
         nextPath = null;
     }
 
@@ -344,7 +344,7 @@ public class PlayerAgent : MonoBehaviour
             nextPath = null;
 
             currentPathTargetNode = 0;
-            this.toBeStoped = false;
+            this.toBeStopped = false;
             isMoving = true;
 
             //log target node id to autogenerate solution in WELVEREX_LiveSolution.cs
@@ -378,7 +378,7 @@ public class PlayerAgent : MonoBehaviour
         WELVEREX_NodeObject nextNode = null;
 
         // player move to target nodes, break loop if there is new path to follow or stop following path detected
-        while (currentPathTargetNode < currentPath.Count && toBeStoped == false)
+        while (currentPathTargetNode < currentPath.Count && toBeStopped == false)
         {
             // if new path to follow is detected
             if (nextPath != null) break;
