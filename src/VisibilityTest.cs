@@ -63,9 +63,9 @@ public class VisibilityTest
         return true;
     }
 
-    float CalculateOffset(float a, float b)
+    float CalculateOffset(float viewportValue, float halfSize)
     {
-        a = (a * 2) - 1;
-        return a * b;
+        viewportValue = (viewportValue * 2) - 1;
+        return viewportValue * halfSize;
     }
 }

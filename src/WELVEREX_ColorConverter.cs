@@ -45,45 +45,45 @@ public static class WELVEREX_ColorConverter
         float t = v * (1.0f - (s * (1 - fractionalSector)));
 
 
-        Color v4 = new Color(0, 0, 0, a);
+        Color color = new Color(0, 0, 0, a);
 
 
         // assign to i:th axis.
         switch (sectorNumber)
         {
             case 0:
-                v4.r = v;
-                v4.g = t;
-                v4.b = p;
+                color.r = v;
+                color.g = t;
+                color.b = p;
                 break;
             case 1:
                 // green is the middle axis
-                v4.r = q;
-                v4.g = v;
-                v4.b = p;
+                color.r = q;
+                color.g = v;
+                color.b = p;
                 break;
             case 2:
-                v4.r = p;
-                v4.g = v;
-                v4.b = t;
+                color.r = p;
+                color.g = v;
+                color.b = t;
                 break;
             case 3:
-                v4.r = p;
-                v4.g = q;
-                v4.b = v;
+                color.r = p;
+                color.g = q;
+                color.b = v;
                 break;
             case 4:
-                v4.r = t;
-                v4.g = p;
-                v4.b = v;
+                color.r = t;
+                color.g = p;
+                color.b = v;
                 break;
             default:            // last sector.
-                v4.r = v;
-                v4.g = p;
-                v4.b = q;
+                color.r = v;
+                color.g = p;
+                color.b = q;
                 break;
         }
-        return v4;
+        return color;
     }
 
     /// <summary>

@@ -88,14 +88,14 @@ public class WELVEREX_NodeObject : MonoBehaviour
 
         gameObject.layer = NODE_COLLIDER_LAYER;
 
-        BoxCollider boxColllider = gameObject.GetComponent<BoxCollider>();
+        BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 
-        if (boxColllider == null)
+        if (boxCollider == null)
         {
-            boxColllider = gameObject.AddComponent<BoxCollider>();
+            boxCollider = gameObject.AddComponent<BoxCollider>();
         }
 
-        InitBoxCollider(boxColllider);
+        InitBoxCollider(boxCollider);
     }
 
     void Awake()
@@ -115,14 +115,14 @@ public class WELVEREX_NodeObject : MonoBehaviour
         InitBoxCollider(null);
     }
 
-    void InitBoxCollider(BoxCollider boxColllider)
+    void InitBoxCollider(BoxCollider boxCollider)
     {
-        if (boxColllider == null)
+        if (boxCollider == null)
         {
-            boxColllider = gameObject.GetComponent<BoxCollider>();
+            boxCollider = gameObject.GetComponent<BoxCollider>();
         }
 
-        boxColllider.center = new Vector3(0f, boxColllider.size.y * -0.5f, 0f);
+        boxCollider.center = new Vector3(0f, boxCollider.size.y * -0.5f, 0f);
     }
 
     public bool isExit => exitLevelComponent != null;

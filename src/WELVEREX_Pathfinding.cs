@@ -44,11 +44,11 @@ public static class WELVEREX_Pathfinding
 
                 if (closedList.Contains(nodeObject)) continue;
 
-                int newPathLenght = currentNode.gCost + GetDistance(currentNode, nodeObject);
+                int newPathLength = currentNode.gCost + GetDistance(currentNode, nodeObject);
 
-                if (newPathLenght < nodeObject.gCost || !openList.Contains(nodeObject))
+                if (newPathLength < nodeObject.gCost || !openList.Contains(nodeObject))
                 {
-                    nodeObject.gCost = newPathLenght;
+                    nodeObject.gCost = newPathLength;
                     nodeObject.hCost = GetDistance(nodeObject, goalNode);
                     nodeObject.parentNode = currentNode;
 

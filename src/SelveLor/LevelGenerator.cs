@@ -88,7 +88,7 @@ namespace SelveLor
 
         private Vector3 GenerateLevel( NodeObject[]nodes )
         {
-            var vector3 = Vector3.zero;
+            var playerPosition = Vector3.zero;
 
             nodeList.Clear();
 
@@ -107,10 +107,10 @@ namespace SelveLor
                         break;
                 }
                 if(nodeObject.IsStartingNode)
-                    vector3 = nodeObject.transform.position;
+                    playerPosition = nodeObject.transform.position;
             }
             
-            return vector3;
+            return playerPosition;
         }
 
         private void CreateTeleportation(NodeObject nodeObject )

@@ -91,19 +91,19 @@ namespace Jalvifen.Mechanics
                     _axis = Vector3.forward * Mathf.Sign(transposition) * _reverse;
                     break;
             }
-            float _tranpositionStep = _transpositionGoal / transposeDuration;
-            float _traspositionCounter = 0;
-            bool _traposition = true;
-            while (_traposition)
+            float _transpositionStep = _transpositionGoal / transposeDuration;
+            float _transpositionCounter = 0;
+            bool _transpose = true;
+            while (_transpose)
             {
-                _traspositionCounter += _tranpositionStep * Time.deltaTime;
-                if (_traspositionCounter > _transpositionGoal)
+                _transpositionCounter += _transpositionStep * Time.deltaTime;
+                if (_transpositionCounter > _transpositionGoal)
                 {
-                    _traposition = false;
+                    _transpose = false;
                 }
                 else
                 {
-                    transform.Translate(_axis * _tranpositionStep * Time.deltaTime, Space.World);
+                    transform.Translate(_axis * _transpositionStep * Time.deltaTime, Space.World);
                 }
                 if (hasBlocked)
                 {
@@ -113,19 +113,19 @@ namespace Jalvifen.Mechanics
             }
             if (hasBlocked)
             {
-                float _reverseTranspositionGoal = _traspositionCounter;
+                float _reverseTranspositionGoal = _transpositionCounter;
                 _transpositionGoal = 0;
-                _traspositionCounter = 0;
-                while (_traposition)
+                _transpositionCounter = 0;
+                while (_transpose)
                 {
-                    _traspositionCounter += _tranpositionStep * Time.deltaTime;
-                    if (_traspositionCounter > _reverseTranspositionGoal)
+                    _transpositionCounter += _transpositionStep * Time.deltaTime;
+                    if (_transpositionCounter > _reverseTranspositionGoal)
                     {
-                        _traposition = false;
+                        _transpose = false;
                     }
                     else
                     {
-                        transform.Translate(_axis * -1 * _tranpositionStep * Time.deltaTime, Space.World);
+                        transform.Translate(_axis * -1 * _transpositionStep * Time.deltaTime, Space.World);
                     }
                     yield return null;
                 }
