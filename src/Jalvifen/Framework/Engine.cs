@@ -42,8 +42,8 @@ namespace Jalvifen.Framework
         public static float screenInches
         {
             get {
-                float num = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
-                return (Screen.dpi <= 0f) ? -1f : (num / Screen.dpi);
+                float diagonalPixels = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
+                return (Screen.dpi <= 0f) ? -1f : (diagonalPixels / Screen.dpi);
             }
         }
 
@@ -92,9 +92,9 @@ namespace Jalvifen.Framework
             TransportationMechanism.InitProgressCount();
         }
 
-        public static void UnlockLevel(Level level, bool setCurentLevel = true)
+        public static void UnlockLevel(Level level, bool setCurrentLevel = true)
         {
-            s_Instance.m_gameStats.UnlockLevel(level, setCurentLevel);
+            s_Instance.m_gameStats.UnlockLevel(level, setCurrentLevel);
         }
 
         public static int SkipPoints

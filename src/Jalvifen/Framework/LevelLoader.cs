@@ -11,10 +11,10 @@ namespace Jalvifen.Framework
         {
             Instantiate(Engine.Settings.UI.InGameUIPrefab);
             s_NodeDictionary.Clear();
-            WELVEREX_NodeObject[] allElements = FindObjectsOfType<WELVEREX_NodeObject>();
-            foreach (var allElement in allElements)
+            WELVEREX_NodeObject[] nodeObjects = FindObjectsOfType<WELVEREX_NodeObject>();
+            foreach (var nodeObject in nodeObjects)
             {
-                s_NodeDictionary.Add(allElement.Id, allElement);
+                s_NodeDictionary.Add(nodeObject.Id, nodeObject);
             }
         }
         public static WELVEREX_NodeObject GetNodeById(int id)

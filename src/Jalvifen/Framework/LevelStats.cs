@@ -359,7 +359,7 @@ namespace Jalvifen.Framework
             SaveStats();
         }
 
-        public void UnlockLevel(Level level, bool setCurentLevel = true)
+        public void UnlockLevel(Level level, bool setCurrentLevel = true)
         {
             if (level == null)
             {
@@ -378,7 +378,7 @@ namespace Jalvifen.Framework
                 stats.Status = LevelProgress.Unlocked;
             }
 
-            if (setCurentLevel)
+            if (setCurrentLevel)
                 m_CurrentLevel = level.ShortName;
         }
 

@@ -18,16 +18,16 @@ namespace Jalvifen.HintSystem
         private void Awake()
         {
             MessageKit.addObserver(MessageType.HintBegin, HintBegin);
-            MessageKit.addObserver(MessageType.HintActionCompleted, onHintActioCompleted);
+            MessageKit.addObserver(MessageType.HintActionCompleted, onHintActionCompleted);
         }
 
         private void OnDestroy()
         {
             MessageKit.removeObserver(MessageType.HintBegin, HintBegin);
-            MessageKit.removeObserver(MessageType.HintActionCompleted, onHintActioCompleted);
+            MessageKit.removeObserver(MessageType.HintActionCompleted, onHintActionCompleted);
         }
 
-        private void onHintActioCompleted()
+        private void onHintActionCompleted()
         {
             waitForActionCompletion = false;
         }

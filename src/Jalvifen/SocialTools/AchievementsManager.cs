@@ -12,13 +12,13 @@ namespace Jalvifen.SocialTools
 
         private LevelStats m_LevelStats;
 
-        private Dictionary<int, Achievement> m_HighScoreDictinary;
+        private Dictionary<int, Achievement> m_HighScoreDictionary;
         private List<HighScoreSequence> m_HighScoreRowList;
-        private Dictionary<GameStats.AchLevelType, List<Achievement>> m_LevelAchievemntDict;
+        private Dictionary<GameStats.AchLevelType, List<Achievement>> m_LevelAchievementDict;
 
         public AchievementsManager(List<Level> levels, GameStats gameStats)
         {
-            m_HighScoreDictinary = new Dictionary<int, Achievement>()
+            m_HighScoreDictionary = new Dictionary<int, Achievement>()
             {
                 { 30, Achievement.HIGH_SCORE_30 },
                 { 40, Achievement.HIGH_SCORE_40 },
@@ -41,7 +41,7 @@ namespace Jalvifen.SocialTools
                 new HighScoreSequence(Achievement.HIGH_SCORE_ROW_45, 45),
             };
 
-            m_LevelAchievemntDict = new Dictionary<GameStats.AchLevelType, List<Achievement>>()
+            m_LevelAchievementDict = new Dictionary<GameStats.AchLevelType, List<Achievement>>()
             {
                 {GameStats.AchLevelType.Climb, new List<Achievement>(){Achievement.CLIMBER_1,Achievement.CLIMBER_2,Achievement.CLIMBER_3 } },
                 {GameStats.AchLevelType.Explore, new List<Achievement>(){Achievement.EXPLORER_1,Achievement.EXPLORER_2,Achievement.EXPLORER_3,Achievement.EXPLORER_4}},
@@ -76,7 +76,7 @@ namespace Jalvifen.SocialTools
             {
                 return;
             }
-            GameCenterManager.CompleteAchievement(m_LevelAchievemntDict[type][achievedLevelsCount - 1]);
+            GameCenterManager.CompleteAchievement(m_LevelAchievementDict[type][achievedLevelsCount - 1]);
         }
 
         private void ProcessHighScore()
@@ -95,9 +95,9 @@ namespace Jalvifen.SocialTools
                     totalCount++;
                 }
 
-                if (m_HighScoreDictinary.ContainsKey(totalCount))
+                if (m_HighScoreDictionary.ContainsKey(totalCount))
                 {
-                    Achievement achievement = m_HighScoreDictinary[totalCount];
+                    Achievement achievement = m_HighScoreDictionary[totalCount];
                     if (!m_GameStats.HasAchievement(achievement))
                     {
                         GameCenterManager.CompleteAchievement(achievement);
