@@ -203,10 +203,10 @@ namespace Jalvifen.CameraManagment
 
             DeviceOrientationManager.onDeviceOrientationChanged += OnDeviceOrientationChanged;
 
-            MessageKit<WELVEREX_NodeObject>.addObserver(991, OnStartFollowingPath);
-            MessageKit.addObserver(1501, OnCompleteLevel);
-            MessageKit.addObserver(304, OnDeathZone);
-            MessageKit<Jalvifen.HintSystem.ActionList.Action>.addObserver(2001, OnHintAction);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.OnStartFollowingPath, OnStartFollowingPath);
+            MessageKit.addObserver(MessageType.CompleteLevel, OnCompleteLevel);
+            MessageKit.addObserver(MessageType.OnDeathZone, OnDeathZone);
+            MessageKit<Jalvifen.HintSystem.ActionList.Action>.addObserver(MessageType.Hint, OnHintAction);
             MessageKit.addObserver(MessageType.HintEnd, OnHintEnd);
         }
 
@@ -222,10 +222,10 @@ namespace Jalvifen.CameraManagment
                 InputManager.onPinchEnd -= OnPinchEnd;
             }
             DeviceOrientationManager.onDeviceOrientationChanged -= OnDeviceOrientationChanged;
-            MessageKit<WELVEREX_NodeObject>.removeObserver(991, OnStartFollowingPath);
-            MessageKit.removeObserver(1501, OnCompleteLevel);
-            MessageKit.removeObserver(304, OnDeathZone);
-            MessageKit<Jalvifen.HintSystem.ActionList.Action>.removeObserver(2001, OnHintAction);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.OnStartFollowingPath, OnStartFollowingPath);
+            MessageKit.removeObserver(MessageType.CompleteLevel, OnCompleteLevel);
+            MessageKit.removeObserver(MessageType.OnDeathZone, OnDeathZone);
+            MessageKit<Jalvifen.HintSystem.ActionList.Action>.removeObserver(MessageType.Hint, OnHintAction);
             MessageKit.removeObserver(MessageType.HintEnd, OnHintEnd);
         }
 
@@ -246,7 +246,7 @@ namespace Jalvifen.CameraManagment
 
             if (m_IsPanning != (m_CurrentState == PanningZoomState)) {
                 m_IsPanning = m_CurrentState == PanningZoomState;
-                MessageKit<bool>.post(4013, m_IsPanning);
+                MessageKit<bool>.post(MessageType.OnCameraPanningValueChange, m_IsPanning);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Jalvifen.CameraManagment
 
         void Awake()
         {
-            MessageKit.addObserver(1501, diactivatePanning);
+            MessageKit.addObserver(MessageType.CompleteLevel, diactivatePanning);
 
             if (target == null)
                 target = GameObject.FindGameObjectWithTag("Player")?.transform.parent;
@@ -55,7 +55,7 @@ namespace Jalvifen.CameraManagment
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(1501, diactivatePanning);
+            MessageKit.removeObserver(MessageType.CompleteLevel, diactivatePanning);
 
             InputManager.onDragBegin -= SetPanningOn;
             InputManager.onDragEnd -= SetPanningOff;

@@ -20,16 +20,16 @@ namespace Jalvifen.CameraManagment
 
             edgeDetectionScript.enabled = Jalvifen.Framework.Engine.Settings.Camera.EdgeDetectionEnabled;
 
-            MessageKit<Action<bool>>.addObserver(10002, toggleEdgeDetection);
-            MessageKit<Action<bool>>.addObserver(10003, toggleScreenOverlay);
-            MessageKit<Action<bool>>.addObserver(10001, toggleAntialiasing);
+            MessageKit<Action<bool>>.addObserver(MessageType.ToggleEdgeDetection, toggleEdgeDetection);
+            MessageKit<Action<bool>>.addObserver(MessageType.ToggleScreenOverlay, toggleScreenOverlay);
+            MessageKit<Action<bool>>.addObserver(MessageType.ToggleAntialiasing, toggleAntialiasing);
         }
 
         private void OnDestroy()
         {
-            MessageKit<Action<bool>>.removeObserver(10002, toggleEdgeDetection);
-            MessageKit<Action<bool>>.removeObserver(10003, toggleScreenOverlay);
-            MessageKit<Action<bool>>.removeObserver(10001, toggleAntialiasing);
+            MessageKit<Action<bool>>.removeObserver(MessageType.ToggleEdgeDetection, toggleEdgeDetection);
+            MessageKit<Action<bool>>.removeObserver(MessageType.ToggleScreenOverlay, toggleScreenOverlay);
+            MessageKit<Action<bool>>.removeObserver(MessageType.ToggleAntialiasing, toggleAntialiasing);
         }
 
         void toggleEdgeDetection(Action<bool> callback)

@@ -20,7 +20,7 @@ namespace Jalvifen.CameraManagment {
         private RaycastHit hitPrevInfo;
 
         private void Awake() {
-            MessageKit.addObserver(1501, diactivatePanning);
+            MessageKit.addObserver(MessageType.CompleteLevel, diactivatePanning);
             InputManager.onDragBegin += disableRebound;
             InputManager.onDragEnd += enableRebound;
             InputManager.onDragAction += MoveCamera;
@@ -41,7 +41,7 @@ namespace Jalvifen.CameraManagment {
         }
 
         private void OnDestroy() {
-            MessageKit.removeObserver(1501, diactivatePanning);
+            MessageKit.removeObserver(MessageType.CompleteLevel, diactivatePanning);
             InputManager.onDragBegin -= disableRebound;
             InputManager.onDragEnd -= enableRebound;
             InputManager.onDragAction -= MoveCamera;

@@ -16,14 +16,14 @@ namespace Jalvifen.CameraManagment {
         private bool m_IsRunning;
 
         private void Start() {
-            MessageKit.addObserver(1104, ShakeCamera);
-            MessageKit<Vector3, TRANSPOSE_DIRECTION>.addObserver(1103,
+            MessageKit.addObserver(MessageType.RotationMechanismCollision, ShakeCamera);
+            MessageKit<Vector3, TRANSPOSE_DIRECTION>.addObserver(MessageType.TranspotationMechanismCollision,
                 OnTransMechCollision);
         }
 
         private void OnDestroy() {
-            MessageKit.removeObserver(1104, ShakeCamera);
-            MessageKit<Vector3, TRANSPOSE_DIRECTION>.removeObserver(1103,
+            MessageKit.removeObserver(MessageType.RotationMechanismCollision, ShakeCamera);
+            MessageKit<Vector3, TRANSPOSE_DIRECTION>.removeObserver(MessageType.TranspotationMechanismCollision,
                 OnTransMechCollision);
         }
 

@@ -211,7 +211,7 @@ namespace Jalvifen.CameraManagment
             else
                 _camera.orthographicSize = currentCameraOrthoSize;
 
-            MessageKit<float>.post(102, _camera.orthographicSize);
+            MessageKit<float>.post(MessageType.OnCameraZoomValueChanged, _camera.orthographicSize);
 
             if (this.zoomCenterPosition != null)
             {

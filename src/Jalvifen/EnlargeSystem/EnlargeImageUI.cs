@@ -25,8 +25,8 @@ namespace Jalvifen.EnlargeSystem
                 m_rectTransform.rect.height*0.5f,
                 _localPoint.y));
             
-            MessageKit.post(151);
-            MessageKit<Vector2, Camera>.post(152, new Vector2(_recoveredX,_recoveredY), m_enlargedCamera);
+            MessageKit.post(MessageType.DeactivateEnlargeSystem);
+            MessageKit<Vector2, Camera>.post(MessageType.TapOnEnlargeImage, new Vector2(_recoveredX,_recoveredY), m_enlargedCamera);
         }
     }
 }

@@ -12,15 +12,15 @@ namespace Jalvifen.EnlargeSystem
         
         private void Awake()
         {
-            MessageKit<Vector3>.addObserver(150, activateSystem);
-            MessageKit.addObserver(151, deactivateSystem);
+            MessageKit<Vector3>.addObserver(MessageType.ActivateEnlargeSystem, activateSystem);
+            MessageKit.addObserver(MessageType.DeactivateEnlargeSystem, deactivateSystem);
             deactivateSystem();
         }
         
         private void OnDestroy()
         {
-            MessageKit<Vector3>.removeObserver(150, activateSystem);
-            MessageKit.removeObserver(151, deactivateSystem);
+            MessageKit<Vector3>.removeObserver(MessageType.ActivateEnlargeSystem, activateSystem);
+            MessageKit.removeObserver(MessageType.DeactivateEnlargeSystem, deactivateSystem);
         }
         
         private void activateSystem(Vector3 point)
