@@ -339,8 +339,7 @@ namespace Jalvifen.CameraManagment
             if (!m_PlayerInFollowSafeArea) {
                 Vector3 moveRight = m_PlayerCamera.transform.right * w3.x * Time.deltaTime * m_CameraSettings.followSpeed;
                 Vector3 moveUp = m_PlayerCamera.transform.up * w3.y * Time.deltaTime * m_CameraSettings.followSpeed;
-                Vector3 targetPos = m_PlayerCamera.transform.position + moveRight + moveUp;
-                m_CameraPosition = targetPos;
+                m_CameraPosition = m_PlayerCamera.transform.position + moveRight + moveUp;
             }
         }
 

@@ -101,7 +101,7 @@ namespace Jalvifen.CameraManagment
 
         private void UpdateOffset()
         {
-            offset = transform.position - Math3D.ProjectPointOnPlane(transform.forward, transform.position, target.position); ;
+            offset = transform.position - Math3D.ProjectPointOnPlane(transform.forward, transform.position, target.position);
         }
 
         private void OnDrawGizmos()

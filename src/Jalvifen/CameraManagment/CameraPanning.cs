@@ -154,8 +154,7 @@ namespace Jalvifen.CameraManagment {
 
             if (hit) {
                 var difference = hitInfo.point - hitPrevInfo.point;
-                var offset = new Vector3(difference.x, difference.y, difference.z);
-                transform.position = transform.position - offset;
+                transform.position = transform.position - difference;
                 if (onCameraPanning != null) {
                     onCameraPanning(difference);
                 }
