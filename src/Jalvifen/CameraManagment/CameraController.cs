@@ -324,21 +324,21 @@ namespace Jalvifen.CameraManagment
                 targetPosition = PlayerAgent.position.ToViewportPosition();
             }
 
-            Vector3 w3 = Vector3.zero;
+            Vector3 followDelta = Vector3.zero;
             m_PlayerInFollowSafeArea = true;
             if (!IsInFollowSafeArea(targetPosition.x, 1f, out w)) {
-                w3.x = w;
+                followDelta.x = w;
                 m_PlayerInFollowSafeArea = false;
             }
 
             if (!IsInFollowSafeArea(targetPosition.y, 1f, out h)) {
-                w3.y = h;
+                followDelta.y = h;
                 m_PlayerInFollowSafeArea = false;
             }
 
             if (!m_PlayerInFollowSafeArea) {
-                Vector3 moveRight = m_PlayerCamera.transform.right * w3.x * Time.deltaTime * m_CameraSettings.followSpeed;
-                Vector3 moveUp = m_PlayerCamera.transform.up * w3.y * Time.deltaTime * m_CameraSettings.followSpeed;
+                Vector3 moveRight = m_PlayerCamera.transform.right * followDelta.x * Time.deltaTime * m_CameraSettings.followSpeed;
+                Vector3 moveUp = m_PlayerCamera.transform.up * followDelta.y * Time.deltaTime * m_CameraSettings.followSpeed;
                 m_CameraPosition = m_PlayerCamera.transform.position + moveRight + moveUp;
             }
         }
@@ -436,8 +436,8 @@ namespace Jalvifen.CameraManagment
                 var normalized = dragDeltaY < 0 ? CameraLimits.instance.GetNormalizedInertiaUp(this) : CameraLimits.instance.GetNormalizedInertiaDown(this);
 
                 m_CameraPosition += up * Mathf.Lerp(0, dragDeltaY, normalized);
-                var isInSoftLimitRight = CameraLimits.instance.IsInSoftLimitUp(this, m_CameraPosition);
-                var isInSoftLimitLeft = CameraLimits.instance.IsInSoftLimitDown(this, m_CameraPosition);
+                var isInSoftLimitUp = CameraLimits.instance.IsInSoftLimitUp(this, m_CameraPosition);
+                var isInSoftLimitDown = CameraLimits.instance.IsInSoftLimitDown(this, m_CameraPosition);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Jalvifen.CameraManagment
 
         void Awake()
         {
-            MessageKit.addObserver(MessageType.CompleteLevel, diactivatePanning);
+            MessageKit.addObserver(MessageType.CompleteLevel, deactivateFollowing);
 
             if (target == null)
                 target = GameObject.FindGameObjectWithTag("Player")?.transform.parent;
@@ -50,12 +50,12 @@ namespace Jalvifen.CameraManagment
             InputManager.onPinchEnd += SetPanningOff;
             cameraTargetTracking.onTargetOutOfSafeAreaBegin += SetFollowingOn;
             cameraTargetTracking.onTargetOutOfSafeAreaEnd += SetFollowingOff;
-            cameraTargetTracking.onTargetOutOfSaveArea += SetFollowingOn;
+            cameraTargetTracking.onTargetOutOfSafeArea += SetFollowingOn;
         }
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(MessageType.CompleteLevel, diactivatePanning);
+            MessageKit.removeObserver(MessageType.CompleteLevel, deactivateFollowing);
 
             InputManager.onDragBegin -= SetPanningOn;
             InputManager.onDragEnd -= SetPanningOff;
@@ -67,11 +67,11 @@ namespace Jalvifen.CameraManagment
 
             cameraTargetTracking.onTargetOutOfSafeAreaBegin -= SetFollowingOn;
             cameraTargetTracking.onTargetOutOfSafeAreaEnd -= SetFollowingOff;
-            cameraTargetTracking.onTargetOutOfSaveArea -= SetFollowingOn;
+            cameraTargetTracking.onTargetOutOfSafeArea -= SetFollowingOn;
         }
 
-        private void SetPanningOn(Vector2 p) { SetPanningOn(); }
-        private void SetPanningOff(Vector2 p) { SetPanningOff(); }
+        private void SetPanningOn(Vector2 position) { SetPanningOn(); }
+        private void SetPanningOff(Vector2 position) { SetPanningOff(); }
 
 
         private void SetPanningOn() { isPanning = true; }
@@ -112,7 +112,7 @@ namespace Jalvifen.CameraManagment
             cameraTargetTracking.OnDrawGizmos(2);
         }
 
-        private void diactivatePanning()
+        private void deactivateFollowing()
         {
             isActivated = false;
         }

@@ -20,7 +20,7 @@ namespace Jalvifen.CameraManagment {
         private RaycastHit hitPrevInfo;
 
         private void Awake() {
-            MessageKit.addObserver(MessageType.CompleteLevel, diactivatePanning);
+            MessageKit.addObserver(MessageType.CompleteLevel, deactivatePanning);
             InputManager.onDragBegin += disableRebound;
             InputManager.onDragEnd += enableRebound;
             InputManager.onDragAction += MoveCamera;
@@ -41,7 +41,7 @@ namespace Jalvifen.CameraManagment {
         }
 
         private void OnDestroy() {
-            MessageKit.removeObserver(MessageType.CompleteLevel, diactivatePanning);
+            MessageKit.removeObserver(MessageType.CompleteLevel, deactivatePanning);
             InputManager.onDragBegin -= disableRebound;
             InputManager.onDragEnd -= enableRebound;
             InputManager.onDragAction -= MoveCamera;
@@ -104,11 +104,11 @@ namespace Jalvifen.CameraManagment {
             verticalInertiaDragSpeed = 1;
         }
 
-        private void enableRebound(Vector2 a) {
+        private void enableRebound(Vector2 position) {
             isRebounding = true;
         }
 
-        private void disableRebound(Vector2 a) {
+        private void disableRebound(Vector2 position) {
             isRebounding = false;
         }
 
@@ -118,7 +118,7 @@ namespace Jalvifen.CameraManagment {
                 Time.deltaTime * Jalvifen.Framework.Engine.Settings.Camera.MoveToCenterSmoothSpeedFactor);
         }
 
-        private void diactivatePanning() {
+        private void deactivatePanning() {
             isActivated = false;
         }
 

@@ -27,7 +27,7 @@ namespace Jalvifen.CameraManagment {
                 OnTransMechCollision);
         }
 
-        private void OnTransMechCollision(Vector3 v, TRANSPOSE_DIRECTION d) {
+        private void OnTransMechCollision(Vector3 hitPosition, TRANSPOSE_DIRECTION direction) {
             ShakeCamera();
         }
 

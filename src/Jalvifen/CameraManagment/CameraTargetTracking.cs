@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Jalvifen.CameraManagment {
     public class CameraTargetTracking {
         public System.Action onTargetOutOfSafeAreaBegin;
-        public System.Action onTargetOutOfSaveArea;
+        public System.Action onTargetOutOfSafeArea;
         public System.Action onTargetOutOfSafeAreaEnd;
 
         [Header("Camera")]

@@ -241,7 +241,7 @@ namespace Jalvifen.CameraManagment
             prevCameraOrthoSize = _camera.orthographicSize;
         }
 
-        void CalculatePortaitOrientationFactor()
+        void CalculateLandscapeOrientationFactor()
         {
             // Short side over long side, e.g. 1080/1920 = 0.5625, used as the landscape
             // multiplier.
