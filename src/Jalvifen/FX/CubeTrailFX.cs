@@ -7,10 +7,10 @@ namespace Jalvifen.FX
     {
         [SerializeField] private GameObject[] m_trails;
 
-        public void SetTrail(TRANSPOSE_DIRECTION direciton)
+        public void SetTrail(TRANSPOSE_DIRECTION direction)
         {
             hideAll();
-            switch(direciton)
+            switch(direction)
             {
                 case TRANSPOSE_DIRECTION.HORIZONTAL_X:
                     m_trails[0].transform.localPosition = new Vector3(0 , 0 , 0.5f);

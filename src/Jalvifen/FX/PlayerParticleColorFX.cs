@@ -6,16 +6,16 @@ namespace Jalvifen.FX
     {
         [SerializeField] private ParticleSystem m_particleSystem;
 
-        private ParticleSystemRenderer m_rendere;
+        private ParticleSystemRenderer m_renderer;
 
         private void Awake()
         {
-            m_rendere = m_particleSystem.GetComponent<ParticleSystemRenderer>();
+            m_renderer = m_particleSystem.GetComponent<ParticleSystemRenderer>();
         }
 
         public void Play(Color color)
         {
-            m_rendere.material.SetColor("_EmisColor" , color);
+            m_renderer.material.SetColor("_EmisColor" , color);
             m_particleSystem.Play();
         }
     }

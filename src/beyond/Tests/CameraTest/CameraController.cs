@@ -118,14 +118,14 @@ namespace beyond.Tests.CameraTest
                 case StateAction.StartPan:
                     // A start action does nothing while locked, so input cannot reopen panning
                     // until LockUpdate unlocks.
-                    if (m_StateUpdate == IdleUpdate || m_StateUpdate == PanningZoomingUpdte)
+                    if (m_StateUpdate == IdleUpdate || m_StateUpdate == PanningZoomingUpdate)
                     {
                         m_IsPanning = true;
-                        m_StateUpdate = PanningZoomingUpdte;
+                        m_StateUpdate = PanningZoomingUpdate;
                     }
                     return true;
                 case StateAction.StopPan:
-                    if (m_StateUpdate == PanningZoomingUpdte)
+                    if (m_StateUpdate == PanningZoomingUpdate)
                     {
                         m_IsPanning = false;
                         if (!m_IsZooming)
@@ -135,14 +135,14 @@ namespace beyond.Tests.CameraTest
                     }
                     return true;
                 case StateAction.StartZoom:
-                    if (m_StateUpdate == IdleUpdate || m_StateUpdate == PanningZoomingUpdte)
+                    if (m_StateUpdate == IdleUpdate || m_StateUpdate == PanningZoomingUpdate)
                     {
                         m_IsZooming = true;
-                        m_StateUpdate = PanningZoomingUpdte;
+                        m_StateUpdate = PanningZoomingUpdate;
                     }
                     return true;
                 case StateAction.StopZoom:
-                    if (m_StateUpdate == PanningZoomingUpdte)
+                    if (m_StateUpdate == PanningZoomingUpdate)
                     {
                         m_IsZooming = false;
                         if (!m_IsPanning)
@@ -204,7 +204,7 @@ namespace beyond.Tests.CameraTest
         {
             // Pinch zoom only applies once OnPinchBegin has moved the state to PanningZooming, so
             // it is ignored while locked.
-            if(m_StateUpdate !=PanningZoomingUpdte)
+            if(m_StateUpdate !=PanningZoomingUpdate)
             {
                 return;
             }
@@ -228,10 +228,10 @@ namespace beyond.Tests.CameraTest
             // without setting m_IsPanning.
             if(m_StateUpdate == IdleUpdate)
             {
-                m_StateUpdate = PanningZoomingUpdte;
+                m_StateUpdate = PanningZoomingUpdate;
             }
 
-            if (m_StateUpdate != PanningZoomingUpdte)
+            if (m_StateUpdate != PanningZoomingUpdate)
             {
                 return;
             }
@@ -256,7 +256,7 @@ namespace beyond.Tests.CameraTest
 
         void OnMouseWheel(float magnitude)
         {
-            if (m_StateUpdate != PanningZoomingUpdte)
+            if (m_StateUpdate != PanningZoomingUpdate)
             {
                 return;
             }
@@ -275,7 +275,7 @@ namespace beyond.Tests.CameraTest
             var movementY = deltaMovement.y * -1f;
             // Candidate position used only to test the limits. The stored position is changed
             // later from deltaMovement.
-            var deltaPosition = m_PlayerCamera.transform.localPosition + vector3Right * movementX + vector3Up * movementY;
+            var candidatePosition = m_PlayerCamera.transform.localPosition + vector3Right * movementX + vector3Up * movementY;
 
             //Allow next position to push against soft limits
             if (!m_ApplySoftLimits)
@@ -286,7 +286,7 @@ namespace beyond.Tests.CameraTest
                 
             // Tests the candidate position. If it would straddle both soft edges of an axis, the
             // controller locks and the step is skipped below.
-            CalculateLimits(deltaPosition,m_OrthoSize);
+            CalculateLimits(candidatePosition,m_OrthoSize);
             
             if( m_StateUpdate == LockUpdate)
                 return;
@@ -378,7 +378,7 @@ namespace beyond.Tests.CameraTest
         /// </summary>
         public string __STATE__;
 
-        void PanningZoomingUpdte()
+        void PanningZoomingUpdate()
         {
              __STATE__ = "PanningZooming";
         }
