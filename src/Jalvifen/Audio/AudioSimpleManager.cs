@@ -26,14 +26,14 @@ namespace Jalvifen.Audio
 
         private void Awake()
         {
-            MessageKit<bool>.addObserver(5001, muteMusic);
-            MessageKit<bool>.addObserver(5002, muteSoundFX);
+            MessageKit<bool>.addObserver(MessageType.MuteMusic, muteMusic);
+            MessageKit<bool>.addObserver(MessageType.MuteSoundFX, muteSoundFX);
         }
 
         private void OnDestroy()
         {
-            MessageKit<bool>.removeObserver(5001, muteMusic);
-            MessageKit<bool>.removeObserver(5002, muteSoundFX); 
+            MessageKit<bool>.removeObserver(MessageType.MuteMusic, muteMusic);
+            MessageKit<bool>.removeObserver(MessageType.MuteSoundFX, muteSoundFX); 
         }
 
 

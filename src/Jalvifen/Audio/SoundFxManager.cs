@@ -19,12 +19,12 @@ namespace Jalvifen.Audio
             m_AudioSourceStack = new AudioSourceStack(m_settings.NumberOfAudioSources, gameObject, m_settings.OutputAudioMixerGroup);
             m_SoundFxController = new SoundFxController(m_settings);
 
-            MessageKit<SoundFxEvent>.addObserver(5000, playSoundFx);
+            MessageKit<SoundFxEvent>.addObserver(MessageType.PlaySoundFx, playSoundFx);
         }
 
         void OnDestroy()
         {
-            MessageKit<SoundFxEvent>.removeObserver(5000, playSoundFx);
+            MessageKit<SoundFxEvent>.removeObserver(MessageType.PlaySoundFx, playSoundFx);
         }
 
         private void playSoundFx(SoundFxEvent soundFxEvent)

@@ -24,7 +24,7 @@ namespace Jalvifen.UI
 
         private void Awake()
         {
-            MessageKit<Level>.addObserver(21, InitBackgroundColor);
+            MessageKit<Level>.addObserver(MessageType.LevelLoadCompletedBeforeFadeIn, InitBackgroundColor);
 
             transitionLerpAnim = gameObject.AddComponent<LerpAnimation>();
 
@@ -51,7 +51,7 @@ namespace Jalvifen.UI
 
         private void OnDestroy()
         {
-            MessageKit<Level>.removeObserver(21, InitBackgroundColor);
+            MessageKit<Level>.removeObserver(MessageType.LevelLoadCompletedBeforeFadeIn, InitBackgroundColor);
         }
 
         private void InitBackgroundColor(Level level)

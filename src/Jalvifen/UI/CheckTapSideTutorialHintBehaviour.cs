@@ -20,12 +20,12 @@ namespace Jalvifen.UI
             initZPosition = Mathf.RoundToInt(m_nodeObject.transform.position.z);
             hideUI();
 
-            MessageKit<WELVEREX_NodeObject>.addObserver(990, checkCubes);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.TryToFollowPath, checkCubes);
         }
 
         private void OnDestroy()
         {
-            MessageKit<WELVEREX_NodeObject>.removeObserver(990, checkCubes);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.TryToFollowPath, checkCubes);
         }
 
 

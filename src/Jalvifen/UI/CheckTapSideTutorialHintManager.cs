@@ -23,12 +23,12 @@ namespace Jalvifen.UI
             {
                 m_nodeObjectsDictionary.Add(m_nodeObjects[i].Id, m_nodeObjects[i]);
             }
-            MessageKit<WELVEREX_NodeObject>.addObserver(990, checkCubes);
+            MessageKit<WELVEREX_NodeObject>.addObserver(MessageType.TryToFollowPath, checkCubes);
         }
 
         private void OnDestroy()
         {
-            MessageKit<WELVEREX_NodeObject>.removeObserver(990, checkCubes);
+            MessageKit<WELVEREX_NodeObject>.removeObserver(MessageType.TryToFollowPath, checkCubes);
         }
 
 

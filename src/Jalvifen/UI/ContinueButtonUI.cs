@@ -13,7 +13,7 @@ namespace Jalvifen.UI
         public void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left)
-                MessageKit.post(11);
+                MessageKit.post(MessageType.GoToNextLevel);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Jalvifen.UI
             }
             m_ShowHideButton.onClick.AddListener(PinButton);
             OnPinValueChanged(PlayerPrefsManager.ShowJumpsCountUi);
-            MessageKit<int>.addObserver(4017, UpdateUi);
+            MessageKit<int>.addObserver(MessageType.OnJumpCountChanged, UpdateUi);
         }
 
         private void PinButton()
@@ -49,7 +49,7 @@ namespace Jalvifen.UI
 
         private void OnDestroy()
         {
-            MessageKit<int>.removeObserver(4017, UpdateUi);
+            MessageKit<int>.removeObserver(MessageType.OnJumpCountChanged, UpdateUi);
         }
         
         private void UpdateUi(int jumps)

@@ -83,8 +83,8 @@ namespace Jalvifen.UI
 
             s_Instance = this;
 
-            MessageKit<LevelGroupSettings>.addObserver(4004, Show);
-            MessageKit<LevelGroupSettings>.addObserver(4006, ShowFirst);
+            MessageKit<LevelGroupSettings>.addObserver(MessageType.ShowGroupLevelPanel, Show);
+            MessageKit<LevelGroupSettings>.addObserver(MessageType.ShowGroupLevelPanelFirst, ShowFirst);
 
             m_LevelButtonTemplate.Hide();
 
@@ -107,8 +107,8 @@ namespace Jalvifen.UI
 
         private void OnDestroy()
         {
-            MessageKit<LevelGroupSettings>.removeObserver(4004, Show);
-            MessageKit<LevelGroupSettings>.removeObserver(4006, ShowFirst);
+            MessageKit<LevelGroupSettings>.removeObserver(MessageType.ShowGroupLevelPanel, Show);
+            MessageKit<LevelGroupSettings>.removeObserver(MessageType.ShowGroupLevelPanelFirst, ShowFirst);
         }
 
         #endregion
@@ -144,10 +144,10 @@ namespace Jalvifen.UI
         void ClosePanel()
         {
             m_LevelsCanvasAnimator.Close();
-            MessageKit<int>.post(4009, m_CurrentGroupId);
+            MessageKit<int>.post(MessageType.CloseGroupLevelPanel, m_CurrentGroupId);
             if (m_FirstTimeFromMainGame)
             {
-                MessageKit.post(4010);
+                MessageKit.post(MessageType.CloseGroupLevelPanelFirstTime);
                 m_FirstTimeFromMainGame = false;
             }
         }

@@ -7,12 +7,12 @@ namespace Jalvifen.UI
     {
         void Awake()
         {
-            MessageKit<bool>.addObserver(4003, hide);
+            MessageKit<bool>.addObserver(MessageType.ActivateCameraBlur, hide);
         }
 
         void OnDestroy()
         {
-            MessageKit<bool>.removeObserver(4003, hide);
+            MessageKit<bool>.removeObserver(MessageType.ActivateCameraBlur, hide);
         }
 
         void hide(bool isHidden)

@@ -27,7 +27,7 @@ namespace Jalvifen.UI
 
 		private void beginHintSession()
 		{
-			MessageKit.post(2000);
+			MessageKit.post(MessageType.HintBegin);
 		}
 	}
 }

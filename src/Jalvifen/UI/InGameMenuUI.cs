@@ -26,7 +26,7 @@ namespace Jalvifen.UI
             if (Instance == null)
                 Instance = this;
 
-            MessageKit<bool>.addObserver(4003, menuVisibility);
+            MessageKit<bool>.addObserver(MessageType.ActivateCameraBlur, menuVisibility);
 
             menuButton.onClick.AddListener(toggleBar);
 
@@ -35,7 +35,7 @@ namespace Jalvifen.UI
 
         void OnDestroy()
         {
-            MessageKit<bool>.removeObserver(4003, menuVisibility);
+            MessageKit<bool>.removeObserver(MessageType.ActivateCameraBlur, menuVisibility);
             menuButton.onClick.RemoveListener(toggleBar);
         }
 

@@ -99,7 +99,7 @@ namespace Jalvifen.UI
         {
             if (!m_IsLevelAvailable)
             {
-                MessageKit.post(4008);
+                MessageKit.post(MessageType.ShowLockedGroupLevel);
                 return;
             }
             this.PlaySoundFx(SoundFxEvent.ButtonUi);

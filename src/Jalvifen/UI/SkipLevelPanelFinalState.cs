@@ -7,7 +7,7 @@ namespace Jalvifen.UI
     {
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            MessageKit.post(4015);
+            MessageKit.post(MessageType.OnSkipPanelAnimationFinalState);
         }
     }
 }

@@ -18,18 +18,18 @@ namespace Jalvifen.UI
 
         private void Awake()
         {
-            MessageKit.addObserver(1501, hideTargetUI);
-            MessageKit<Vector3, float>.addObserver(4001, tapToGoAndFollowPath);
-            MessageKit<Vector3>.addObserver(4002, tapToGoAndPathNotFound);
+            MessageKit.addObserver(MessageType.CompleteLevel, hideTargetUI);
+            MessageKit<Vector3, float>.addObserver(MessageType.TapToGoAndFollowPath, tapToGoAndFollowPath);
+            MessageKit<Vector3>.addObserver(MessageType.TapToGoAndPathNotFound, tapToGoAndPathNotFound);
 
             fadeFX.HideInstantly();
         }
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(1501, hideTargetUI);
-            MessageKit<Vector3, float>.removeObserver(4001, tapToGoAndFollowPath);
-            MessageKit<Vector3>.removeObserver(4002, tapToGoAndPathNotFound);
+            MessageKit.removeObserver(MessageType.CompleteLevel, hideTargetUI);
+            MessageKit<Vector3, float>.removeObserver(MessageType.TapToGoAndFollowPath, tapToGoAndFollowPath);
+            MessageKit<Vector3>.removeObserver(MessageType.TapToGoAndPathNotFound, tapToGoAndPathNotFound);
         }
 
         private void tapToGoAndFollowPath (Vector3 targetPosition, float fadeDuration)

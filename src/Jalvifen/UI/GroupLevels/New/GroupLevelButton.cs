@@ -34,7 +34,7 @@ namespace Jalvifen.UI.GroupLevels.New
         #region Unity Methods
         private void Awake()
         {
-            MessageKit<int>.addObserver(4009, OnCloseGroupLevelPanel);
+            MessageKit<int>.addObserver(MessageType.CloseGroupLevelPanel, OnCloseGroupLevelPanel);
 
             m_LevelGroupSettings = Engine.Settings.Level.GetGroup(m_GroupId);
 
@@ -54,7 +54,7 @@ namespace Jalvifen.UI.GroupLevels.New
 
         private void OnDestroy()
         {
-            MessageKit<int>.removeObserver(4009, OnCloseGroupLevelPanel);
+            MessageKit<int>.removeObserver(MessageType.CloseGroupLevelPanel, OnCloseGroupLevelPanel);
         }
         #endregion
 
@@ -67,7 +67,7 @@ namespace Jalvifen.UI.GroupLevels.New
         {
             if (!m_IsUnlocked)
             {
-                MessageKit.post(4008);
+                MessageKit.post(MessageType.ShowLockedGroupLevel);
                 return;
             }
 
@@ -79,7 +79,7 @@ namespace Jalvifen.UI.GroupLevels.New
         #region Private Methods
         private void ShowGroupLevelPanel()
         {
-            MessageKit<LevelGroupSettings>.post(4004, m_LevelGroupSettings);
+            MessageKit<LevelGroupSettings>.post(MessageType.ShowGroupLevelPanel, m_LevelGroupSettings);
         }
 
         private void Init()

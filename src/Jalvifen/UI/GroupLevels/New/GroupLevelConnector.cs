@@ -24,12 +24,12 @@ namespace Jalvifen.UI.GroupLevels.New
         #region Unity Methods
         private void Awake()
         {
-            MessageKit.addObserver(4010, UpdateUI);
+            MessageKit.addObserver(MessageType.CloseGroupLevelPanelFirstTime, UpdateUI);
         }
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(4010, UpdateUI);
+            MessageKit.removeObserver(MessageType.CloseGroupLevelPanelFirstTime, UpdateUI);
         }
 
         private void Start()
