@@ -693,7 +693,7 @@ namespace Jalvifen.Settings
 		/// </summary>
 		public int LevelGroupCount
 		{
-			get { return Mathf.CeilToInt((float)Count / (float)LevelsPerGroup); }
+			get { return Mathf.CeilToInt((float)Count / LevelsPerGroup); }
 		}
         
 		public int Count
@@ -829,7 +829,7 @@ namespace Jalvifen.Settings
 		/// </summary>
 		public int GetMaxScore(int difficulty)
 		{
-			return Mathf.RoundToInt((float)JumpsMultiplier * GetDifficultyFactor(difficulty));
+			return Mathf.RoundToInt(JumpsMultiplier * GetDifficultyFactor(difficulty));
 		}
 
 		public float[] QuantizationSteps;

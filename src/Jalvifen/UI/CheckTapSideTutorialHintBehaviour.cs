@@ -50,7 +50,7 @@ namespace Jalvifen.UI
 
         private void Update()
         {
-            if (Mathf.Abs(m_nodeObject.transform.position.z - (float)initZPosition) > 0.1f)
+            if (Mathf.Abs(m_nodeObject.transform.position.z - initZPosition) > 0.1f)
             {
                 uiObject.SetActive(false);
             }
