@@ -63,12 +63,12 @@ public class CreditsScroll : MonoBehaviour
             {
                 // Easing, not clamping: at -100 with a 0.02 s frame the factor is 0.04, which
                 // gives -100.24 on the way to -106.
-                positionY = Mathf.Lerp(positionY, BOTTOM_POSITION_Y, Time.deltaTime * 2.0f);
+                positionY = Mathf.Lerp(positionY, BOTTOM_POSITION_Y, Time.deltaTime * smooth);
             }
 
             if (positionY < TOP_POSITION_Y)
             {
-                positionY = Mathf.Lerp(positionY, TOP_POSITION_Y, Time.deltaTime * 2.0f);
+                positionY = Mathf.Lerp(positionY, TOP_POSITION_Y, Time.deltaTime * smooth);
             }
         }
 

@@ -87,9 +87,9 @@ namespace Jalvifen.UI
             m_ScoreText.text = levelStats.BestScore.ToString();
 
             m_ScoreContainer.SetActive(levelScore > 0 && m_IsLevelAvailable);
-            m_KeyIcon.SetActive(levelStats.Status == 2);
+            m_KeyIcon.SetActive(levelStats.Status == LevelProgress.Skipped);
             m_AwardIcon.SetActive(levelStats.MinimumJumps < m_Level.MinimumJumps &&
-                                  levelStats.Status == 3);
+                                  levelStats.Status == LevelProgress.Completed);
 
             m_Button.onClick.RemoveAllListeners();
             m_Button.onClick.AddListener(GoToLevel);
