@@ -28,86 +28,86 @@ namespace TMPro
             {
                 return '\0';
             }
-            int textLenght = text.Length;
+            int textLength = text.Length;
             // Every pass overwrites pos, but only the case where i equals the current length
             // changes text, so exactly one case appends and the last pass decides pos. For
             // example, "(55" (length 3) plus '5' hits case 3 and becomes "(555) " with pos 6.
-            for (int i = 0; i < textLenght + 1; i++)
+            for (int i = 0; i < textLength + 1; i++)
             {
 
                 switch (i)
                 {
                     case 0:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = "(" + ch;
                         pos = 2;
                         break;
                     case 1:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 2;
                         break;
                     case 2:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 3;
                         break;
                     case 3:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch + ") ";
                         pos = 6;
                         break;
                     // Lengths 4, 5 and 9 handle text that lacks its separator; for example, "(555"
                     // plus '1' gives "(555) 1".
                     case 4:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ") " + ch;
                         pos = 7;
                         break;
                     case 5:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + " " + ch;
                         pos = 7;
                         break;
                     case 6:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 7;
                         break;
                     case 7:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 8;
                         break;
                     case 8:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch + "-";
                         pos = 10;
                         break;
                     case 9:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + "-" + ch;
                         pos = 11;
                         break;
                     case 10:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 11;
                         break;
                     case 11:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 12;
                         break;
                     case 12:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 13;
                         break;
                     // At 14 or more characters no case matches the length, so the text is
                     // unchanged and pos ends at 14 from this case.
                     case 13:
-                        if (i == textLenght)
+                        if (i == textLength)
                             text = text + ch;
                         pos = 14;
                         break;
