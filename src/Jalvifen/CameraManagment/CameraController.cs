@@ -139,7 +139,7 @@ namespace Jalvifen.CameraManagment
         void CameraRotationBasedOnDeviceOrientation()
         {
             if (m_DeviceOrientationHelper != null) {
-                switch (m_DeviceOrientationHelper.deviceOrientatio) {
+                switch (m_DeviceOrientationHelper.deviceOrientation) {
                     case DeviceOrientation.Portrait:
                         m_CameraOrientation = CameraOrientation.Up;
                         break;

@@ -25,27 +25,27 @@ namespace Jalvifen.UI
       DeviceOrientationManager.onDeviceOrientationChanged -= Rotate;
     }
 
-    void Rotate(DeviceOrientation deviceOrientation)
+    void Rotate(DeviceOrientation orientation)
     {
-      switch (deviceOrientation)
+      switch (orientation)
       {
         case DeviceOrientation.Portrait:
         case DeviceOrientation.PortraitUpsideDown:
         case DeviceOrientation.Unknown:
-          deviceOrientatio = DeviceOrientation.Portrait;
+          deviceOrientation = DeviceOrientation.Portrait;
           m_Transform.localRotation = Quaternion.Euler(0F,0F,DEFAULT_Z_ANGLE);
           break;
         case DeviceOrientation.LandscapeLeft:
-          deviceOrientatio = DeviceOrientation.LandscapeLeft;
+          deviceOrientation = DeviceOrientation.LandscapeLeft;
           m_Transform.localRotation = Quaternion.Euler(0F,0F,m_Reverse ? LANDSCAPE_RIGHT_Z_ANGLE : LANDSCAPE_LEFT_Z_ANGLE);
           break;
         case DeviceOrientation.LandscapeRight:
-          deviceOrientatio = DeviceOrientation.LandscapeRight;
+          deviceOrientation = DeviceOrientation.LandscapeRight;
           m_Transform.localRotation = Quaternion.Euler(0F,0F,m_Reverse ? LANDSCAPE_LEFT_Z_ANGLE : LANDSCAPE_RIGHT_Z_ANGLE);
           break;
       }
     }
 
-    public DeviceOrientation deviceOrientatio { get; set; }
+    public DeviceOrientation deviceOrientation { get; set; }
   }
 }

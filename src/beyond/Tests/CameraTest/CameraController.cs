@@ -599,7 +599,7 @@ namespace beyond.Tests.CameraTest
             // Face-up, face-down, upside-down and unknown orientations keep the previous value.
             if(m_DeviceOrientation!= null){
                 
-                switch(m_DeviceOrientation.deviceOrientatio){
+                switch(m_DeviceOrientation.deviceOrientation){
                     
                     case DeviceOrientation.Portrait:
                     m_CameraOrientation = CameraOrientation.Up;
