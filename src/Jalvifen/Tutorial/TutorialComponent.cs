@@ -57,7 +57,7 @@ namespace Jalvifen.Tutorial
 
         public void ShowGoIndicator( WELVEREX_NodeObject node )
         {
-            PlayerActionIndicatorUi.ShowGoIndicato( node );
+            PlayerActionIndicatorUi.ShowGoIndicator( node );
         }
 
         public void ShowGetSetIndicator( WELVEREX_NodeObject node )

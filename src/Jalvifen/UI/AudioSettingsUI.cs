@@ -23,7 +23,7 @@ namespace Jalvifen.UI
             if (iOSHapticFeedback.Instance.IsSupported())
             {
                 m_HapticsToggle.isOn = PlayerPrefsManager.MuteHaptics;
-                m_HapticsToggle.onValueChanged.AddListener(OnHpaticsToggleValueChange);
+                m_HapticsToggle.onValueChanged.AddListener(OnHapticsToggleValueChange);
             }
             else
             {
@@ -42,7 +42,7 @@ namespace Jalvifen.UI
                 iOSHapticFeedback.Instance.Trigger (iOSHapticFeedback.iOSFeedbackType.SelectionChange);
             }
     
-            void OnHpaticsToggleValueChange(bool a_Value)
+            void OnHapticsToggleValueChange(bool a_Value)
             {
                 PlayerPrefsManager.MuteHaptics = a_Value;
                 iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.SelectionChange);

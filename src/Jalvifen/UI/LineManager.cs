@@ -23,9 +23,9 @@ namespace Jalvifen.UI
 			lineRenderer = GetComponent<LineRenderer>();
 		}
 
-		public void SetLineTransforms (RectTransform rectTrasnform, Transform objectTransform)
+		public void SetLineTransforms (RectTransform rectTransform, Transform objectTransform)
 		{
-			elementRectTransform = rectTrasnform;
+			elementRectTransform = rectTransform;
 			this.objectTransform = objectTransform;
 		}
 

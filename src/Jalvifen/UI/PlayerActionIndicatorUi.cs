@@ -44,7 +44,7 @@ namespace Jalvifen.UI
       switch (action.Type)
       {
         case ActionType.GoToNode:
-          ShowGoIndicatoInternal(nodeObject);
+          ShowGoIndicatorInternal(nodeObject);
           break;
         case ActionType.ApplyAttributeToNode:
         case ActionType.GetAttributeFromNode:
@@ -56,14 +56,14 @@ namespace Jalvifen.UI
       }
     }
     
-    public static void ShowGoIndicato(WELVEREX_NodeObject node)
+    public static void ShowGoIndicator(WELVEREX_NodeObject node)
     {
       if (s_Instance == null)
       {
         return;
       }
       
-      s_Instance.ShowGoIndicatoInternal(node);
+      s_Instance.ShowGoIndicatorInternal(node);
     }
 
     public static void ShowGetSetIndicator(WELVEREX_NodeObject node)
@@ -103,7 +103,7 @@ namespace Jalvifen.UI
       m_MoveGameObject.SetActive(false);
     }
 
-    void ShowGoIndicatoInternal(WELVEREX_NodeObject node)
+    void ShowGoIndicatorInternal(WELVEREX_NodeObject node)
     {
       HideAll();
 

@@ -48,13 +48,13 @@ namespace Jalvifen.UI.GroupLevels
             m_TotalDistanceSquare *= m_TotalDistanceSquare;
         }
 
-        public float DistnaceFromCenterSquare(Transform location)
+        public float DistanceFromCenterSquare(Transform location)
         {
-            float distnace = m_CentralPivot.position.y - location.position.y;
+            float distance = m_CentralPivot.position.y - location.position.y;
 
 
 
-            return distnace * distnace / m_TotalDistanceSquare;
+            return distance * distance / m_TotalDistanceSquare;
         }
 
 

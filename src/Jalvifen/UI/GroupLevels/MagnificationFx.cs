@@ -13,7 +13,7 @@ namespace Jalvifen.UI.GroupLevels
         private void Update()
         {
             if (m_MagnificationHelper == null) return;
-            distance = m_MagnificationHelper.DistnaceFromCenterSquare(this.transform);
+            distance = m_MagnificationHelper.DistanceFromCenterSquare(this.transform);
 
             if (Engine.Settings == null)
                 transform.localScale = (Vector3.one) * Mathf.Lerp(m_MagnificationHelper.MaxSize, m_MagnificationHelper.MinSize
