@@ -20,9 +20,9 @@ namespace Jalvifen.Framework
             MessageKit<SoundFxEvent>.post(MessageType.PlaySoundFx, soundFxEvent);
         }
 
-        public static void GoToMainMenu(this MonoBehaviour behaviour, bool checkpointlod)
+        public static void GoToMainMenu(this MonoBehaviour behaviour, bool showGroupLevel)
         {
-            MessageKit<bool>.post(MessageType.GoToMainMenu, checkpointlod);
+            MessageKit<bool>.post(MessageType.GoToMainMenu, showGroupLevel);
         }
 
         public static void GoToLevel(this MonoBehaviour behaviour, Level level)
@@ -100,7 +100,7 @@ namespace Jalvifen.Framework
             return withGroup ? string.Format("{0}-{1}", group.GroupId, number) : number.ToString();
         }
 
-        public static string LevelTitleFormated(this Level level)
+        public static string LevelTitleFormatted(this Level level)
         {
             return LevelTitle(level, true);
         }

@@ -26,7 +26,7 @@ namespace Jalvifen.UI
             m_Image.sprite = m_Level.MenuImage;
             
             if (m_Text != null) 
-                m_Text.text = m_Level.LevelTitleFormated();
+                m_Text.text = m_Level.LevelTitleFormatted();
                 
             if (m_BackgroundColorImage != null)
                 m_BackgroundColorImage.color = Engine.Settings.UI.BackgroundColor(m_Level.BackgroundColorIndex());

@@ -9,7 +9,7 @@ namespace Jalvifen.UI
     {
       if (Input.GetKeyDown(KeyCode.Escape))
       {
-        this.GoToMainMenu(checkpointlod: false);
+        this.GoToMainMenu(showGroupLevel: false);
       }
     }
   }

@@ -143,7 +143,7 @@ namespace Jalvifen.UI
           if (Engine.IsFirstTime)
           {
             MessageKit.post(MessageType.TutorialEnd);
-            this.GoToMainMenu(checkpointlod: false);
+            this.GoToMainMenu(showGroupLevel: false);
           }
           else
           {

@@ -30,7 +30,7 @@ namespace Jalvifen.UI
 
             menuButton.onClick.AddListener(toggleBar);
 
-            levelLabel.text = LevelManager.CurrentLevel.LevelTitleFormated();
+            levelLabel.text = LevelManager.CurrentLevel.LevelTitleFormatted();
         }
 
         void OnDestroy()

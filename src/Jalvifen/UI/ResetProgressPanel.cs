@@ -97,7 +97,7 @@ namespace Jalvifen.UI
     {
       Engine.ResetProgress();
       iOSHapticPlugin.iOSHapticFeedback.Instance.Trigger(iOSHapticPlugin.iOSHapticFeedback.iOSFeedbackType.Success);
-      this.GoToMainMenu(checkpointlod: false);
+      this.GoToMainMenu(showGroupLevel: false);
     }
     
     void UpdateFill()

@@ -15,7 +15,7 @@ namespace Jalvifen.UI
       
       Engine.UnlockLevelsGodMode();
       
-      this.GoToMainMenu(checkpointlod: false);
+      this.GoToMainMenu(showGroupLevel: false);
     }
   }
 }

@@ -58,7 +58,7 @@ namespace Jalvifen.UI.GroupLevels.New
         }
         #endregion
 
-        #region Callbaks
+        #region Callbacks
         private void OnCloseGroupLevelPanel(int groupId)
         {
         }
