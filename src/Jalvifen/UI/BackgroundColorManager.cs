@@ -56,10 +56,11 @@ namespace Jalvifen.UI
 
         private void InitBackgroundColor(Level level)
         {
-            this.SetBackgroundColorCallback(level.BackgroundColorIndex());
+            int colorIndex = level.BackgroundColorIndex();
+            this.SetBackgroundColorCallback(colorIndex);
             for (int i = 0; i < m_BackgroundColorButtons.Count; i++)
             {
-                m_BackgroundColorButtons[i].Select(level.BackgroundColorIndex() == i);
+                m_BackgroundColorButtons[i].Select(colorIndex == i);
             }
         }
 
