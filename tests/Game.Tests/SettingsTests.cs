@@ -9,7 +9,6 @@ namespace Game.Tests
 {
     public class SettingsTests
     {
-        // A data folder of a player past the tutorial: a later start opens the main menu.
         [Fact]
         public void LanguageAndAudioChoicesApplyAndAreKept()
         {
